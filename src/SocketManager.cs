@@ -1,0 +1,141 @@
+using System;
+using System.Net.Sockets;
+using System.Text;
+using System.Collections.Generic;
+using System.Threading;
+
+public class SocketManager
+{
+    private Socket _socket;
+    public int writeTimeout = 4000;
+    public int readTimeout = 4000;
+    public Encoding defaultEncoding = Encoding.ASCII;
+
+    public SocketManager(Socket socket)
+    {
+        _socket = socket;
+        _socket.NoDelay = true; // disable the Nagle Algorithm
+        _socket.SendTimeout = -1; // infinite
+        _socket.ReceiveTimeout = -1; // infinite
+        _socket.SendBufferSize = 8192;
+        _socket.ReceiveBufferSize = 8192;
+    }
+
+    private void __WriteBuffer(Byte[] buffer)
+    {
+        if (buffer == null || buffer.Length < 1) return;
+
+        int byteSend = 0;
+        int bufferSize = 0;
+        int bufferLength = buffer.Length;
+        int timeout = Environment.TickCount;
+
+        while (true)
+        {
+            if (Environment.TickCount > timeout + this.writeTimeout) throw new Exception("Write Timeout");
+
+            try
+            {
+                byteSend = _socket.Send(buffer, bufferSize, bufferLength - bufferSize, SocketFlags.None);
+                bufferSize = bufferSize + byteSend;
+                if (bufferSize >= bufferLength) break;
+                if (byteSend > 0) timeout = Environment.TickCount;
+            }
+            catch (SocketException e)
+            {
+                SocketError se = e.SocketErrorCode;
+                if (se == SocketError.WouldBlock || se == SocketError.IOPending || se == SocketError.NoBufferSpaceAvailable)
+                    Thread.Sleep(1);
+                else
+                    throw e;
+            }
+        }
+    }
+
+    private Byte[] __ReadBuffer(int size)
+    {
+        if (size < 1) return new Byte[0];
+
+        int byteRead = 0;
+        int bufferSize = 0;
+        int bufferLength = size;
+        int timeout = Environment.TickCount;
+
+        byte[] buffer = new byte[Math.Min(bufferLength, Math.Max(_socket.ReceiveBufferSize, 1))];
+
+        while (true)
+        {
+            if (Environment.TickCount > timeout + this.readTimeout) throw new Exception("Read Timeout");
+
+            try
+            {
+                if (bufferSize >= buffer.Length)
+                    Array.Resize(ref buffer, (int)Math.Min((long)bufferLength, (long)buffer.Length * 2));
+                byteRead = _socket.Receive(buffer, bufferSize, buffer.Length - bufferSize, SocketFlags.None);
+                bufferSize = bufferSize + byteRead;
+                if (bufferSize >= bufferLength) break;
+                if (byteRead > 0) timeout = Environment.TickCount;
+            }
+            catch (SocketException e)
+            {
+                SocketError se = e.SocketErrorCode;
+                if (se == SocketError.WouldBlock || se == SocketError.IOPending || se == SocketError.NoBufferSpaceAvailable)
+                    Thread.Sleep(1);
+                else
+                    throw e;
+            }
+        }
+
+        return buffer;
+    }
+
+    public void WriteBytes(Byte[] bytes)
+    {
+        __WriteBuffer(BitConverter.GetBytes(bytes.Length));
+        if (bytes.Length < 1) return;
+        __WriteBuffer(bytes);
+    }
+
+    public Byte[] ReadBytes()
+    {
+        int length = BitConverter.ToInt32(__ReadBuffer(4), 0);
+        if (length < 1) return new Byte[0];
+        return __ReadBuffer(length);
+    }
+
+    public void WriteString(string value)
+    {
+        WriteBytes(this.defaultEncoding.GetBytes(value));
+    }
+
+    public string ReadString()
+    {
+        Byte[] datas = ReadBytes();
+        if (datas.Length < 1) return String.Empty;
+        return this.defaultEncoding.GetString(datas);
+    }
+
+    public void WriteLn(string value, char TermChar = '\n')
+    {
+        __WriteBuffer(this.defaultEncoding.GetBytes(value + TermChar));
+    }
+
+    public string ReadLn(char TermChar = '\n')
+    {
+        int byteRead = 0;
+        Byte[] buffer = new Byte[1];
+        List<Byte> data = new List<Byte>();
+
+        byteRead = _socket.Receive(buffer, 0, 1, SocketFlags.None);
+
+        while (byteRead > 0 && buffer[0] != TermChar)
+        {
+            data.Add(buffer[0]);
+            byteRead = _socket.Receive(buffer, 0, 1, SocketFlags.None);
+        }
+
+        if (data.Count < 1) return String.Empty;
+
+        return this.defaultEncoding.GetString(data.ToArray()).Trim('\r');
+    }
+}
