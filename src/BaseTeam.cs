@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 
-public enum GD { left, right };
+public enum GD { none, left, right, front, back, frontL, frontR, backL, backR, centre };
 
 /// <summary>
 /// Holds one side's players, groups, zones and direction, and answers nearest-player and area

@@ -400,7 +400,7 @@ public class DutyManager
             {
                 _lastState = state;
                 SetAllPlayerDutys(Dutys.goPoint);
-                team.RandomWaitPlayers(1.0f, 4.0f);
+                team.RandomWaitPlayers(1.0f, 4.0f, false);
                 foreach (BasePlayer pl in team.friends)
                 {
                     // After conceding, outfield players still more than 3 from their target stop 3
@@ -685,7 +685,7 @@ public class DutyManager
                 {
                     player.LookAt(lookPoint);
                     Vector2 point2 = player.position2d + (player.lookDirection2d * 3.0f);
-                    player.MakeJumpAction(point2, Game.is3D ? Anim.kayma_1 : Anim.d2_kayma, 1.25f);
+                    player.MakeJumpAction(point2, Game.is3D ? Anim.kayma_1 : Anim.d2_kayma, 1.25f, false);
                     _sliderPlayer = player;
                     team.WriteLog("Topa Kaydı : " + player.data.per.name);
                     break;

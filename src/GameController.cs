@@ -616,8 +616,8 @@ public class GameController : MonoBehaviour
         else if (_makeCentre) {
             _makeCentre = false;
             system.SetState(GameState.Centre);
-            system.lastEvent.userTeam.dm.MakeCentre(true);
-            system.lastEvent.userTeam.rivalTeam.dm.MakeCentre(false);
+            system.lastEvent.userTeam.dm.MakeCentre(true, true);
+            system.lastEvent.userTeam.rivalTeam.dm.MakeCentre(false, true);
         }
     }
 

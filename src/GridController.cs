@@ -182,7 +182,7 @@ public class GridController : MonoBehaviour {
     /// not counted. Equal rows are ordered by list position, so ranks are unique, e.g. values 5,3,5
     /// ascending rank as 1,0,2.
     /// </summary>
-    public void Sort(string key, SortType sort) {
+    public void Sort(string key = "", SortType sort = SortType.desc) {
         if (RowCompare == null) { return; }
         for (int i = 0; i < rows.Count; i++) {
             int rowIndex = 0;
@@ -227,7 +227,7 @@ public class GridRow {
     public float floatValue(string key) { return Convert.ToSingle(control.GetControlInChildren<BitControl>(key).Text); }
 
     public BitControl[] GetControls() {
-        return control.GetComponentsInChildren<Bitverse.Unity.Gui.BitControl>();
+        return control.GetComponentsInChildren<BitControl>();
     }
 
 }

@@ -188,7 +188,7 @@ public partial class JQ : MonoBehaviour {
         }
     }
 
-    private static void __setOpacity(BitControl control, float value) {
+    public static void SetOpacity(BitControl control, float value) {
         Color c = control.Color;
         c.a = Geom.ApplyLimit(value, 0, 1);
         control.SetColor(c);

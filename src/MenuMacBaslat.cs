@@ -44,7 +44,7 @@ public class MenuMacBaslat : BaseGUIMenu {
         JQ.Trigger(1, StartGame);
     }
 
-    private void StartGame() {
+    public void StartGame() {
         Game.Reset();
         // The test flags follow whether the game runs on PC, and the weather is always clear.
         Game.isTesting = Game.isPC;

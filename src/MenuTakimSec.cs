@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Bitverse.Unity.Gui;
 using UnityEngine;
 
-public enum Shots {
+public enum ShotType {
     none, randomShot, goalShot, sprintShot, normalPass, throughPass, wallPass, targetPass, shotPass
 }
 
@@ -83,7 +83,7 @@ public class MenuTakimSec : MonoBehaviour {
                 cb3();
             }
             
-            EUTeam.LoadTeams();
+            EUTeam.LoadTeams(EURegion.europa);
             Country.Initialize();
         }
         else {
@@ -238,15 +238,15 @@ public class MenuTakimSec : MonoBehaviour {
         if(_selRow1 != null && _selRow2 != null) {
             menu_settings.Fade(1.0f, 0, 1f, cb01);
 
-            EUTeam.team1 = _selRow1.data as EUTeam;
-            EUTeam.team2 = _selRow2.data as EUTeam;
-            EUTeam.team1.id = 2;
-            EUTeam.team2.id = 8;
+            Game.teamData1 = _selRow1.data as EUTeam;
+            Game.teamData2 = _selRow2.data as EUTeam;
+            Game.teamData1.id = "2";
+            Game.teamData2.id = "8";
 
-            menu_loading.FindControl("team 1").FindControl("logo").Image = EUTeam.team1.logo;
-            menu_loading.FindControl("team 1").FindControl("ad").Text = EUTeam.team1.ad;
-            menu_loading.FindControl("team 2").FindControl("logo").Image = EUTeam.team2.logo;
-            menu_loading.FindControl("team 2").FindControl("ad").Text = EUTeam.team2.ad;
+            menu_loading.FindControl("team 1").FindControl("logo").Image = Game.teamData1.logo;
+            menu_loading.FindControl("team 1").FindControl("ad").Text = Game.teamData1.ad;
+            menu_loading.FindControl("team 2").FindControl("logo").Image = Game.teamData2.logo;
+            menu_loading.FindControl("team 2").FindControl("ad").Text = Game.teamData2.ad;
         }
         else {
             title.Fade(0, 1f, 1, null);

@@ -142,7 +142,7 @@ public class Player1 : MonoBehaviour
 					GoBall();
 					// Within 15 units of the red target and with a ball control started, the chase
 					// ends and a shot at red is set up.
-					if(player.Distance(targetRedPos) < 15f && player.CheckBallControlAndShoting())
+					if(player.Distance(targetRedPos) < 15f && player.CheckBallControlAndShoting(true))
 					{
 						_goBall = false;
 						player.DefineShotParams(targetRedPos,16f,15f,player.lastAnim);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using System.IO;
-using Unity.IO.Compression;
+using System.IO.Compression;
 using System.Collections.Generic;
 
 public class ScenePackage:BasePackage 

@@ -180,7 +180,7 @@ public class Taktik : BaseGUIMenu
                     icon = pdata.tacticsHandler.iconYCard;
                 else if (pdata.obj.stats.card == CardState.red || pdata.obj.stats.card == CardState.yellowToRed)
                     icon = pdata.tacticsHandler.iconRCard;
-                else if (pdata.obj.stats.disability != Disability.none)
+                else if (pdata.obj.stats.disability != DisabilityState.none)
                     icon = pdata.tacticsHandler.iconDis;
             }
             else if (! (Game.startGame))

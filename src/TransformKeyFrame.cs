@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// One recorded pose of a replayed object: players keep their animation frame, the ball its glow
+/// state and the camera its field of view (in distance).
+/// </summary>
+public class TransformKeyFrame
+{
+	public Vector3 position;
+	public Vector3 rotation;
+	public Vector3 rotation2;
+	public Anim anim;
+	public float animTime;
+	public bool showEffect;
+	public float distance;
+
+	public TransformKeyFrame(Vector3 position, Vector3 rotation, Vector3 rotation2, Anim anim, float animTime)
+	{
+		this.position = position;
+		this.rotation = rotation;
+		this.rotation2 = rotation2;
+		this.anim = anim;
+		this.animTime = animTime;
+	}
+
+	public TransformKeyFrame(Vector3 position, Vector3 rotation, Vector3 rotation2, bool showEffect)
+	{
+		this.position = position;
+		this.rotation = rotation;
+		this.rotation2 = rotation2;
+		this.showEffect = showEffect;
+	}
+
+	public TransformKeyFrame(Vector3 position, Vector3 rotation, float distance)
+	{
+		this.position = position;
+		this.rotation = rotation;
+		this.distance = distance;
+	}
+}
