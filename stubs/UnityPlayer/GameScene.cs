@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Bitverse.Unity.Gui;
 using UnityEngine;
 
-static partial class Scenes
+public static partial class Scenes
 {
 	const float HalfLength = 55f, HalfWidth = 32.5f, Post = 3.8f, Bar = 2.4f, BoxDepth = 16.5f, SpotDist = 11f;
 

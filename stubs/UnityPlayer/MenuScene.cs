@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using Bitverse.Unity.Gui;
 using UnityEngine;
 
-static partial class Scenes
+public static partial class Scenes
 {
 	static void MenuScene()
 	{

@@ -3,7 +3,7 @@
 using Bitverse.Unity.Gui;
 using UnityEngine;
 
-static partial class Scenes
+public static partial class Scenes
 {
 	public static void Register()
 	{
