@@ -65,7 +65,7 @@ public class BaseTeam
         // Every team starts facing GD.left, so SetDirection(GD.left) on a new team sets the
         // vectors but rotates nothing.
         _direction = GD.left;
-        _random = new System.Random();
+        _random = new System.Random(Game.random.Next());
 
         _vector = new TeamVectors();
         _zone = new TeamZones();

@@ -126,16 +126,13 @@ public class GameController : MonoBehaviour
             Game.ClientStop();
             try
             {
-                // Abort can throw on threads already finished; errors are swallowed so the
-                // shutdown goes on, and each Join waits at most 100 ms.
-                _thread.Abort();
+                // The closed sockets end both client loops; each Join waits at most 100 ms.
                 _thread.Join(100);
             }
             catch { }
             
             try
             {
-                _thread2.Abort();
                 _thread2.Join(100);
             }
             catch { }
@@ -225,10 +222,12 @@ public class GameController : MonoBehaviour
     {
         TCPClient socket = Game.client;
 
+        // A socket error (closed by CloseNetwork or by the host) ends the loop.
+        try {
         while (true)
         {
             // A new snapshot is only fetched once the main thread has used the previous one and
-            // cleared the flag; while it is still pending the loop spins without waiting.
+            // cleared the flag.
             if (!_isPackageReady) {
                 socket.manager.WriteString("scene_data");
                 byte[] pdata = socket.manager.ReadBytes();
@@ -238,13 +237,16 @@ public class GameController : MonoBehaviour
                     _isPackageReady = true;
                 }
             }
+            Thread.Sleep(1);
         }
+        } catch { }
     }
 
     void client_cmd_loop()
     {
         TCPClient socket = Game.clientCmd;
 
+        try {
         while (true)
         {
             InputPackage ip = UIController.current.GetNetworkData();
@@ -252,7 +254,9 @@ public class GameController : MonoBehaviour
             byte[] pdata = socket.manager.ReadBytes();
             _shotBarPackage = new ShotBarPackage();
             _shotBarPackage.LoadData(pdata);
+            Thread.Sleep(1);
         }
+        } catch { }
     }
 
     void ApplyNetworkPackage()
@@ -275,9 +279,9 @@ public class GameController : MonoBehaviour
                     p.ballControl.isDribbling = _lastPackage.isDribbling;
                 }
                 if (p.id == _lastPackage.pressPlayer) {
-                    // Press assignment uses the current ball owner, so ownership has to be applied
-                    // first; that only holds if the owner's id comes earlier in the list.
-                    Game.ball.owner.rivalTeam.dm.press.activePlayer = p;
+                    // The press player belongs to the side without the ball, so its own team takes
+                    // it, whatever the order of owner and presser in the list.
+                    p.team.dm.press.activePlayer = p;
                     if (p.team == UIController.current.team)
                         UIController.current.SetPressPlayer(p);
                 }

@@ -572,7 +572,7 @@ public static class Geom{
 	}
 	public static Vector2 MakeRandomPoint(Vector2 centre, float minRadius, float maxRadius, System.Random random = null){
 		if(random==null)
-			random = new System.Random();
+			random = Game.random;
 		int angle = random.Next(0,360);
 		// Both radii are truncated to int, and Next excludes the maximum, so the distance is a
 		// whole number in [min, max-1]. min > max throws.
@@ -582,7 +582,7 @@ public static class Geom{
 	}
 	public static Vector2 MakeRandomPoint(Vector2 centre, float minRadius, float maxRadius, float scale, System.Random random = null){
 		if(random==null)
-			random = new System.Random();
+			random = Game.random;
 		int angle = random.Next(0,360);
 		int min = (int)(minRadius*scale);
 		int max = (int)(maxRadius*scale);
@@ -602,7 +602,7 @@ public static class Geom{
 	}
 	public static float MakeRandomFloat(float minValue, float maxValue, float scale, System.Random random = null){
 		if(random==null)
-			random = new System.Random();
+			random = Game.random;
 		int min = (int)(minValue*scale);
 		int max = (int)(maxValue*scale);
 		return random.Next(min, max) / scale;

@@ -24,6 +24,8 @@ public class Menu : BaseGUIMenu
     protected override void OnAwake()
     {
         current = this;
+        Stage.menu = control.Stage;
+        Cam.menu = Camera.main;
 
         Close();
 

@@ -98,8 +98,6 @@ public class MenuLogin : MonoBehaviour
 
 	void btn_giris_click (object sender, MouseEventArgs e)
 	{			
-		Server.Initialize(log_eposta.Text, log_eposta.Text, ThreadPriority.Normal);
-		
 		string mail = log_eposta.Text.ToLower().Trim();
 		string pass = log_sifre.Text;
 		
@@ -118,6 +116,22 @@ public class MenuLogin : MonoBehaviour
 	
 	private void btn_bitir_click (object sender, MouseEventArgs e)
 	{
+		string mail = reg_eposta.Text.ToLower().Trim();
+		string pass = reg_sifre.Text;
+		
+		if (mail.Length > 5 && pass.Length > 5) {
+				WWWForm form = new WWWForm();
+				form.AddField("__action", "app_register");
+				form.AddField("usc", "YOUR_USC_CODE");
+				form.AddField("isim", reg_isim.Text.Trim());
+				form.AddField("eposta", mail);
+				form.AddField("pwd", pass);
+				log_sifre.Text = pass;
+				StartCoroutine(Server.Send("wsapp.ashx", form, new HttpEvent(DoLogin)));
+		}
+		else {
+			DoError("Hatalı giriş!");
+		}
 	}	
 	
 	void log_eposta_enter (object sender, Vector2 e)

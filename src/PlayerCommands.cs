@@ -103,7 +103,7 @@ public class PlayerCommands : BasePlayerCommands
     void MoveTo(Vector2 point)
     {
         if (!team.isGameContinue && tactic.duty == Dutys.positioning) KeepOff(ref point);
-        own.UpdateTargets(point, ball.position2d, 0, RunSpeed(own.Distance(point)));
+        own.UpdateTargets(point, ball.position2d, 1f, RunSpeed(own.Distance(point)));
     }
 
     // At a restart of the other team a positioning point keeps 9.2 from the ball (2 at a throw-in).
@@ -140,29 +140,22 @@ public class PlayerCommands : BasePlayerCommands
         if (own.ballDistance < 1.2f && ball.height < 3f && TryControl()) return;
 
         Vector2 point = GetBallPoint();
-        own.UpdateTargets(point, own.Distance(point) > 6f ? point : ball.position2d, 0, own.pSpeed);
+        own.UpdateTargets(point, own.Distance(point) > 6f ? point : ball.position2d, own.pSpeed, own.pSpeed);
     }
 
-    // Fall point of a high ball, else the first point of its path (slowing 2 m/s²) reachable in time.
+    // As Player1.GoBall: the fall point of a high ball (2 short when someone stands there); a slow ball,
+    // or one the player is behind, is chased; a fast one coming at him is met on its path.
     Vector2 GetBallPoint()
     {
         Vector2 point = ball.position2d;
-        float v = ball.speed;
+        Vector2 dir = ball.direction2d;
         if (shotInf.longShot && ball.height > 1f)
         {
             point = shotInf.fallPoint;
             if (team.ScanRivals(point, 3.5f) || team.ScanFriends(point, 3.5f, own)) point = point - shotInf.shotDirection * 2f;
         }
-        else if (v > 0.5f)
-        {
-            Vector2 dir = ball.direction2d;
-            for (float t = 0.1f; t < 3f; t += 0.1f)
-            {
-                float s = v < 2f * t ? v * v / 4f : v * t - t * t;
-                point = ball.position2d + dir * s;
-                if (own.Distance(point) < own.pSpeed * t + 0.5f) break;
-            }
-        }
+        else if (ball.speed > own.pSpeed * 1.25f && !Geom.isBackDirection(Geom.PointDirection(own.position2d, ball.position2d, dir, 2f)))
+            point = Geom.PointLineClosest(own.position2d, ball.position2d, dir);
         return Geom.ApplyLimit(point, 56f, 34f);
     }
 
@@ -339,7 +332,7 @@ public class PlayerCommands : BasePlayerCommands
         }
 
         float distance = own.Distance(rival);
-        own.UpdateTargets(dm.press.target, rival.position2d, 0, distance > 4f ? own.pSpeed : own.pSpeed * 0.7f);
+        own.UpdateTargets(dm.press.target, rival.position2d, 1f, distance > 4f ? own.pSpeed : own.pSpeed * 0.7f);
         if (ball.isDribbling && distance < 3f && Time.time > _nextTackleTime)
         {
             _nextTackleTime = Time.time + 0.5f;
@@ -368,7 +361,7 @@ public class PlayerCommands : BasePlayerCommands
         else if (dir != Vector2.zero)
             own.UpdateTargets(own.position2d + Geom.Normalize(dir) * 5f, ball.position2d, 0, run ? own.pSpeed : own.pSpeed * 0.75f);
         else if (press)
-            own.UpdateTargets(rival.position2d + rival.pd.goalDirection, rival.position2d, 0, own.pSpeed);
+            own.UpdateTargets(rival.position2d + rival.pd.goalDirection, rival.position2d, 1f, own.pSpeed);
         else
             Face(ball.position2d);
     }
@@ -439,7 +432,7 @@ public class PlayerCommands : BasePlayerCommands
         if (duty == SysDutys.makeBaraj || duty == SysDutys.useCentre2)
         {
             Vector2 point = duty == SysDutys.makeBaraj ? tactic.dutyPoint : tactic.goPoint;
-            own.UpdateTargets(point, ball.position2d, 0, RunSpeed(own.Distance(point)));
+            own.UpdateTargets(point, ball.position2d, 1f, RunSpeed(own.Distance(point)));
             return;
         }
         if (_continuePending) { Face(ball.position2d); return; }
@@ -450,7 +443,7 @@ public class PlayerCommands : BasePlayerCommands
             Vector2 spot = duty == SysDutys.useCentre ? tactic.goPoint : tactic.dutyPoint;
             if (own.Distance(spot) > 0.4f)
             {
-                own.UpdateTargets(spot, ball.position2d, 0, RunSpeed(own.Distance(spot)));
+                own.UpdateTargets(spot, ball.position2d, 1f, RunSpeed(own.Distance(spot)));
                 return;
             }
             _atSpot = true;
@@ -550,7 +543,7 @@ public class PlayerCommands : BasePlayerCommands
         Vector2 spot = ball.position2d - Geom.Normalize(_shotTarget - ball.position2d) * 0.5f;
         if (own.Distance(spot) > 0.3f)
         {
-            own.UpdateTargets(spot, ball.position2d, 0, own.pSpeed * 0.5f);
+            own.UpdateTargets(spot, ball.position2d, 1.5f, own.pSpeed * 0.5f);
             return;
         }
         Kick();

@@ -19,8 +19,6 @@ public class ScenePackage:BasePackage
 	
 	public ScenePackage()
 	{
-		_size = 556;
-		
 		state = new GameStatePackage();
 		camera = new CameraPackage();
 		ball = new BallPackage();
@@ -69,15 +67,15 @@ private byte[] _GetData()
 
 public void LoadData(byte[] data)
 {
-	byte[] raw = new byte[_size];
+	MemoryStream raw = new MemoryStream();
 	
 	MemoryStream stream = new MemoryStream (data);
 	
 	using(DeflateStream zip = new DeflateStream(stream, CompressionMode.Decompress))
 	{
-		zip.Read(raw, 0, _size);
+		zip.CopyTo(raw);
 	}
-	_LoadData(raw);
+	_LoadData(raw.ToArray());
 }
 
 public byte[] GetData()

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// Client of the game's web service. Send posts a form to a page under the base URL and hands the
-/// answer to the callback. The environment variable WSAPP_URL, when set, replaces the base URL the
-/// callers give (it points the game at a local stand-in of the service).
-/// </summary>
+// Client of the game's web service: Send posts a form to a page under the base URL and hands the answer
+// to the callback. The environment variable WSAPP_URL, when set, is the base URL (a local stand-in of the
+// service), also when no scene has called Initialize.
 public static class Server
 {
 	static string _url;
@@ -15,14 +13,14 @@ public static class Server
 
 	public static void Initialize(string url1, string url2, ThreadPriority priority)
 	{
-		string url = System.Environment.GetEnvironmentVariable("WSAPP_URL");
-		_url = string.IsNullOrEmpty(url) ? url1 : (url.EndsWith("/") ? url : url + "/");
+		_url = url1;
 	}
 
 	public static IEnumerator Send(string page, WWWForm form, HttpEvent callback)
 	{
+		string url = System.Environment.GetEnvironmentVariable("WSAPP_URL");
 		_isBusy = true;
-		WWW www = new WWW(_url + page, form);
+		WWW www = new WWW((string.IsNullOrEmpty(url) ? _url : url.TrimEnd('/') + "/") + page, form);
 		yield return www;
 		_isBusy = false;
 		if (callback != null) callback(www);

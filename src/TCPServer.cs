@@ -83,7 +83,6 @@ public class TCPServer
         }
         try
         {
-            _listenerThread.Abort();
             _listenerThread.Join(100);
             _listenerThread = null;
         }
@@ -221,7 +220,6 @@ public class IOHandler
         {
             try
             {
-                _thread.Abort();
                 _thread.Join(100);
                 _thread = null;
             }

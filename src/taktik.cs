@@ -58,6 +58,7 @@ public class Taktik : BaseGUIMenu
     {
         // Assigned before OnStart so other screens' OnStart can already use Taktik.current.
         current = this;
+        Stage.tactics = control.Stage;
         control.MouseClick += new MouseClickEventHandler(Mouse_Click);
     }
 
@@ -73,6 +74,7 @@ public class Taktik : BaseGUIMenu
         btn_kurgu.MouseClick += new MouseClickEventHandler(btn_kurgu_click);
         btn_oyuncular.MouseClick += new MouseClickEventHandler(btn_oyuncular_click);
         btn_devam.MouseClick += new MouseClickEventHandler(btn_devam_click);
+        GetButton("btn_save", Save_MouseClick);
     }
 
     protected override void OnShow()

@@ -77,7 +77,9 @@ namespace Bitverse.Unity.Gui
         public static bool Drag(string name, string toName) {
             BitControl c = Find(name), to = Find(toName);
             if (c == null || to == null || !c.IsShown() || !c.IsUsable()) return false;
-            BitControl s = Target(c), t = Target(to);
+            BitControl s = c, t = Target(to);
+            while (s != null && !s.HasDragHandlers) s = s.Parent;
+            if (s == null) s = Target(c);
             Vector2 a = Centre(c), b = Centre(to);
             Vector2 p = MoveMouse(a, c);
             s.RaiseEnter(p);

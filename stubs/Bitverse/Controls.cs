@@ -137,6 +137,7 @@ public class BitControl : MonoBehaviour
         return true;
     }
 
+    internal bool HasDragHandlers { get { return MouseDown != null || MouseUp != null || MouseDrag != null; } }
     internal bool HasMouseHandlers { get { return MouseClick != null || MouseDown != null || MouseUp != null || MouseDrag != null || MouseDoubleClick != null; } }
 
     internal void RaiseDown() { if (MouseDown != null) MouseDown(this, new MouseEventArgs()); }

@@ -72,7 +72,7 @@ public static partial class Scenes
 		gl.testPoint = K.Go("test point", help).transform;
 		K.Rend(K.Add<TargetPointer>("target pointer", help).gameObject);
 		gl.lines = new LineRenderer[4];
-		for (int i = 0; i < gl.lines.Length; i++) gl.lines[i] = K.Add<LineRenderer>("line " + i, help);
+		for (int i = 0; i < gl.lines.Length; i++) (gl.lines[i] = K.Add<LineRenderer>("line " + i, help)).enabled = false;
 		Zones(gl, help);
 
 		gl.playerPref2d = PlayerPrefab(false, false);
@@ -342,8 +342,9 @@ public static partial class Scenes
 	}
 
 	// A player prefab: BasePlayer with its limb transforms, an Animation holding one blank clip per
-	// Anim name, the shirt number TextMesh and a `body` renderer with 6 materials.
-	static GameObject PlayerPrefab(bool is3D, bool high)
+	// Anim name, the shirt number TextMesh and a `body` renderer with 6 materials. GameLoader gives
+	// 3D players their head; the substitutes' prefab (Taktik) carries its own.
+	static GameObject PlayerPrefab(bool is3D, bool high, bool withHead = false)
 	{
 		var go = K.Go(is3D ? (high ? "player 3d" : "player 3d low") : "player 2d");
 		var p = go.AddComponent<BasePlayer>();
@@ -366,6 +367,7 @@ public static partial class Scenes
 		p.objBall = K.Go("ball point", go.transform, 0, 0.22f, 0.6f).transform;
 		p.objHand = K.Go("hand point", go.transform, 0, 1.2f, 0.3f).transform;
 		if (!is3D) p.objHead = K.Go("head 2d", go.transform, 0, 1.7f, 0).transform;
+		else if (withHead) K.Rend((p.objHead = K.Go("head model", go.transform, 0, 1.7f, 0).transform).gameObject);
 		p.numText = K.Add<TextMesh>("number", go);
 		p.numText.transform.localPosition = new Vector3(0, is3D ? 2.2f : 0.1f, 0);
 		EngineHost.MakePrefab(go);

@@ -14,11 +14,6 @@ public static partial class Scenes
 		var stage = K.NewStage("menu stage");
 		K.Add<JQ>("JQ", stage);
 		var tactics = K.NewStage("tactics stage", false);
-		// Generation B has no script that registers these (only generation-A menus did); the scene
-		// hands them over as the old menu scene's script did.
-		Stage.menu = stage;
-		Stage.tactics = tactics;
-		Cam.menu = cam;
 
 		var menu = K.Ctl<BitWindow>(stage, "menu", null, 0, 0, 960, 640).gameObject.AddComponent<Menu>();
 		menu.logo = K.Pic(menu, "logo", 20, 10, 64, 64);
@@ -260,18 +255,20 @@ public static partial class Scenes
 		TacticsEditor editor;
 		Board(stage, out editor);
 
+		// The tab bar sits beside Taktik and Oyuncular, so it stays usable while either one is shown.
+		var bar = K.Ctl<BitGroup>(stage, "tactics bar", null, 330, 10, 620, 44);
 		var tk = K.Ctl<BitWindow>(stage, "taktik", null, 330, 60, 620, 560).gameObject.AddComponent<Taktik>();
-		tk.btn_dizilis = K.Btn(tk, "btn_dizilis", "DİZİLİŞ", 0, 0, 140, 36);
-		tk.btn_kurgu = K.Btn(tk, "btn_kurgu", "KURGU", 150, 0, 140, 36);
-		tk.btn_oyuncular = K.Btn(tk, "btn_oyuncular", "OYUNCULAR", 300, 0, 140, 36);
+		tk.btn_dizilis = K.Btn(bar, "btn_dizilis", "DİZİLİŞ", 0, 0, 140, 36);
+		tk.btn_kurgu = K.Btn(bar, "btn_kurgu", "KURGU", 150, 0, 140, 36);
+		tk.btn_oyuncular = K.Btn(bar, "btn_oyuncular", "OYUNCULAR", 300, 0, 140, 36);
+		tk.btn_devam = K.Btn(bar, "btn_devam", "DEVAM", 480, 0, 140, 36);
 		foreach (var b in new[] { tk.btn_dizilis, tk.btn_kurgu, tk.btn_oyuncular })
 		{
 			b.normalImage = K.Tex(b.name + " normal");
 			b.activeImage = K.Tex(b.name + " active");
 		}
-		K.Btn(tk, "btn_save", "Kaydet", 450, 0, 80, 36);
-		tk.btn_devam = K.Btn(tk, "btn_devam", "DEVAM", 480, 510, 140, 44);
-		var tabs = tk.tabbed = K.Ctl<BitTabbedPane2>(tk, "tabbed", null, 0, 44, 620, 460);
+		K.Btn(tk, "btn_save", "Kaydet", 480, 510, 140, 44);
+		var tabs = tk.tabbed = K.Ctl<BitTabbedPane2>(tk, "tabbed", null, 0, 0, 620, 500);
 		var tab1 = K.Ctl<BitGroup>(tabs, "Tab1", null, 0, 0, 620, 460);
 		tk.grid = K.Grid(tab1, "grid", 0, 0, 620, 460, null, "*forma", "adi", "pozisyonlar", "taktik_poz", "*durum");
 		var tab2 = K.Ctl<BitGroup>(tabs, "Tab2", null, 0, 0, 620, 460);
@@ -279,7 +276,7 @@ public static partial class Scenes
 		tk.moveIcon = K.Pic(tk, "moveIcon", 0, 0, 24, 24);
 		tk.activeRowColor = new Color(1f, 1f, 0f, 0.4f);
 		tk.icons = K.Texs("ycard", "rcard", "disability");
-		tk.playerPref = PlayerPrefab(true, true);
+		tk.playerPref = PlayerPrefab(true, true, true);
 		tk.player2DPref = PlayerPrefab(false, true);
 		var ph = K.Add<PlayerTargetHandler>("player target");
 		K.Rend(ph.gameObject);

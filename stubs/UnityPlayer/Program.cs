@@ -86,10 +86,19 @@ static class Program
 				Report(BitHost.Type(t[0], rest.Substring(n).Trim()), t[0]);
 				break;
 			case "key":
-				var key = (KeyCode)Enum.Parse(typeof(KeyCode), t[0], true);
-				Input.SetKey(key, true);
+				// Mouse0..Mouse2 (Unity's key names for the mouse buttons) press a mouse button.
+				int button;
+				Action<bool> press;
+				if (t[0].StartsWith("mouse", StringComparison.OrdinalIgnoreCase) && int.TryParse(t[0].Substring(5), out button))
+					press = down => Input.SetMouseButton(button, down);
+				else
+				{
+					var key = (KeyCode)Enum.Parse(typeof(KeyCode), t[0], true);
+					press = down => Input.SetKey(key, down);
+				}
+				press(true);
 				if (t.Count > 1) EngineHost.Advance(Num(t[1])); else EngineHost.Step();
-				Input.SetKey(key, false);
+				press(false);
 				break;
 			case "wait":
 				EngineHost.Advance(Num(t[0]));

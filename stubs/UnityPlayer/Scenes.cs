@@ -11,8 +11,8 @@ public static partial class Scenes
 		EngineHost.RegisterScene("_menuLogin", Login);
 		EngineHost.RegisterScene("_loadMatch", MenuScene);
 		EngineHost.RegisterScene("_menu1", MenuScene);
-		EngineHost.RegisterScene("stad", () => Stadium(true));
-		EngineHost.RegisterScene("stad2", () => Stadium(false));
+		EngineHost.RegisterScene("stad", Stadium);
+		EngineHost.RegisterScene("stad2", Stadium);
 		EngineHost.RegisterScene("saha", Pitch);
 		EngineHost.RegisterScene("game", GameScene);
 	}
@@ -45,7 +45,7 @@ public static partial class Scenes
 		m.info2 = K.Lbl(stage, "info2", "", 280, 430, 400, 24);
 	}
 
-	static void Stadium(bool high)
+	static void Stadium()
 	{
 		var stad = K.Go("_stad");
 		K.Go("stands", stad.transform, 0, 0, 0);

@@ -10,6 +10,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Threading;
 
 public class WebService
 {
@@ -26,26 +27,38 @@ public class WebService
     public static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8088;
-        var service = new WebService(args.Length > 1 ? args[1] : "wsapp-store.json", args.Length > 2 ? args[2] : "YOUR_USC_CODE");
+        new WebService(args.Length > 1 ? args[1] : "wsapp-store.json", args.Length > 2 ? args[2] : "YOUR_USC_CODE").Serve(port);
+        Console.WriteLine("wsapp.ashx stand-in on http://127.0.0.1:" + port + "/");
+        Thread.Sleep(Timeout.Infinite);
+    }
+
+    // Answers on a background thread until the returned listener is stopped.
+    public HttpListener Serve(int port)
+    {
         var listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
-        Console.WriteLine("wsapp.ashx stand-in on http://127.0.0.1:" + port + "/");
-        while (true)
+        new Thread(() =>
         {
-            HttpListenerContext ctx = listener.GetContext();
-            string body;
-            using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
-            string answer = ctx.Request.Url.AbsolutePath.EndsWith("wsapp.ashx") ? service.Answer(ParseForm(body)) : "error";
-            byte[] bytes = Encoding.UTF8.GetBytes(answer);
-            ctx.Response.StatusCode = 200;
-            ctx.Response.ContentType = "text/plain; charset=utf-8";
-            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            ctx.Response.Close();
-        }
+            try { while (true) Reply(listener.GetContext()); }
+            catch (HttpListenerException) { }
+            catch (ObjectDisposedException) { }
+        }) { IsBackground = true }.Start();
+        return listener;
     }
 
-    public static Dictionary<string, string> ParseForm(string body)
+    void Reply(HttpListenerContext ctx)
+    {
+        string body;
+        using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
+        byte[] bytes = Encoding.UTF8.GetBytes(ctx.Request.Url.AbsolutePath.EndsWith("wsapp.ashx") ? Answer(ParseForm(body)) : "error");
+        ctx.Response.StatusCode = 200;
+        ctx.Response.ContentType = "text/plain; charset=utf-8";
+        ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+        ctx.Response.Close();
+    }
+
+    static Dictionary<string, string> ParseForm(string body)
     {
         var form = new Dictionary<string, string>();
         foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Bitverse.Unity.Gui;
+using UnityEngine;
+using Xunit;
+
+// The web service stand-in answers on a free loopback port; WSAPP_URL points the game at it.
+public class LoginTests : IDisposable
+{
+	const string Ali = "{\"id\":1,\"isim\":\"Ali Y\\u0131lmaz\",\"eposta\":\"ali@ornek.tr\"}";
+	const string WrongLogin = "Hatalı giriş! Şifrenizi unuttuysanız talep ediniz.";
+	readonly string _data = Play.NewDataFolder();
+	readonly WebService _service;
+	readonly HttpListener _listener;
+
+	public LoginTests()
+	{
+		_service = new WebService(Path.Combine(Play.NewDataFolder(), "store.json"), "YOUR_USC_CODE");
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		_listener = _service.Serve(port);
+		Environment.SetEnvironmentVariable("WSAPP_URL", "http://127.0.0.1:" + port + "/");
+		User.isLogin = false;
+	}
+
+	public void Dispose()
+	{
+		_listener.Close();
+		Environment.SetEnvironmentVariable("WSAPP_URL", null);
+		EngineHost.Reset();
+	}
+
+	string Ask(string action, string eposta, string pwd)
+	{
+		return _service.Answer(new Dictionary<string, string> { { "__action", action }, { "usc", "YOUR_USC_CODE" }, { "isim", "Ali Yılmaz" }, { "eposta", eposta }, { "pwd", pwd } });
+	}
+
+	// Init runs first and sends the player to the login scene, as it does when not testing.
+	void StartLogin()
+	{
+		Play.Start("_init", _data);
+		EngineHost.LoadScene("_menuLogin");
+		EngineHost.Advance(1);
+	}
+
+	void Login(string eposta, string pwd)
+	{
+		BitHost.Type("log_eposta", eposta);
+		BitHost.Type("log_sifre", pwd);
+		Assert.True(BitHost.Click("btn_giris"));
+		EngineHost.Advance(2);
+	}
+
+	[Fact]
+	public void ServiceRegistersAUserOncePerEmail()
+	{
+		Assert.Equal(Ali, Ask("app_register", " Ali@Ornek.TR", "gizli123"));
+		Assert.Equal("error", Ask("app_register", "ali@ornek.tr", "baska123"));
+	}
+
+	[Fact]
+	public void ServiceLogsInWithTheRightPassword()
+	{
+		Ask("app_register", "ali@ornek.tr", "gizli123");
+		Assert.Equal(Ali, Ask("app_login", "ALI@ornek.tr", "gizli123"));
+	}
+
+	[Fact]
+	public void ServiceRefusesAWrongPassword()
+	{
+		Ask("app_register", "ali@ornek.tr", "gizli123");
+		Assert.Equal("error", Ask("app_login", "ali@ornek.tr", "gizli124"));
+	}
+
+	[Fact]
+	public void RegisteringLogsTheNewUserInAndLoadsTheMenu()
+	{
+		StartLogin();
+		Assert.True(BitHost.Click("btn_kaydol"));
+		BitHost.Type("reg_isim", "Ali Yılmaz");
+		BitHost.Type("reg_eposta", "Ali@Ornek.tr");
+		BitHost.Type("reg_sifre", "gizli123");
+		Assert.True(BitHost.Click("btn_bitir"));
+		EngineHost.Advance(2);
+		Assert.Equal("MAIN MENU", BitHost.Find("title").Text);
+		Assert.True(User.isLogin);
+		Assert.Equal(1, User.id);
+		Assert.Equal("Ali Yılmaz", User.isim);
+		Assert.Equal("ali@ornek.tr^gizli123", File.ReadAllText(Path.Combine(_data, "wmusr.dat")).Trim());
+	}
+
+	[Fact]
+	public void ALoginLoadsTheMenuAndTheNextStartFillsTheForm()
+	{
+		Ask("app_register", "ali@ornek.tr", "gizli123");
+		StartLogin();
+		Login("ali@ornek.tr", "gizli123");
+		Assert.Equal("MAIN MENU", BitHost.Find("title").Text);
+		StartLogin();
+		Assert.Equal("ali@ornek.tr", BitHost.Find("log_eposta").Text);
+		Assert.Equal("gizli123", BitHost.Find("log_sifre").Text);
+	}
+
+	[Fact]
+	public void AWrongPasswordShowsTheWrongLoginLine()
+	{
+		Ask("app_register", "ali@ornek.tr", "gizli123");
+		StartLogin();
+		Login("ali@ornek.tr", "gizli124");
+		Assert.Equal(WrongLogin, BitHost.Find("info1").Text);
+		Assert.Equal("", BitHost.Find("log_sifre").Text);
+		Assert.False(User.isLogin);
+	}
+
+	[Fact]
+	public void ATooShortEntryIsRefusedWithoutAsking()
+	{
+		_listener.Close();
+		StartLogin();
+		Login("a@b", "gizli123");
+		Assert.Equal("Hatalı giriş!", BitHost.Find("info1").Text);
+	}
+
+	[Fact]
+	public void AStoppedServiceShowsTheConnectionErrorLine()
+	{
+		_listener.Close();
+		StartLogin();
+		Login("ali@ornek.tr", "gizli123");
+		Assert.StartsWith("Bağlantı hatası!", BitHost.Find("info1").Text);
+	}
+}
