@@ -127,6 +127,13 @@ public class DutyManager
             }
         }
 
+        // kayan oyuncu topun sahibi rakibe ulasirsa hakem bir kez karar verir...
+        if (_sliderPlayer != null && _sliderPlayer.isJumpAndBallControlling && team.isBallOwnerRival && _sliderPlayer.Distance(ball.owner) < 1.5f)
+        {
+            system.CheckFoulEvent(_sliderPlayer, ball.owner);
+            _sliderPlayer = null;
+        }
+
         // topa kaydir
         if (team.isBallOwnerRival && ball.isUnowned && ball.owner.pd.areaLevel < 3 && ball.speed > 10.0f && ball.height < 1.5f)
         {

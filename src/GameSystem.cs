@@ -814,8 +814,8 @@ public class GameSystem
 		
 		if (res)
 		{
-			// Weights p1, p2, p3 for the card draw. A yellow already held shifts 10 from p2 to p1,
-			// and more than two fouls or a counter-attack shift 40 from p1 to p2.
+			// Card weights p1 (none), p2 (yellow, or red for a held yellow), p3 (red). A held yellow
+			// shifts 10 from p2 to p1; more than two fouls or a counter-attack shift 40 from p1 to p2.
 			int p1 =0;
 			int p2 = 0;
 			int p3 = 0;
@@ -859,6 +859,8 @@ public class GameSystem
 			probs.Add (p3);
 			
 			prob = Geom.CalcProbability (probs);
+			if (prob == 1) _lastEvent.cardState = foulOwner.stats.card == CardState.yellow ? CardState.yellowToRed : CardState.yellow;
+			else if (prob == 2) _lastEvent.cardState = CardState.red;
 		}
 
 
@@ -906,8 +908,8 @@ public class GameSystem
 			{
 				
 				
-				// Injury weights 75, 24/step, 12/step, 6/step. Step 2 halves the injury weights,
-				// but players with more than 20 matches use step 1.
+				// Weights 75 (none), 24/step (mild), 12/step and 6/step (normal). Step 2 halves the
+				// injury weights, but players with more than 20 matches use step 1.
 				int step = 2;
 				if(affected.data.stats.matchCount > 20)
 				{
@@ -922,8 +924,7 @@ public class GameSystem
 				probs.Add (6 / step);
 				prob = Geom.CalcProbability (probs);
 				
-				DisabilityState ds = DisabilityState.none;
-				// ds starts as none here, so this branch is not reached as written.
+				DisabilityState ds = prob < 1 ? DisabilityState.none : (prob == 1 ? DisabilityState.mild : DisabilityState.normal);
 				if (affected.stats.disability == DisabilityState.mild && ds == DisabilityState.mild)
 				{
 					ds = DisabilityState.normal;

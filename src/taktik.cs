@@ -325,6 +325,7 @@ public class Taktik : BaseGUIMenu
 
                         p.obj.position2d = pos;
                         p.obj.stats.inMinute = Game.system.minute;
+                        Debug.Log("DBG pos " + pos + " coord " + p.obj.tactic.coord + " now " + p.obj.position2d + " state " + Game.system.state);
 
                         GameObject go = Instantiate(playerTargetHandlerPref) as GameObject;
                         PlayerTargetHandler handler = go.GetComponent<PlayerTargetHandler>();

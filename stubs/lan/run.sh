@@ -4,8 +4,9 @@
 # namespace's address, one player in each with its own --data folder and input script. Prints both
 # outputs, then removes what it made. Needs root.
 # usage: stubs/lan/run.sh [SCRIPT_A SCRIPT_B]   (default: stubs/lan/a.txt, stubs/lan/b.txt)
-# In the input scripts a line "# sleep N" pauses the feed for N real seconds (the player skips it as
-# a comment): the players run on their own virtual clocks, so the scripts meet in real time.
+# The players run on their own virtual clocks, so the input scripts meet through lines the player
+# skips as comments: "# sync" (both players done with all before it), "# sleep N" (N real seconds),
+# "# sockets" (that namespace's sockets on ports 4420-4425 into its output).
 set -u
 here=$(cd "$(dirname "$0")" && pwd)
 root=$(cd "$here/../.." && pwd)
@@ -54,11 +55,30 @@ for i in 0 1; do
 	ip -n "${ns[$i]}" link set lo up
 done
 
-# Writes the script's lines to the player, pausing at "# sleep N".
+# Waits until the condition holds; gives up after the time limit.
+until_true() {
+	local t=0
+	until eval "$1"; do sleep 0.1; t=$((t + 1)); [ $t -gt $((limit * 10)) ] && return 1; done
+}
+
+# Writes the script's lines to player $2. "# sleep N" pauses the feed. "# sync" sends "wait 0",
+# waits until the player has echoed it (all commands before it done, the player idle), then until
+# the other player's feed is at the same sync too. "# sockets" adds the TCP sockets of ports
+# 4420-4425 in that player's namespace to its output.
 feed() {
+	local syncs=0 marks=0 out="$work/out$2" other
 	while IFS= read -r line || [ -n "$line" ]; do
 		case "$line" in
 			"# sleep "*) sleep "${line#\# sleep }" ;;
+			"# sync")
+				syncs=$((syncs + 1)); marks=$((marks + 1))
+				printf 'wait 0\n'
+				until_true '[ $(grep -c "^> wait 0$" "$out") -ge $marks ]'
+				touch "$work/sync$2.$syncs"
+				other="$work/sync$((1 - $2)).$syncs"
+				until_true '[ -e "$other" ]' ;;
+			"wait 0") marks=$((marks + 1)) ;;
+			"# sockets"*) { echo "[sockets in ${ns[$2]}]"; ip netns exec "${ns[$2]}" ss -tan | grep -E ':442[0-5]( |$)'; } >> "$out" ;;
 		esac
 		printf '%s\n' "$line"
 	done < "$1"
@@ -69,10 +89,11 @@ feeders=()
 for i in 0 1; do
 	mkdir -p "$work/data$i"
 	mkfifo "$work/in$i"
+	: > "$work/out$i"
 	DOTNET_CLI_TELEMETRY_OPTOUT=1 timeout "$limit" ip netns exec "${ns[$i]}" \
-		dotnet "$dll" --data "$work/data$i" < "$work/in$i" > "$work/out$i" 2>&1 &
+		dotnet "$dll" --data "$work/data$i" < "$work/in$i" >> "$work/out$i" 2>&1 &
 	pids+=($!)
-	feed "${scripts[$i]}" > "$work/in$i" &
+	feed "${scripts[$i]}" $i > "$work/in$i" &
 	feeders+=($!)
 done
 wait "${feeders[@]}"
@@ -90,5 +111,6 @@ pids=()
 
 for i in 0 1; do
 	echo "===== player $((i + 1)) (${ns[$i]}, ${ips[$i]}, $(basename "${scripts[$i]}")) ====="
-	grep -v '^ip : ' "$work/out$i"
+	grep -v -e '^ip : ' -e '^> wait 0$' "$work/out$i"
+	echo "($(grep -c '^ip : ' "$work/out$i") scan lines \"ip : ADDRESS\" and the sync marks \"> wait 0\" left out)"
 done
