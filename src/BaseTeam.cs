@@ -100,7 +100,7 @@ public class BaseTeam
     // ---------------------------------
     // Week properties
     // ---------------------------------
-    public TeamTactics tactics { get { return _tactics; } }
+    public TeamTactics tactics { get { return _tactics; } set { _tactics = value; } }
     public TeamStats stats { get { return _stats; } }
     public TeamZones zone { get { return _zone; } }
     public TeamZones rivalZone { get { return _rivalTeam.zone; } }

@@ -396,8 +396,8 @@ public class GKController {
 				ball.position = player.ballControl.handObj.position;
 			} else {
 				// Otherwise the ball is sent, as a random shot, toward a point 5 units ahead along
-				// the average of the keeper's direction, the shot direction and the x axis.
-				Vector2 d1 = (player.goDirection + ball.shotInf.shotDirection + Vector2.right) / 3;
+				// the average of the keeper's direction, the shot direction and the team's front.
+				Vector2 d1 = (player.goDirection + ball.shotInf.shotDirection + team.vector.front) / 3;
 				Vector2 p1 = ball.position2d + (Geom.Normalize (d1) * 5.0f);
 
 				ball.shotInf.shotType = ShotType.randomShot;

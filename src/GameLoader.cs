@@ -386,6 +386,8 @@ public class GameLoader : MonoBehaviour
             InitializeTeam(Game.awayTeam, User.GetAcePlayers());
         }
 
+        Game.myTeam.tactics = User.tactics;
+        Game.rivalTeam.tactics = Rival.tactics;
         Game.myTeam.useAnalysisLoop = false;
         Game.rivalTeam.useAnalysisLoop = false;
 

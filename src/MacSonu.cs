@@ -81,6 +81,7 @@ public class MacSonu : BaseGUIMenu
 		control.FindControl("btn next").FindControl("text").Text = nextDurum;
 
         MacIst.current.UpdateData(true);
+        OyuncuAnaliz.current.UpdateData(true);
 
         // The flag is cleared only after the checks above, so only the first show after a replay
         // skips the ad.

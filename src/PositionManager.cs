@@ -18,12 +18,10 @@ public class PressData
     public Radar area;
 }
 
-/// <summary>
-/// Per-team positional model. The defensive level areas and the wing strips come from the scene in
-/// team 1's frame (level 0 next to the goal being attacked, "left" on the team's left) and turn with
-/// the team. Loop fills each player's position data, the team shape (syncCoord), the defence and
-/// forward lines and the ball's goal distances, and samples the players' analysis.
-/// </summary>
+// Per-team positional model. The level areas and wing strips come from the scene in team 1's frame
+// (level 0 next to the goal being attacked, "left" on the team's left) and turn with the team. Loop
+// fills each player's position data, the team shape (syncCoord), the defence and forward lines and
+// the play point's goal distances, and samples the players' analysis.
 public class PositionManager
 {
     // Wing strips in the order GameLoader adds them; their level is the wingLevel, 0 in the middle.
@@ -136,11 +134,9 @@ public class PositionManager
         if (own) UpdateOffsideArea();
     }
 
-    /// <summary>
-    /// The offside band of this team's attack, in the shared system.offsideArea: from 2 behind the
-    /// rival goal line to the line of the second-last rival or of the ball, whichever is nearer the
-    /// rival goal, and never past the halfway line.
-    /// </summary>
+    // The offside band of this team's attack, in the shared system.offsideArea: from 2 behind the
+    // rival goal line to the line of the second-last rival or of the ball, whichever is nearer the
+    // rival goal, and never past the halfway line.
     public void UpdateOffsideArea()
     {
         Vector2 goal = _team.rivalZone.goalCentre;
@@ -167,8 +163,6 @@ public class PositionManager
         pd.goalXDist = Geom.XDistance(point, goal);
         pd.goalDirection = Geom.Normalize(goal - point);
 
-        // A point just off the pitch counts in the strip it left.
-        point = Geom.ApplyLimit(point, 54.9f, 32.4f);
         StaticArea2d area = Find(_areas, point);
         if (area != null) pd.areaLevel = area.level;
         area = Find(_wings, point);
@@ -189,10 +183,8 @@ public class PositionManager
         return null;
     }
 
-    /// <summary>
-    /// The line of a group across the pitch: from its leftmost to its rightmost player's sync
-    /// point; a group with nobody left lies on the given spot.
-    /// </summary>
+    // The line of a group across the pitch: from its leftmost to its rightmost player's sync
+    // point; a group with nobody left lies on the given spot.
     Segment MakeLine(MainPos pos, Vector2 spot)
     {
         Segment line = new Segment(spot, spot);

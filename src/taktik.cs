@@ -324,8 +324,9 @@ public class Taktik : BaseGUIMenu
                             pos = Geom.RotatePoint(pos, Vector2.zero, 180f);
 
                         p.obj.position2d = pos;
+                        // Game.Resume puts each player back where Pause found him; a substitute had no place then.
+                        p.obj.OnStartReplay();
                         p.obj.stats.inMinute = Game.system.minute;
-                        Debug.Log("DBG pos " + pos + " coord " + p.obj.tactic.coord + " now " + p.obj.position2d + " state " + Game.system.state);
 
                         GameObject go = Instantiate(playerTargetHandlerPref) as GameObject;
                         PlayerTargetHandler handler = go.GetComponent<PlayerTargetHandler>();

@@ -15,6 +15,7 @@ namespace UnityEngine
 		public float mass { get; set; }
 		public float drag { get; set; }
 		public float angularDrag { get; set; }
+		const float Bounce = 0.3f, RollStop = 1f, RollDrag = 0.6f;
 		Vector3 force, torque;
 		bool grounded;
 		public Rigidbody() { useGravity = true; mass = 1; angularDrag = 0.05f; }
@@ -51,7 +52,11 @@ namespace UnityEngine
 				p.y = r;
 				hit = !grounded;
 				grounded = true;
-				if (v.y < 0) { v.y = -v.y * 0.5f; if (v.y < 0.5f) v.y = 0; }
+				if (v.y < 0) { v.y = -v.y * Bounce; if (v.y < 0.5f) v.y = 0; }
+				// A body resting on the ground rolls: grass slows it by RollStop + RollDrag * speed.
+				Vector3 h = new Vector3(v.x, 0, v.z);
+				float hs = h.magnitude, slow = (RollStop + RollDrag * hs) * dt;
+				if (v.y == 0 && hs > 0) { h = hs > slow ? h * (1 - slow / hs) : Vector3.zero; v.x = h.x; v.z = h.z; }
 			}
 			velocity = v;
 			angularVelocity = w;

@@ -313,10 +313,11 @@ public static partial class Scenes
 		Zone(ga, "target area", -L, -boxW, -box, boxW);
 		Zone(ga, "out area", -far, -side, -L, side);
 
+		// Eight strips across the pitch, level 0 at the goal the team attacks (x = +55) and level 7 at its own.
 		var da = gl.defensiveAreas = K.Go("defensiveAreas", help).transform;
 		for (int i = 0; i < 8; i++)
 		{
-			float x0 = i == 0 ? -far : -L + i * 2 * L / 8f, x1 = i == 7 ? far : -L + (i + 1) * 2 * L / 8f;
+			float x0 = i == 7 ? -far : L - (i + 1) * 2 * L / 8f, x1 = i == 0 ? far : L - i * 2 * L / 8f;
 			Zone(da, "level " + i, x0, -side, x1, side);
 		}
 

@@ -1,7 +1,7 @@
 // Stand-in of the Unity player's scenes: the menu scene (`_menu1`, also loaded as `_loadMatch`).
 // The menu stage holds the Menu frame with every generation-B screen inside it; the tactics stage
-// (hidden until a match opens it) holds the board (TacticsEditor), Taktik with TeamTacticsEditor,
-// and Oyuncular, so it outlives the menu stage that GameLoader destroys at kick-off.
+// (hidden until a match opens it) holds Taktik's tabs (the board with TacticsEditor, TeamTacticsEditor)
+// beside the list that Taktik and Oyuncular share, so it outlives the menu stage GameLoader destroys.
 using System.Collections.Generic;
 using Bitverse.Unity.Gui;
 using UnityEngine;
@@ -196,7 +196,7 @@ public static partial class Scenes
 
 	static void Board(Component parent, out TacticsEditor editor)
 	{
-		var board = K.Ctl<BitGroup>(parent, "tactics board", null, 0, 60, 320, 460);
+		var board = K.Ctl<BitGroup>(parent, "tactics board", null, 0, 0, 320, 460);
 		editor = board.gameObject.AddComponent<TacticsEditor>();
 		editor.testNumber = K.Lbl(board, "testNumber", "");
 		// Area at (10, 25): WorldToEditorPos then maps back onto the same board coordinates.
@@ -252,10 +252,12 @@ public static partial class Scenes
 
 	static void TacticsStage(BitStage stage)
 	{
+		// The tabs (board, instructions) sit beside Taktik's list, so a taker is picked by button then row,
+		// and Oyuncular's rows still reach the board.
+		var tabs = K.Ctl<BitTabbedPane2>(stage, "tabbed", null, 0, 60, 320, 460);
 		TacticsEditor editor;
-		Board(stage, out editor);
-
-		// The tab bar sits beside Taktik and Oyuncular, so it stays usable while either one is shown.
+		Board(tabs, out editor);
+		TeamTactics(tabs);
 		var bar = K.Ctl<BitGroup>(stage, "tactics bar", null, 330, 10, 620, 44);
 		var tk = K.Ctl<BitWindow>(stage, "taktik", null, 330, 60, 620, 560).gameObject.AddComponent<Taktik>();
 		tk.btn_dizilis = K.Btn(bar, "btn_dizilis", "DİZİLİŞ", 0, 0, 140, 36);
@@ -268,11 +270,8 @@ public static partial class Scenes
 			b.activeImage = K.Tex(b.name + " active");
 		}
 		K.Btn(tk, "btn_save", "Kaydet", 480, 510, 140, 44);
-		var tabs = tk.tabbed = K.Ctl<BitTabbedPane2>(tk, "tabbed", null, 0, 0, 620, 500);
-		var tab1 = K.Ctl<BitGroup>(tabs, "Tab1", null, 0, 0, 620, 460);
-		tk.grid = K.Grid(tab1, "grid", 0, 0, 620, 460, null, "*forma", "adi", "pozisyonlar", "taktik_poz", "*durum");
-		var tab2 = K.Ctl<BitGroup>(tabs, "Tab2", null, 0, 0, 620, 460);
-		TeamTactics(tab2);
+		tk.tabbed = tabs;
+		tk.grid = K.Grid(tk, "grid", 0, 0, 620, 500, null, "*forma", "adi", "pozisyonlar", "taktik_poz", "*durum");
 		tk.moveIcon = K.Pic(tk, "moveIcon", 0, 0, 24, 24);
 		tk.activeRowColor = new Color(1f, 1f, 0f, 0.4f);
 		tk.icons = K.Texs("ycard", "rcard", "disability");
@@ -288,19 +287,19 @@ public static partial class Scenes
 
 	static void TeamTactics(Component tab)
 	{
-		var p = K.Ctl<BitGroup>(tab, "team tactics", null, 0, 0, 620, 460);
+		var p = K.Ctl<BitGroup>(tab, "team tactics", null, 0, 0, 320, 460);
 		p.gameObject.AddComponent<TeamTacticsEditor>();
 		string[] sliders = { "mentality", "defenceLine", "converge", "passDirection", "passDistance", "tempo", "press", "freekickDistance" };
 		for (int i = 0; i < sliders.Length; i++)
 		{
-			K.Ctl<BitHorizontalSlider>(p, sliders[i] + " slider", null, 10, 10 + i * 36, 300, 24);
-			K.Lbl(p, sliders[i] + " label", "", 320, 10 + i * 36, 200, 24);
+			K.Ctl<BitHorizontalSlider>(p, sliders[i] + " slider", null, 10, 10 + i * 34, 180, 24);
+			K.Lbl(p, sliders[i] + " label", "", 195, 10 + i * 34, 120, 24);
 		}
 		string[] toggles = { "useCounterAttack", "useForwardPassing", "useLongTanc", "useShortCorner", "useLongGoalShot", "useOffsideTactic", "useMouseControl" };
 		for (int i = 0; i < toggles.Length; i++)
-			K.Ctl<BitToggle>(p, toggles[i], toggles[i], 10 + (i % 2) * 300, 310 + (i / 2) * 30, 290, 24);
-		K.Btn(p, "btn_penaltici", "?", 10, 420, 200, 30);
-		K.Btn(p, "btn_frikikci", "?", 320, 420, 200, 30);
+			K.Ctl<BitToggle>(p, toggles[i], toggles[i], 10 + (i % 2) * 155, 285 + (i / 2) * 28, 150, 24);
+		K.Btn(p, "btn_penaltici", "?", 10, 410, 145, 30);
+		K.Btn(p, "btn_frikikci", "?", 165, 410, 145, 30);
 	}
 
 	static void Players(BitStage stage)

@@ -112,5 +112,5 @@ pids=()
 for i in 0 1; do
 	echo "===== player $((i + 1)) (${ns[$i]}, ${ips[$i]}, $(basename "${scripts[$i]}")) ====="
 	grep -v -e '^ip : ' -e '^> wait 0$' "$work/out$i"
-	echo "($(grep -c '^ip : ' "$work/out$i") scan lines \"ip : ADDRESS\" and the sync marks \"> wait 0\" left out)"
+	echo "(left out: the sync marks \"> wait 0\" and $(grep -c '^ip : ' "$work/out$i") scan lines \"ip : ADDRESS\")"
 done

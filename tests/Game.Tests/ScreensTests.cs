@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using Bitverse.Unity.Gui;
+using UnityEngine;
+using Xunit;
+
+// A quick match as the player starts it on a PC (keyboard, debug keys): main menu, Quick match,
+// Brazil v Argentina, formation, Play.
+static class QuickMatch
+{
+	public static void Start(int seed = 2)
+	{
+		EngineHost.platform = RuntimePlatform.WindowsEditor;
+		Play.Start("_init", Play.NewDataFolder(), 2f, seed);
+		foreach (string name in new[] { "btn_quick", "Brazil", "Argentina#1", "btn_next", "btn_play" }) Click(name, 2f);
+		Until(() => Game.system != null && Game.system.isGameContinue, 20f);
+	}
+
+	public static void Click(string name, float wait = 0.5f)
+	{
+		Assert.True(BitHost.Click(name), name);
+		EngineHost.Advance(wait);
+	}
+
+	public static void Key(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		EngineHost.Step();
+		Input.SetKey(key, false);
+	}
+
+	// Set pieces may still stall (the taker stops short of his spot): after 5 s one goes on as the
+	// debug key C does.
+	public static void Until(Func<bool> done, float seconds)
+	{
+		for (float t = 0, stall = 0; !done(); t += Time.deltaTime)
+		{
+			Assert.True(t < seconds, "timed out");
+			GameState s = Game.system != null ? Game.system.state : GameState.Continue;
+			stall = s == GameState.Freekick || s == GameState.Corner || s == GameState.Out || s == GameState.Tanc || s == GameState.Penalty ? stall + Time.deltaTime : 0;
+			if (stall > 5f) Game.system.GameContinue();
+			EngineHost.Step();
+		}
+	}
+
+	public static string Text(string name)
+	{
+		return BitHost.Find(name).Text;
+	}
+
+	public static void Clear()
+	{
+		Settings.control = ControlType.user;
+		Settings.cameraView = CameraView.near;
+		Settings.engine = EngineMode.d3;
+		Game.mode = GameMode.none;
+		Game.startGame = false;
+		EngineHost.platform = RuntimePlatform.LinuxPlayer;
+	}
+}
+
+public class ScreensTests : IDisposable
+{
+	public void Dispose() { QuickMatch.Clear(); }
+
+	[Fact]
+	public void HalfTimeShowsTheHalfAndNextPlaysTheSecondHalfFromTheOtherSide()
+	{
+		QuickMatch.Start();
+		GD homeSide = Game.homeTeam.direction;
+		EngineHost.Advance(3f);
+		QuickMatch.Key(KeyCode.H);
+		QuickMatch.Until(() => MacSonu.current.control.Visible, 40f);
+		Assert.Equal(GameState.HalfTime, Game.system.state);
+		Assert.True(Game.isPause);
+		Assert.Equal("HALF TIME", QuickMatch.Text("mac_durum"));
+		Assert.Equal("SECOND HALF", QuickMatch.Text("btn next/text"));
+
+		QuickMatch.Click("btn next");
+		Assert.Equal(GameState.Centre, Game.system.state);
+		QuickMatch.Click("btn_ayarlar");
+		Assert.False(Stage.settings.Visible);
+		Assert.False(Game.isPause);
+		Assert.Equal(2, Game.system.period);
+		Assert.NotEqual(homeSide, Game.homeTeam.direction);
+		Assert.True(OyunUstMenu.current.control.Visible);
+		QuickMatch.Until(() => Game.system.isGameContinue, 20f);
+		EngineHost.Advance(2f);
+		Assert.StartsWith("45:", QuickMatch.Text("time"));
+	}
+
+	[Fact]
+	public void TheSettingsWindowPausesSwitchesCameraAndControlAndResumes()
+	{
+		QuickMatch.Start();
+		EngineHost.Advance(2f);
+		QuickMatch.Click("btn_ayarlar", 1.5f);
+		Assert.True(Game.isPause);
+		Vector3 ball = Game.ball.position;
+		EngineHost.Advance(2f);
+		Assert.Equal(ball, Game.ball.position);
+
+		QuickMatch.Click("btn_n2");
+		Assert.Equal(new object[] { CameraView.wide, 45f, new Vector3(0, 30, -40) }, new object[] { Settings.cameraView, Cam.game.fieldOfView, Cam.game.transform.localPosition });
+		QuickMatch.Click("btn_n2");
+		Assert.Equal(new Vector3(0, 44, -38), Cam.game.transform.localPosition);
+		QuickMatch.Click("btn_b1");
+		Assert.Equal(ControlType.automatic, Settings.control);
+
+		QuickMatch.Click("btn_devam", 1.5f);
+		Assert.False(Game.isPause);
+		Assert.True(Stage.game.Visible);
+		Assert.Equal(new object[] { CameraView.top, 45f }, new object[] { Settings.cameraView, Cam.game.fieldOfView });
+		EngineHost.Advance(1f);
+		Assert.NotEqual(ball, Game.ball.position);
+	}
+}
