@@ -1,12 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// One player's match analysis, fed by his team's PositionManager.Loop during live play: the
-/// distance he ran, the time he dribbled, and every period seconds of open play a point of where he
-/// stood, kept per half and per state (dribbling, our ball, their ball). The points are stored in
-/// the team's own frame (attacking +x), as on the tactics board.
-/// </summary>
+// One player's match analysis, fed by his team's PositionManager.Loop during live play: the distance
+// he ran, the time he dribbled, and every period seconds of open play a point of where he stood, kept
+// per half and per state (dribbling, our ball, their ball), in the team's own frame (attacking +x).
 public class AnalysisManager
 {
     BasePlayer _player;
@@ -60,9 +57,7 @@ public class AnalysisManager
         half[state].Add(position);
     }
 
-    /// <summary>
-    /// A copy: the caller may clear it.
-    /// </summary>
+    // A copy: the caller may clear it.
     public List<Vector2> GetPoints(PointState state, int half)
     {
         List<Vector2> points;

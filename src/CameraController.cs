@@ -93,6 +93,8 @@ public class CameraController : MonoBehaviour {
 			Cam.game.transform.localPosition = new Vector3 (0f, 18f, -32f);
 			Cam.game.transform.localEulerAngles = new Vector3 (27f, 0f, 0f);
 		}
+		// A view chosen while paused keeps its lens when Resume puts the saved pose back.
+		_rec.oldDistance = Cam.game.fieldOfView;
 	}
 
 	public void OnStartReplay()

@@ -98,6 +98,7 @@ public class OyuncuAnaliz : BaseGUIMenu
 		GetControl("takim_ad").Text = Game.myTeam.data.ad.ToUpper();
 		// Assumes the grid has at least one row; an empty squad would throw here. Selecting row 0
 		// also builds the heat points for that player.
+		_selPlayer = null;
 		Row_MouseClick(grid_players.rows[0], default(MouseEventArgs));
 		// Resets the pitch area to the score view each time the data is reloaded, whichever view
 		// was active before.
@@ -307,9 +308,7 @@ public class OyuncuAnaliz : BaseGUIMenu
 	
 	private void ShowPlayerStat(BasePlayer p)
 	{
-		// Clicking the already selected player skips the rebuild. Because _selPlayer survives
-		// reloads, OnUpdateData selecting the same first player again does not refresh its points
-		// or texts.
+		// Clicking the already selected player skips the rebuild.
 		if (_selPlayer == p) return;
 		_selPlayer = p;
 		

@@ -250,7 +250,7 @@ public class PassingCommands
             {
                 foreach (BasePlayer target in team.friends)
                 {
-                    if ((target != own) && (target != team.goalkeeper) && (target.tactic.wing != Wings.NULL))
+                    if ((target != own) && (target != team.goalkeeper) && (target.tactic.wing != Wings.middle))
                     {
                         PassData data = new PassData(target);
                         BuildPassData(ref data);
@@ -263,7 +263,7 @@ public class PassingCommands
             {
                 foreach (BasePlayer target in team.friends)
                 {
-                    if ((target != own) && (target != team.goalkeeper) && (target.tactic.wing == Wings.NULL))
+                    if ((target != own) && (target != team.goalkeeper) && (target.tactic.wing == Wings.middle))
                     {
                         PassData data = new PassData(target);
                         BuildPassData(ref data);
@@ -339,7 +339,7 @@ public class PassingCommands
                 {
                     isSelect = false;
                 }
-                else if ((own.tactic.wing != Wings.NULL) && (targetWing != Wings.NULL) && (own.tactic.wing != targetWing))
+                else if ((own.tactic.wing != Wings.middle) && (targetWing != Wings.middle) && (own.tactic.wing != targetWing))
                 {
                     isSelect = false;
                 }

@@ -35,7 +35,7 @@ public class PlayerCommands : BasePlayerCommands
     {
     }
 
-    // True while the set-piece taker of an automatic-control user waits for the click that StartRunAndShot brings.
+    // True while the set-piece taker of an automatic-control user waits (3 s) for the click that StartRunAndShot brings.
     public bool waitingUserKey { get { return _waitingUserKey; } }
 
     #region Loop
@@ -460,8 +460,12 @@ public class PlayerCommands : BasePlayerCommands
         Face(duty == SysDutys.useTanc ? zone.centreSpot : ball.position2d);
 
         if (IsKickState() && (team.isUserControlActive() || team.isNetworkControlActive())) UserKeyLoop();
-        else if (IsKickState() && team == Game.myTeam && Settings.isAutomaticControl) _waitingUserKey = true;
-        else if (Time.time > _readyTime && (Time.time > _readyTime + 4f || Settled())) AISetPiece(duty);
+        else
+        {
+            // otomatik kontrolde kullanicinin tiklamasi 3 sn beklenir, sonra oyuncu kendisi vurur...
+            _waitingUserKey = IsKickState() && team == Game.myTeam && Settings.isAutomaticControl;
+            if (Time.time > _readyTime + (_waitingUserKey ? 3f : 4f) || (Time.time > _readyTime && !_waitingUserKey && Settled())) AISetPiece(duty);
+        }
     }
 
     // The key the human charges at the restart (UIController.ShotLoop) is taken when released.
@@ -521,13 +525,9 @@ public class PlayerCommands : BasePlayerCommands
                 if (!team.tactics.useShortCorner || !ShortPass(15f)) RandomAirPassing(box, 1, 5, true);
                 return;
             case SysDutys.useTanc:
-                if (team.tactics.useLongTanc && distance < 30f)
-                {
-                    RandomAirPassing(box, 1, 4, true);
-                    return;
-                }
-                if (ShortPass(20f)) return;
-                break;
+                if (team.tactics.useLongTanc && distance < 30f) RandomAirPassing(box, 1, 4, true);
+                else if (!ShortPass(20f)) RandomAirPassing(pos + vector.front * 15f, 1, 4, true);
+                return;
             case SysDutys.useOut:
                 if (!team.tactics.useLongGoalShot && ShortPass(25f)) return;
                 RandomAirPassing(pos + vector.front * 45f, 2, 8, true);
@@ -772,7 +772,7 @@ public class PlayerCommands : BasePlayerCommands
             }
             else if (ball.isLastShotPass && shotInf.shotOwner == prev && shotInf.lastTouch == prev)
             {
-                team.stats.AddSuccessfulPass(own);
+                team.stats.AddSuccessfulPass(prev);
             }
         }
 

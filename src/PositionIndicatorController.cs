@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Keeps the goals and goal chances of the match in order and replays one of them from the record:
-/// five seconds before the event to two seconds after it.
-/// </summary>
+// Keeps the goals and goal chances of the match in order and replays one of them from the record:
+// five seconds before the event to two seconds after it.
 public class PositionIndicatorController : MonoBehaviour
 {
 	public static PositionIndicatorController current;
@@ -34,10 +32,8 @@ public class PositionIndicatorController : MonoBehaviour
 		return _events;
 	}
 
-	/// <summary>
-	/// A single replay is not started over a running one; the replay browser (single false) moves
-	/// the running replay on to the chosen event.
-	/// </summary>
+	// A single replay is not started over a running one; the replay browser (single false) moves the
+	// running replay on to the chosen event.
 	public void Play(EventInfo e, float step, bool single)
 	{
 		if (single && Game.system.recorder.isReplay) return;

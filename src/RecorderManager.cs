@@ -1,13 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Records every registered object once per simulation step (RecLoop) and plays a stretch of that
-/// record back. recPosition/time are the frame and recorded time the next RecLoop writes, which is
-/// what EventInfo.eventFrame/eventTime keep. In a replay each key stays on screen for step seconds
-/// (0.02 is real speed); PlayLoop(false) holds the frame while the replay clock runs on, and the
-/// replay stops by itself once its duration is played.
-/// </summary>
+// Records every registered object once per simulation step and plays a stretch of the record back.
+// recPosition/time are the frame and time the next RecLoop writes (EventInfo.eventFrame/eventTime).
+// In a replay each key stays step seconds (0.02 is real speed); PlayLoop(false) holds the frame
+// while the replay clock runs on, and the replay stops by itself once its duration is played.
 public class RecorderManager
 {
 	List<TransformRecorder> _recorders = new List<TransformRecorder>();
@@ -44,9 +41,7 @@ public class RecorderManager
 		_time += Time.deltaTime;
 	}
 
-	/// <summary>
-	/// A call during a replay moves it to the new stretch without saving poses again.
-	/// </summary>
+	// A call during a replay moves it to the new stretch without saving poses again.
 	public void StartReplay(float startTime, float duration, float step, EventInfo e)
 	{
 		if (_recPosition == 0) return;

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// One recorded pose of a replayed object: players keep their animation frame, the ball its glow
-/// state and the camera its field of view (in distance).
-/// </summary>
+// One recorded pose: players keep their animation frame, the ball its glow and the camera its field
+// of view (in distance).
 public class TransformKeyFrame
 {
 	public Vector3 position;

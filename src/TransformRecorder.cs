@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Key frames of one object (ball, player or camera), one per RecorderManager frame from the frame
-/// it was first recorded in. The owner fills the callbacks and keeps its live state in the old*
-/// slots (OnStartReplay saves them, OnStopReplay and Game.Resume put them back).
-/// </summary>
+// Key frames of one object (ball, player or camera), one per RecorderManager frame from the frame it
+// was first recorded in. The owner fills the callbacks and keeps its live state in the old* slots
+// (OnStartReplay saves them, OnStopReplay and Game.Resume put them back).
 public class TransformRecorder
 {
 	List<TransformKeyFrame> _keys = new List<TransformKeyFrame>();
@@ -46,10 +44,8 @@ public class TransformRecorder
 		if (i >= 0 && i < _keys.Count) OnPlayKey(_keys[i]);
 	}
 
-	/// <summary>
-	/// While the game is paused Game.Pause already holds the live state in the old* slots, so the
-	/// paused pose is kept as a key and put back at the end instead.
-	/// </summary>
+	// While the game is paused Game.Pause already holds the live state in the old* slots, so the
+	// paused pose is kept as a key and put back at the end instead.
 	public void StartReplay(bool paused)
 	{
 		_isReplay = true;

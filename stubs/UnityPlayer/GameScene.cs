@@ -170,15 +170,14 @@ public static partial class Scenes
 		K.Pic(t1, "sel_star", 70, 26, 30, 30);
 		oa.grid1_info = K.Grid(t1, "grid1_info", 0, 60, 320, 100, null, "key", "value");
 		oa.grid2_info = K.Grid(t1, "grid2_info", 0, 170, 320, 130, null, "key", "value");
-		K.Ctl<BitGroup>(pane, "Tab2", null, 0, 0, 320, 420);
+		var t2 = K.Ctl<BitGroup>(pane, "Tab2", null, 0, 0, 320, 420);
 		K.Btn(oa, "btn_puan", "PUAN", 480, 310, 100, 30);
 		K.Btn(oa, "btn_pozisyon", "POZİSYON", 590, 310, 100, 30);
 		K.Btn(oa, "btn_kosu", "KOŞU", 700, 310, 100, 30);
 		string[] tg = { "tgl_goller", "tgl_sutlar", "tgl_topla", "tgl_ofansif", "tgl_defansif" };
 		for (int i = 0; i < tg.Length; i++) K.Ctl<BitToggle>(oa, tg[i], tg[i], 480 + (i % 3) * 105, 350 + (i / 3) * 30, 100, 26);
-		var area = oa.markerArea = K.Ctl<BitGroup>(oa, "markerArea", null, 0, 36, 470, 380);
-		area.Visible = false;
-		K.Ctl<BitGroup>(area, "canvas", null, 0, 0, 470, 380);
+		var area = oa.markerArea = K.Ctl<BitGroup>(t2, "markerArea", null, 0, 0, 320, 420);
+		K.Ctl<BitGroup>(area, "canvas", null, 0, 0, 320, 420);
 		oa.player = PositionMarker(area, "player");
 		var pm = PositionMarker(null, "position marker");
 		EngineHost.MakePrefab(pm.gameObject);

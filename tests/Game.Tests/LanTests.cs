@@ -5,8 +5,13 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class LanTests
+public class LanTests : IDisposable
 {
+    // The LAN screen sets these statics; other tests get them back.
+    readonly EngineMode _engine = Settings.engine;
+    readonly GameMode _mode = Game.mode;
+    public void Dispose() { Settings.engine = _engine; Game.mode = _mode; }
+
     [Fact]
     public void ASceneWithMoreThan22PlayersComesBackWhole()
     {
@@ -83,7 +88,6 @@ public class LanTests
         Assert.Equal(4, cols.Length);
         Assert.Equal(new[] { "1000", "alb", "d3" }, new[] { cols[1], cols[2], cols[3] });
         Assert.Equal(cols[0], Game.clientIp);
-        Game.mode = GameMode.none;
     }
 
     [Fact]
@@ -101,6 +105,6 @@ public class LanTests
                 new object[] { Game.network, Game.clientIp, Game.teamData1.id, Game.teamData2.id, Settings.engine });
             Assert.True(Game.server.active && Game.serverCmd.active && Game.port == 4422 && Game.serverCmd.port == 4425);
         }
-        finally { Game.ServerStop(); Game.mode = GameMode.none; }
+        finally { Game.ServerStop(); }
     }
 }

@@ -48,6 +48,11 @@ static class QuickMatch
 		return BitHost.Find(name).Text;
 	}
 
+	public static string Cell(GridController grid, string key, string column)
+	{
+		return grid.rows.First(r => r.value("key") == key).value(column);
+	}
+
 	public static void Clear()
 	{
 		Settings.control = ControlType.user;
@@ -113,5 +118,69 @@ public class ScreensTests : IDisposable
 		Assert.Equal(new object[] { CameraView.top, 45f }, new object[] { Settings.cameraView, Cam.game.fieldOfView });
 		EngineHost.Advance(1f);
 		Assert.NotEqual(ball, Game.ball.position);
+
+		QuickMatch.Click("btn_ayarlar", 1.5f);
+		QuickMatch.Click("btn_exit", 3f);
+		Assert.Equal("QUICK MATCH", QuickMatch.Text("title"));
+	}
+
+	[Fact]
+	public void FullTimeShowsThisMatchsStatisticsAndAnalysisAndNextGoesBackToTheQuickMatchScreen()
+	{
+		QuickMatch.Start();
+		BasePlayer fouler = Game.awayTeam.friends[6];
+		Game.system.CheckFoulEvent(fouler, Game.homeTeam.friends[6], true);
+		EngineHost.Advance(1f);
+		QuickMatch.Until(() => Game.system.isGameContinue, 20f);
+		EngineHost.Advance(3f);
+		QuickMatch.Key(KeyCode.X);
+		QuickMatch.Until(() => MacSonu.current.control.Visible, 40f);
+		Assert.Equal(new[] { "FULL TIME", "NEXT" }, new[] { QuickMatch.Text("mac_durum"), QuickMatch.Text("btn next/text") });
+		Assert.Equal(1, Game.awayTeam.stats.foul);
+		Assert.Equal("1", QuickMatch.Cell(MacIst.current.grid_mac_ist, "FOULS", "value2"));
+
+		QuickMatch.Click("tabControl/Tab2");
+		BasePlayer first = (BasePlayer)OyuncuAnaliz.current.grid_players.rows.First(r => r.rowIndex == 0).data;
+		Assert.Equal(Game.myTeam.friends[0], first);
+		Assert.True(first.analysis.GetRunDistance() > 0);
+		Assert.Equal(first.analysis.GetRunDistance() + " M", QuickMatch.Cell(OyuncuAnaliz.current.grid2_info, "Koşu Mesafesi", "value"));
+		Assert.Equal(first.stats.scoreAsText, QuickMatch.Text("sel_skor"));
+
+		QuickMatch.Click("btn next", 3f);
+		Assert.False(Game.startGame);
+		Assert.Equal("QUICK MATCH", QuickMatch.Text("title"));
+	}
+
+	[Fact]
+	public void AnalysisKeepsAPlayersPointsPerHalfInHisTeamsOwnFrame()
+	{
+		QuickMatch.Start();
+		EngineHost.Advance(8f);
+		QuickMatch.Key(KeyCode.H);
+		QuickMatch.Until(() => MacSonu.current.control.Visible, 40f);
+		BasePlayer home = Game.homeTeam.goalkeeper, away = Game.awayTeam.goalkeeper;
+		Assert.True(home.position.x < 0 && away.position.x > 0);
+		var first = Points(away, 1);
+		Assert.True(first.Count > 20);
+		Assert.All(Points(home, 1).Concat(first), v => Assert.True(v.x < -30f, v.ToString()));
+		Assert.Empty(Points(away, 2));
+		string run = QuickMatch.Cell(OyuncuAnaliz.current.grid2_info, "Koşu Mesafesi", "value");
+
+		QuickMatch.Click("btn next");
+		QuickMatch.Until(() => Game.system.isGameContinue, 20f);
+		EngineHost.Advance(8f);
+		QuickMatch.Key(KeyCode.X);
+		QuickMatch.Until(() => MacSonu.current.control.Visible, 40f);
+		Assert.True(away.position.x < 0);
+		Assert.Equal(first.Count, Points(away, 1).Count);
+		Assert.True(Points(away, 2).Count > 20);
+		Assert.All(Points(away, 2), v => Assert.True(v.x < -30f, v.ToString()));
+		Assert.Equal(home.analysis.GetRunDistance() + " M", QuickMatch.Cell(OyuncuAnaliz.current.grid2_info, "Koşu Mesafesi", "value"));
+		Assert.NotEqual(run, QuickMatch.Cell(OyuncuAnaliz.current.grid2_info, "Koşu Mesafesi", "value"));
+	}
+
+	static System.Collections.Generic.List<Vector2> Points(BasePlayer p, int half)
+	{
+		return p.analysis.GetPoints(PointState.offence, half).Concat(p.analysis.GetPoints(PointState.defence, half)).ToList();
 	}
 }
