@@ -100,6 +100,10 @@ static class Program
 				if (t.Count > 1) EngineHost.Advance(Num(t[1])); else EngineHost.Step();
 				press(false);
 				break;
+			case "mouse":
+				// Puts the mouse over the pitch point X Z as the match camera shows it; `key Mouse0` then clicks there.
+				Input.SetMousePosition(Cam.game.WorldToScreenPoint(new Vector3(Num(t[0]), 0, Num(t[1]))));
+				break;
 			case "wait":
 				EngineHost.Advance(Num(t[0]));
 				break;
