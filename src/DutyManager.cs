@@ -130,7 +130,6 @@ public class DutyManager
         // kayan oyuncu topun sahibi rakibe ulasirsa hakem bir kez karar verir...
         if (_sliderPlayer != null && _sliderPlayer.isJumpAndBallControlling && team.isBallOwnerRival && _sliderPlayer.Distance(ball.owner) < 1.5f)
         {
-            Debug.Log("PROBE slide");
             system.CheckFoulEvent(_sliderPlayer, ball.owner);
             _sliderPlayer = null;
         }
@@ -695,7 +694,6 @@ public class DutyManager
                     Vector2 point2 = player.position2d + (player.lookDirection2d * 3.0f);
                     player.MakeJumpAction(point2, Game.is3D ? Anim.kayma_1 : Anim.d2_kayma, 1.25f, false);
                     _sliderPlayer = player;
-                    Debug.Log("PROBE slider");
                     team.WriteLog("Topa Kaydı : " + player.data.per.name);
                     break;
                 }

@@ -651,7 +651,6 @@ public class GameSystem
 	{
 
 		passOwner.pm.UpdateOffsideArea ();
-		Debug.Log("PROBE offside? " + _state + " in=" + offsideArea.Contains (targetPlayer.position2d) + " t" + passOwner.team.id + " tx=" + targetPlayer.position2d.x + " line=" + offsideArea.stop.x + " goal=" + offsideArea.start.x + " ball=" + ball.position2d.x);
 
 
 		if (_state == GameState.Continue && offsideArea.Contains (targetPlayer.position2d))
@@ -693,7 +692,6 @@ public class GameSystem
 	/// </summary>
 	public void CheckFoulEvent (BasePlayer foulOwner,BasePlayer affected,bool testing = false)
 	{
-		Debug.Log("PROBE foul? " + _state + " d=" + foulOwner.Distance(affected) + " box=" + foulOwner.zone.penaltyArea.InArea(affected.position2d) + " t" + foulOwner.team.id);
 		if(testing)
 		{
 		}

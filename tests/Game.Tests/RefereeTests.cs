@@ -6,11 +6,12 @@ using Xunit;
 
 public class RefereeTests : System.IDisposable
 {
-	public void Dispose() { Game.mode = GameMode.none; Game.system = null; }
+	public void Dispose() { Game.mode = GameMode.none; }
 
 	// Quick match Belgium (the user, team 1) against Brazil (team 2), played until the kick-off pass.
 	static GameSystem Kickoff()
 	{
+		Game.system = null;  // a match an earlier test left behind is not this one
 		Play.Start("_init", Play.NewDataFolder());
 		foreach (string b in new[] { "btn_quick", "Belgium#0", "Brazil#1", "btn_next", "btn_play" })
 		{
@@ -40,8 +41,17 @@ public class RefereeTests : System.IDisposable
 		fouled.team.pm.Loop();
 	}
 
-	// One seeded tackle per seed, from Continue with fresh stats but the card and injury held: the
-	// card given and the fouled player's state after each tackle that was a foul.
+	// A seeded tackle from open play: whether the referee called a foul.
+	static bool Foul(BasePlayer fouler, BasePlayer fouled, int seed)
+	{
+		Game.system.SetState(GameState.Continue);
+		UnityEngine.Random.InitState(seed);
+		Game.system.CheckFoulEvent(fouler, fouled);
+		return Game.system.state != GameState.Continue;
+	}
+
+	// Seeds 1-400 with fresh stats but the card and injury held: the card given and the fouled
+	// player's state after each foul, and whether the event told of an injury.
 	static List<(CardState card, DisabilityState hurt, bool told)> Tackles(BasePlayer fouler, BasePlayer fouled, CardState card, DisabilityState hurt)
 	{
 		var fouls = new List<(CardState, DisabilityState, bool)>();
@@ -51,13 +61,22 @@ public class RefereeTests : System.IDisposable
 			fouled.stats.ClearStats();
 			fouler.stats.card = card;
 			fouled.stats.disability = hurt;
-			Game.system.SetState(GameState.Continue);
-			UnityEngine.Random.InitState(seed);
-			Game.system.CheckFoulEvent(fouler, fouled);
-			if (Game.system.state != GameState.Continue) fouls.Add((Game.system.lastEvent.cardState, fouled.stats.disability, Game.system.lastEvent.disability));
+			if (Foul(fouler, fouled, seed)) fouls.Add((Game.system.lastEvent.cardState, fouled.stats.disability, Game.system.lastEvent.disability));
 		}
 		return fouls;
 	}
+
+	static void FoulWith(BasePlayer fouler, BasePlayer fouled, System.Func<EventInfo, bool> wanted)
+	{
+		for (int seed = 1; seed <= 400; seed++)
+		{
+			fouler.stats.ClearStats();
+			if (Foul(fouler, fouled, seed) && wanted(Game.system.lastEvent)) return;
+		}
+		Assert.Fail("no such foul");
+	}
+
+	static BasePlayer Taker(BaseTeam team, SysDutys duty) { return team.friends.SingleOrDefault(p => p.tactic.sysDuty == duty); }
 
 	static T[] Seen<T>(IEnumerable<T> values) { return values.Distinct().OrderBy(v => v).ToArray(); }
 
@@ -99,21 +118,6 @@ public class RefereeTests : System.IDisposable
 		Assert.All(fouls, f => Assert.Equal(f.hurt == DisabilityState.normal, f.told));
 	}
 
-	static int FoulSeed(BasePlayer fouler, BasePlayer fouled, System.Func<EventInfo, bool> wanted)
-	{
-		for (int seed = 1; seed < 500; seed++)
-		{
-			fouler.stats.ClearStats();
-			Game.system.SetState(GameState.Continue);
-			UnityEngine.Random.InitState(seed);
-			Game.system.CheckFoulEvent(fouler, fouled);
-			if (Game.system.state != GameState.Continue && wanted(Game.system.lastEvent)) return seed;
-		}
-		throw new Xunit.Sdk.XunitException("no such foul");
-	}
-
-	static BasePlayer Taker(BaseTeam team, SysDutys duty) { return team.friends.SingleOrDefault(p => p.tactic.sysDuty == duty); }
-
 	[Theory]
 	[InlineData(25f, false)]
 	[InlineData(10f, true)]
@@ -126,7 +130,7 @@ public class RefereeTests : System.IDisposable
 		Vector2 spot = fouled.position2d;
 		BasePlayer set = Outfield(s.team2, 2);  // the rival's tactics name him for penalties and free kicks
 		s.team2.tactics.penaltyUser = s.team2.tactics.freekickUser = set.info;
-		FoulSeed(fouler, fouled, e => true);
+		FoulWith(fouler, fouled, e => true);
 
 		EventInfo foul = s.lastEvent;
 		Assert.Equal(box ? GameState.Penalty : GameState.Freekick, s.state);
@@ -147,8 +151,9 @@ public class RefereeTests : System.IDisposable
 		GameSystem s = Kickoff();
 		BasePlayer fouler = Outfield(s.team1, 1), fouled = Outfield(s.team2, 9);
 		Stage(fouler, fouled, 22f);
-		FoulSeed(fouler, fouled, e => e.cardState == CardState.red);
+		FoulWith(fouler, fouled, e => e.cardState == CardState.red);
 
+		Assert.Equal("rcard", BitHost.Find("_icon").Image.name);
 		Assert.Equal(1, s.team1.stats.rcard);
 		Assert.True(s.exportingPlayer);
 		Assert.Null(Taker(s.team2, SysDutys.useFreekick));
