@@ -1,11 +1,9 @@
 using UnityEngine;
 using Bitverse.Unity.Gui;
 
-/// <summary>
-/// On-screen stick of the mobile controls (a BitControl on the same object). Dragging aims from the
-/// pad centre to the finger; letting go off the pad keeps that run direction, a tap on the pad
-/// stops it.
-/// </summary>
+// On-screen stick of the mobile controls (a BitControl on the same object). Dragging aims from the
+// pad centre to the finger; letting go off the pad keeps that run direction, a tap on the pad
+// stops it.
 public class Joystick : MonoBehaviour
 {
 	public static Joystick current;

@@ -236,11 +236,12 @@ public class PlayerCommands : BasePlayerCommands
             RandomAirPassing(Geom.MovePoint(rivalZone.goalCentre, rivalZone.penaltySpot, 7f), 1, 5, true);
             return true;
         }
-        if ((pressed || Random.Range(0f, 1f) < 0.3f + team.tactics.tempo * 0.04f) && TryPass()) return true;
-        // kendi bolgesinde sikisan top uzaklastirir...
+        // kendi bolgesinde sikisan oyuncu (yarisinda hemen, yoksa pas bulamazsa) topu yakin taca dogru uzaklastirir...
+        bool clear = pressed && pd.areaLevel > 5 && Random.Range(0f, 1f) < 0.5f;
+        if (!clear && (pressed || Random.Range(0f, 1f) < 0.3f + team.tactics.tempo * 0.04f) && TryPass()) return true;
         if (pressed && pd.areaLevel > 5)
         {
-            RandomAirShoting(pos + vector.front * 35f, 1, 5);
+            RandomAirShoting(pos + vector.front * 25f + new Vector2(0f, pos.y < 0f ? -20f : 20f), 1, 5);
             return true;
         }
         own.ballAction = pressed ? BallAction.hiding : BallAction.none;
@@ -262,11 +263,17 @@ public class PlayerCommands : BasePlayerCommands
         pm.UpdateOffsideArea();
         bool through = (dm.attack == Attacks.counterAttack || team.tactics.useForwardPassing) && passingCmd.GetTargetThroughPassing(out data);
         if (!through && !passingCmd.GetPassTarget(out data)) return false;
-        MakePass(data.player, data.passPoint, through ? ShotType.throughPass : ShotType.normalPass, data.passType == PassType.normalLong);
+        MakePass(data.player, Aim(data.passPoint), through ? ShotType.throughPass : ShotType.normalPass, data.passType == PassType.normalLong);
         return true;
     }
 
-    // A free teammate (no rival within 2.5 of him or in the lane) nearest the ball, within reach.
+    // The AI's pass misses its point by up to 15% of the distance, less the passer's skill.
+    Vector2 Aim(Vector2 point)
+    {
+        return Geom.MakeRandomPoint(point, 0f, own.Distance(point) * 0.15f * (1f - Skill(data.tech.pass)), 10f, team.random);
+    }
+
+    // A free teammate (no rival within 2 of him or in the lane) nearest the ball, within reach.
     bool ShortPass(float maxDistance)
     {
         foreach (BasePlayer p in team.ArrangePlayers(ball.position2d, own))
@@ -274,7 +281,7 @@ public class PlayerCommands : BasePlayerCommands
             if (p.isGkPlayer || Vector2.Distance(ball.position2d, p.position2d) > maxDistance) continue;
             if (!team.ScanRivals(p.position2d, 2f) && !team.ScanRivals(new Region(ball.position2d, p.position2d, 1.5f)))
             {
-                MakePass(p, p.position2d, ShotType.normalPass, tactic.sysDuty == SysDutys.useTanc);
+                MakePass(p, Aim(p.position2d), ShotType.normalPass, tactic.sysDuty == SysDutys.useTanc);
                 return true;
             }
         }
@@ -438,10 +445,12 @@ public class PlayerCommands : BasePlayerCommands
         if (_continuePending) { Face(ball.position2d); return; }
         if (_shotPending) { RunUp(); return; }
 
+        // olaydan 7 sn sonra (yerine rakip yuzunden varamayan) oyuncu 1.5 m yakinda da hazirdir...
+        bool late = Time.time > lastEvent.realTime + 7f;
         if (!_atSpot)
         {
             Vector2 spot = duty == SysDutys.useCentre ? tactic.goPoint : tactic.dutyPoint;
-            if (own.Distance(spot) > 0.4f)
+            if (own.Distance(spot) > (late ? 1.5f : 0.4f))
             {
                 own.UpdateTargets(spot, ball.position2d, 1f, RunSpeed(own.Distance(spot)));
                 return;
@@ -462,9 +471,10 @@ public class PlayerCommands : BasePlayerCommands
         if (IsKickState() && (team.isUserControlActive() || team.isNetworkControlActive())) UserKeyLoop();
         else
         {
-            // otomatik kontrolde kullanicinin tiklamasi 3 sn beklenir, sonra oyuncu kendisi vurur...
+            // otomatik kontrolde kullanicinin tiklamasi 3 sn beklenir, sonra oyuncu kendisi vurur; digerleri
+            // yerlesince ya da olaydan 7 sn sonra...
             _waitingUserKey = IsKickState() && team == Game.myTeam && Settings.isAutomaticControl;
-            if (Time.time > _readyTime + (_waitingUserKey ? 3f : 4f) || (Time.time > _readyTime && !_waitingUserKey && Settled())) AISetPiece(duty);
+            if (Time.time > _readyTime + (_waitingUserKey ? 3f : 0f) && (late || (!_waitingUserKey && Settled()))) AISetPiece(duty);
         }
     }
 
@@ -540,6 +550,7 @@ public class PlayerCommands : BasePlayerCommands
     void RunUp()
     {
         if (own.isBallHandHold) { Kick(); return; }
+        if (own.staticAnim != Anim.none) own.EndStaticAnim();
         Vector2 spot = ball.position2d - Geom.Normalize(_shotTarget - ball.position2d) * 0.5f;
         if (own.Distance(spot) > 0.3f)
         {

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Boot colours given out at random to the 3D players (black is the most common).
-/// </summary>
+// Boot colours given out at random to the 3D players (black is the most common).
 public static class PlayerMats
 {
 	static Color[] _footColors = {

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Marker that follows a player who has just come on; it counts down only while the match runs.
-/// </summary>
+// Marker that follows a player who has just come on; it counts down only while the match runs.
 public class PlayerTargetHandler : MonoBehaviour
 {
 	BasePlayer _player;

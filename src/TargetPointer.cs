@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Marker on the pitch where the user clicked in automatic control. The scene holds one pointer as
-/// the template (it hides itself); Create places a copy that removes itself after lifeTime seconds.
-/// </summary>
+// Marker on the pitch where the user clicked in automatic control. The scene holds one pointer as
+// the template (it hides itself); Create places a copy that removes itself after lifeTime seconds.
 public class TargetPointer : MonoBehaviour
 {
 	static TargetPointer _template;

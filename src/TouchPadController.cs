@@ -1,10 +1,8 @@
 using UnityEngine;
 using Bitverse.Unity.Gui;
 
-/// <summary>
-/// Action buttons of the mobile controls. A button counts as held from MouseDown until MouseUp and
-/// is reported at least once, so a quick tap still charges and fires one key.
-/// </summary>
+// Action buttons of the mobile controls. A button counts as held from MouseDown until MouseUp and
+// is reported at least once, so a quick tap still charges and fires one key.
 public class TouchPadController : MonoBehaviour
 {
 	public static TouchPadController current;
@@ -33,9 +31,7 @@ public class TouchPadController : MonoBehaviour
 		return button;
 	}
 
-	/// <summary>
-	/// 1: our team has the ball (pass, through, shot, sprint); 0: it has not (press, select, dash).
-	/// </summary>
+	// 1: our team has the ball (pass, through, shot, sprint); 0: it has not (press, select, dash).
 	public void ShowButtons(int mode)
 	{
 		if (mode == _mode) return;

@@ -10,6 +10,7 @@ public class TransformRecorder
 	int _firstFrame;
 	bool _isReplay;
 	TransformKeyFrame _pausePose;
+	TransformRecorder _live;
 
 	public PlayKeyEvent OnPlayKey;
 	public CreateKeyEvent OnCreateKey;
@@ -50,7 +51,11 @@ public class TransformRecorder
 	{
 		_isReplay = true;
 		if (paused) _pausePose = OnCreateKey();
-		else if (OnStartReplay != null) OnStartReplay();
+		else if (OnStartReplay != null)
+		{
+			OnStartReplay();
+			_live = (TransformRecorder)MemberwiseClone();
+		}
 	}
 
 	public void StopReplay()
@@ -62,6 +67,12 @@ public class TransformRecorder
 			OnPlayKey(_pausePose);
 			_pausePose = null;
 		}
-		else if (OnStopReplay != null) OnStopReplay();
+		else if (OnStopReplay != null)
+		{
+			// A pause during the replay left a replayed pose in the old* slots: the live one goes back.
+			oldPosition = _live.oldPosition; oldRotation = _live.oldRotation; oldVelocity = _live.oldVelocity; oldKinematic = _live.oldKinematic;
+			oldAnim = _live.oldAnim; oldAnimSpeed = _live.oldAnimSpeed; oldAnimTime = _live.oldAnimTime; oldDistance = _live.oldDistance;
+			OnStopReplay();
+		}
 	}
 }

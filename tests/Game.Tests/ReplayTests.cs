@@ -51,7 +51,7 @@ public class ReplayTests : IDisposable
 	}
 
 	[Fact]
-	public void TheReplayButtonReplaysTheLastGoalAndPlayGoesOnFromWhereItStood()
+	public void TheReplayButtonReplaysTheLastGoalAndPlayGoesOnFromWhereItStoodEvenAfterAPauseInIt()
 	{
 		PlayAndScore();
 		EventInfo goal = Game.system.lastEvent;
@@ -64,6 +64,8 @@ public class ReplayTests : IDisposable
 		Assert.True(Game.system.recorder.isReplay);
 		Assert.Same(PositionIndicatorController.current.GetGoalEvents().Last(), Game.system.recorder.playEvent);
 		Assert.NotEqual(ball, Game.ball.position);
+		QuickMatch.Click("btn_ayarlar", 1.5f);
+		QuickMatch.Click("btn_devam", 1.5f);
 		QuickMatch.Until(() => !Game.system.recorder.isReplay, 20f);
 		Assert.Equal(ball, Game.ball.position);
 		Assert.Equal(clock, Game.system.minute);

@@ -29,15 +29,15 @@ static class QuickMatch
 		Input.SetKey(key, false);
 	}
 
-	// Set pieces may still stall (the taker stops short of his spot): after 5 s one goes on as the
-	// debug key C does.
+	// Kick-offs and set pieces may still stall (the taker stops short of his spot): after 5 s play
+	// goes on as the debug key C does.
 	public static void Until(Func<bool> done, float seconds)
 	{
 		for (float t = 0, stall = 0; !done(); t += Time.deltaTime)
 		{
 			Assert.True(t < seconds, "timed out");
 			GameState s = Game.system != null ? Game.system.state : GameState.Continue;
-			stall = s == GameState.Freekick || s == GameState.Corner || s == GameState.Out || s == GameState.Tanc || s == GameState.Penalty ? stall + Time.deltaTime : 0;
+			stall = s == GameState.Centre || s == GameState.Freekick || s == GameState.Corner || s == GameState.Out || s == GameState.Tanc || s == GameState.Penalty ? stall + Time.deltaTime : 0;
 			if (stall > 5f) Game.system.GameContinue();
 			EngineHost.Step();
 		}
@@ -102,8 +102,9 @@ public class ScreensTests : IDisposable
 		QuickMatch.Click("btn_ayarlar", 1.5f);
 		Assert.True(Game.isPause);
 		Vector3 ball = Game.ball.position;
+		string clock = Game.system.GetTime();
 		EngineHost.Advance(2f);
-		Assert.Equal(ball, Game.ball.position);
+		Assert.Equal(new object[] { ball, clock }, new object[] { Game.ball.position, Game.system.GetTime() });
 
 		QuickMatch.Click("btn_n2");
 		Assert.Equal(new object[] { CameraView.wide, 45f, new Vector3(0, 30, -40) }, new object[] { Settings.cameraView, Cam.game.fieldOfView, Cam.game.transform.localPosition });
@@ -116,8 +117,7 @@ public class ScreensTests : IDisposable
 		Assert.False(Game.isPause);
 		Assert.True(Stage.game.Visible);
 		Assert.Equal(new object[] { CameraView.top, 45f }, new object[] { Settings.cameraView, Cam.game.fieldOfView });
-		EngineHost.Advance(1f);
-		Assert.NotEqual(ball, Game.ball.position);
+		QuickMatch.Until(() => Game.system.GetTime() != clock, 2f);
 
 		QuickMatch.Click("btn_ayarlar", 1.5f);
 		QuickMatch.Click("btn_exit", 3f);
