@@ -114,16 +114,19 @@ public class PositionManager
             float y = Dot(p.tactic.coord, left);
             if (p.isGkPlayer)
             {
-                // The keeper comes off his line only while the ball is in the rival half.
-                if (bx > 0) x += bx * 0.15f;
-                y = Geom.ApplyLimit(by * 0.1f, -3f, 3f);
+                // The keeper stands between the ball and his goal centre: 1 out plus a tenth of the
+                // ball's distance, up to his formation spot, and further only while the ball is in
+                // the rival half.
+                Vector2 goal = _team.zone.goalCentre;
+                float d = System.Math.Min(1f + _myGoalDist * 0.1f, Geom.XDistance(goal, p.tactic.coord)) + (bx > 0 ? bx * 0.15f : 0f);
+                p.tactic.syncCoord = goal + Geom.Normalize(point - goal) * d;
             }
             else
             {
                 x = Geom.ApplyLimit(x + shift + (p.isMainPos(MainPos.D) ? _team.tactics.defenceLine * 1.5f : 0f), -50f, 50f);
                 y = Geom.ApplyLimit(y * width + by * 0.3f, -30f, 30f);
+                p.tactic.syncCoord = front * x + left * y;
             }
-            p.tactic.syncCoord = front * x + left * y;
             UpdatePD(p.pd, p.position2d);
             p.analysis.Loop();
         }

@@ -139,6 +139,7 @@ public class PlayTests : IDisposable
 		KickOff(1);
 		BasePlayer striker = Home.friends.First(p => p.isMainPos(MainPos.F));
 		striker.position2d = Away.zone.goalCentre - Home.vector.front * 8f;
+		Away.goalkeeper.position2d = Away.zone.goalCentre + Home.vector.left * 15f;  // drawn out to the side
 		PutBall(striker.position2d + Home.vector.front * 0.5f, Away.goalkeeper);
 		Assert.True(Until(() => striker.isBallDribbling, 3f));
 		striker.cmd.MakeGoalShot(striker.cmd.CalcGoalShotPoint(false), false, false);
