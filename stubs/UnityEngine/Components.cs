@@ -58,10 +58,12 @@ namespace UnityEngine
 				float hs = h.magnitude, slow = (RollStop + RollDrag * hs) * dt;
 				if (v.y == 0 && hs > 0) { h = hs > slow ? h * (1 - slow / hs) : Vector3.zero; v.x = h.x; v.z = h.z; }
 			}
+			GameObject other = r > 0 ? EngineHost.Touch(this, t.position, ref p, ref v, r, Bounce) : null;
 			velocity = v;
 			angularVelocity = w;
 			t.position = p;
-			if (hit) EngineHost.Collide(this, rel);
+			if (hit) EngineHost.Collide(this, rel, null);
+			if (other != null) EngineHost.Collide(this, rel, other);
 		}
 	}
 

@@ -358,9 +358,40 @@ namespace UnityEngine
 			foreach (MonoBehaviour m in Behaviours()) if (m.awoken && !m.destroyed && InScene(m.go)) Call(m, msg);
 		}
 
-		internal static void Collide(Rigidbody body, Vector3 relativeVelocity)
+		// A sphere of radius r that moved from `from` to p meets the other colliders of the scene (each the
+		// box of its transform): it is put back out of the box (to `from` when its centre went in, through
+		// the face it crossed) and the part of its velocity into the box is reflected with the bounce.
+		internal static GameObject Touch(Rigidbody body, Vector3 from, ref Vector3 p, ref Vector3 v, float r, float bounce)
 		{
-			GameObject t = GameObject.Find("Terrain");
+			foreach (GameObject g in objs)
+			{
+				Collider c = g.destroyed || g == body.go ? null : g.GetComponent<Collider>();
+				if (c == null || !c.enabled || c is SphereCollider || !g.activeInHierarchy || !InScene(g)) continue;
+				Transform t = g.transform;
+				Vector3 l = t.InverseTransformPoint(p);
+				Vector3 q = t.TransformPoint(new Vector3(Mathf.Clamp(l.x, -0.5f, 0.5f), Mathf.Clamp(l.y, -0.5f, 0.5f), Mathf.Clamp(l.z, -0.5f, 0.5f)));
+				Vector3 n = p - q;
+				float d = n.magnitude;
+				if (d >= r) continue;
+				if (d < 1e-6f)
+				{
+					Vector3 l0 = t.InverseTransformPoint(from);
+					int i = Math.Abs(l0.x) > 0.5f ? 0 : Math.Abs(l0.y) > 0.5f ? 1 : 2;
+					n = t.TransformDirection(new Vector3(i == 0 ? Math.Sign(l0.x) : 0, i == 1 ? Math.Sign(l0.y) : 0, i == 2 ? Math.Sign(l0.z) : 0));
+					p = from;
+				}
+				else { n /= d; p = q + n * r; }
+				float vn = Vector3.Dot(v, n);
+				if (vn >= 0) continue;
+				v -= n * ((1 + bounce) * vn);
+				return g;
+			}
+			return null;
+		}
+
+		internal static void Collide(Rigidbody body, Vector3 relativeVelocity, GameObject t)
+		{
+			if (t == null) t = GameObject.Find("Terrain");
 			if (t == null)
 			{
 				if (terrain == null) { terrain = new GameObject("Terrain"); MakePrefab(terrain); }

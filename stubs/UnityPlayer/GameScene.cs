@@ -281,12 +281,27 @@ public static partial class Scenes
 		for (int s = 0; s < 2; s++)
 		{
 			float x = s == 0 ? -HalfLength : HalfLength;
+			float o = s == 0 ? -1f : 1f;
 			var goal = K.Go("goal " + (s + 1), scene.transform, x, 0, 0);
-			K.Go("d 1", goal.transform, 0, Bar / 2, Post);
-			K.Go("d 2", goal.transform, 0, Bar / 2, -Post);
-			K.Go("d 3", goal.transform, 0, Bar, 0);
+			Box(goal, "d 1", 0, Bar / 2, Post, 0.12f, Bar, 0.12f);
+			Box(goal, "d 2", 0, Bar / 2, -Post, 0.12f, Bar, 0.12f);
+			Box(goal, "d 3", 0, Bar, 0, 0.12f, 0.12f, 2 * Post);
 			gl.nets[s] = K.Add<Cloth>("net", goal);
+			// The net's back, sides and roof stop the ball behind the goal line
+			// (thick, so that a fast ball cannot pass through them in one frame).
+			Box(goal, "back", o * 3f, Bar / 2, 0, 2f, Bar + 2f, 2 * Post + 2f);
+			Box(goal, "side", o, Bar / 2, Post + 0.6f, 2f, Bar, 1f);
+			Box(goal, "side", o, Bar / 2, -Post - 0.6f, 2f, Bar, 1f);
+			Box(goal, "roof", o, Bar + 0.6f, 0, 2f, 1f, 2 * Post);
 		}
+	}
+
+	// A collider box of size (w, h, d) centred at (x, y, z) under parent.
+	static void Box(GameObject parent, string name, float x, float y, float z, float w, float h, float d)
+	{
+		var go = K.Go(name, parent.transform, x, y, z);
+		go.transform.localScale = new Vector3(w, h, d);
+		go.AddComponent<Collider>();
 	}
 
 	// The zones GameLoader reads, drawn in the frame of a team whose own goal line is x = -55

@@ -29,16 +29,16 @@ static class QuickMatch
 		Input.SetKey(key, false);
 	}
 
-	// Kick-offs and set pieces may still stall (the taker stops short of his spot): after 5 s play
-	// goes on as the debug key C does.
+	// In user control the user's own free kicks, corners, goal kicks and penalties wait for his key:
+	// the test presses the pass key (S) every 2 s until the taker, once at the ball, takes it.
 	public static void Until(Func<bool> done, float seconds)
 	{
-		for (float t = 0, stall = 0; !done(); t += Time.deltaTime)
+		for (float t = 0, wait = 0; !done(); t += Time.deltaTime)
 		{
 			Assert.True(t < seconds, "timed out");
 			GameState s = Game.system != null ? Game.system.state : GameState.Continue;
-			stall = s == GameState.Centre || s == GameState.Freekick || s == GameState.Corner || s == GameState.Out || s == GameState.Tanc || s == GameState.Penalty ? stall + Time.deltaTime : 0;
-			if (stall > 5f) Game.system.GameContinue();
+			wait = (s == GameState.Freekick || s == GameState.Corner || s == GameState.Out || s == GameState.Penalty || s == GameState.Offside) && Game.system.lastEvent.userTeam == Game.myTeam ? wait + Time.deltaTime : 0;
+			if (wait > 2f) { Key(KeyCode.S); wait = 0; }
 			EngineHost.Step();
 		}
 	}
