@@ -383,7 +383,10 @@ namespace UnityEngine
 				else { n /= d; p = q + n * r; }
 				float vn = Vector3.Dot(v, n);
 				if (vn >= 0) continue;
-				v -= n * ((1 + bounce) * vn);
+				// A cloth (a goal net) gives way: it takes the ball's speed into it and half the rest.
+				bool cloth = t.parent != null && t.parent.GetComponent<Cloth>() != null;
+				v -= n * ((cloth ? 1 : 1 + bounce) * vn);
+				if (cloth) v *= 0.5f;
 				return g;
 			}
 			return null;

@@ -286,13 +286,13 @@ public static partial class Scenes
 			Box(goal, "d 1", 0, Bar / 2, Post, 0.12f, Bar, 0.12f);
 			Box(goal, "d 2", 0, Bar / 2, -Post, 0.12f, Bar, 0.12f);
 			Box(goal, "d 3", 0, Bar, 0, 0.12f, 0.12f, 2 * Post);
-			gl.nets[s] = K.Add<Cloth>("net", goal);
+			gl.nets[s] = K.Go("net", goal.transform, 0, 0, 0).AddComponent<Cloth>();
 			// The net's back, sides and roof stop the ball behind the goal line
 			// (thick, so that a fast ball cannot pass through them in one frame).
-			Box(goal, "back", o * 3f, Bar / 2, 0, 2f, Bar + 2f, 2 * Post + 2f);
-			Box(goal, "side", o, Bar / 2, Post + 0.6f, 2f, Bar, 1f);
-			Box(goal, "side", o, Bar / 2, -Post - 0.6f, 2f, Bar, 1f);
-			Box(goal, "roof", o, Bar + 0.6f, 0, 2f, 1f, 2 * Post);
+			Box(gl.nets[s].gameObject, "back", o * 3f, Bar / 2, 0, 2f, Bar + 2f, 2 * Post + 2f);
+			Box(gl.nets[s].gameObject, "side", o, Bar / 2, Post + 0.6f, 2f, Bar, 1f);
+			Box(gl.nets[s].gameObject, "side", o, Bar / 2, -Post - 0.6f, 2f, Bar, 1f);
+			Box(gl.nets[s].gameObject, "roof", o, Bar + 0.6f, 0, 2f, 1f, 2 * Post);
 		}
 	}
 
