@@ -96,6 +96,8 @@ static class Program
 					var key = (KeyCode)Enum.Parse(typeof(KeyCode), t[0], true);
 					press = down => Input.SetKey(key, down);
 				}
+				// `key K down` ... `key K up` hold it over other commands (the debug drag of a player).
+				if (t.Count > 1 && (t[1] == "down" || t[1] == "up")) { press(t[1] == "down"); EngineHost.Step(); break; }
 				press(true);
 				if (t.Count > 1) EngineHost.Advance(Num(t[1])); else EngineHost.Step();
 				press(false);
