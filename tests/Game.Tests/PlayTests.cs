@@ -84,6 +84,21 @@ public class PlayTests : IDisposable
 		Assert.Contains(Game.system.events, e => e.state == GameState.GoalPosition && e.actionOwner == striker);
 	}
 
+	// The keeper's place: near his line while the ball is near, on the line from his goal to the ball.
+	[Fact]
+	public void TheKeeperStandsBetweenTheBallAndHisGoal()
+	{
+		KickOff(1);
+		BasePlayer keeper = Away.goalkeeper;
+		Vector2 goal = Away.zone.goalCentre;
+		PutBall(goal - Home.vector.front * 12f + Home.vector.left * 6f, keeper);
+		EngineHost.Advance(0.5f);
+		Vector2 sync = keeper.tactic.syncCoord;
+		Assert.InRange(Vector2.Distance(goal, sync), 1.5f, 3f);
+		Vector2 a = Geom.Normalize(Ball.position2d - goal), b = sync - goal;
+		Assert.True(Math.Abs(a.x * b.y - a.y * b.x) < 0.3f && a.x * b.x + a.y * b.y > 0);  // on the line toward the ball
+	}
+
 	[Fact]
 	public void TheKeeperHoldsAShotAtHimAndThenPlaysTheBallOut()
 	{
