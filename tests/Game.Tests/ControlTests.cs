@@ -15,18 +15,12 @@ public class ControlTests : IDisposable
 		Game.mode = GameMode.none;
 	}
 
-	static void Click(string name, float wait = 1f)
-	{
-		Assert.True(BitHost.Click(name), name);
-		EngineHost.Advance(wait);
-	}
-
 	// From the boot to the first frame after kick-off where our player has the ball.
 	static BasePlayer KickOff(RuntimePlatform platform, int seed)
 	{
 		EngineHost.platform = platform;
 		Play.Start("_init", Play.NewDataFolder(), 2f, seed);
-		foreach (string name in new[] { "btn_quick", "Brazil", "Chile#1", "btn_next", "4 - 3 - 3", "btn_play" }) Click(name);
+		foreach (string name in new[] { "btn_quick", "Brazil", "Chile#1", "btn_next", "4 - 3 - 3", "btn_play" }) Play.Click(name);
 		EngineHost.Advance(2f);
 		return Until(() => Game.ball.isDribbling && Game.ball.owner.team == Game.myTeam && Game.system.isGameContinue, 10f).owner;
 	}
@@ -118,7 +112,7 @@ public class ControlTests : IDisposable
 		Assert.Equal(1f, dir.magnitude, 3);
 		Assert.True(dir.x > 0 && dir.y > 0 && Vector2.Distance(dir, moved.normalized) < 0.05f && moved.magnitude > 3f, dir + " " + moved);
 
-		Click("joystick", 0.3f);
+		Play.Click("joystick", 0.3f);
 		Vector2 stop = p.position2d;
 		EngineHost.Advance(0.5f);
 		Assert.Equal(Vector2.zero, UIController.current.direction);
@@ -158,7 +152,7 @@ public class ControlTests : IDisposable
 	public void InAutomaticModeAClickOnThePitchPassesThereAndMarksIt()
 	{
 		KickOff(RuntimePlatform.WindowsEditor, 1);
-		foreach (string name in new[] { "btn_ayarlar", "btn_n1", "btn_devam" }) Click(name, 2f);
+		foreach (string name in new[] { "btn_ayarlar", "btn_n1", "btn_devam" }) Play.Click(name, 2f);
 		Assert.Equal(ControlType.automatic, Settings.control);
 		BasePlayer p = Until(() => Game.ball.isDribbling && Game.ball.owner.team == Game.myTeam, 5f).owner;
 		Vector3 point = p.position + new Vector3(8f, 0f, 6f);
@@ -182,7 +176,7 @@ public class ControlTests : IDisposable
 		Keys(true, KeyCode.RightArrow);
 		Until(() => Game.myTeam.gameState == GameState.Freekick, 2f);
 		Keys(false, KeyCode.RightArrow);
-		foreach (string name in new[] { "btn_ayarlar", "btn_n1", "btn_devam" }) Click(name, 2f);
+		foreach (string name in new[] { "btn_ayarlar", "btn_n1", "btn_devam" }) Play.Click(name, 2f);
 		BasePlayer taker = Until(() => Game.ball.owner.cmd.waitingUserKey, 10f).owner;
 		EngineHost.Advance(1f);
 		Assert.Equal(GameState.Freekick, Game.myTeam.gameState);

@@ -12,34 +12,28 @@ public class KickoffTests : System.IDisposable
 		Game.mode = GameMode.none;
 	}
 
-	static void Click(string name, float wait = 1f)
-	{
-		Assert.True(BitHost.Click(name), name);
-		EngineHost.Advance(wait);
-	}
-
 	// Main menu -> quick match: France (second page) against Brazil -> the formation screen.
 	static void ToFormations(bool twoD = false)
 	{
 		Play.Start("_init", Play.NewDataFolder());
 		if (twoD)
 		{
-			Click("btn_settings");
-			Click("btn_n4", 0);
-			Click("btn_next");
+			Play.Click("btn_settings");
+			Play.Click("btn_n4", 0);
+			Play.Click("btn_next");
 		}
-		Click("btn_quick");
-		Click("btn_n1");
-		Click("France", 0);
-		Click("Brazil", 0);
-		Click("btn_next");
+		Play.Click("btn_quick");
+		Play.Click("btn_n1");
+		Play.Click("France", 0);
+		Play.Click("Brazil", 0);
+		Play.Click("btn_next");
 	}
 
 	static void KickOff(bool twoD = false)
 	{
 		ToFormations(twoD);
-		Click("4 - 3 - 3", 0);
-		Click("btn_play", 3);
+		Play.Click("4 - 3 - 3", 0);
+		Play.Click("btn_play", 3);
 	}
 
 	static string Lines(IEnumerable<MainPos> players)
@@ -85,7 +79,7 @@ public class KickoffTests : System.IDisposable
 		ToFormations();
 		foreach (string formation in new[] { "4 - 5 - 1", "4 - 4 - 2", "4 - 3 - 3", "3 - 5 - 2", "3 - 4 - 3" })
 		{
-			Click(formation, 0);
+			Play.Click(formation, 0);
 			List<TacticalPoint> points = User.GetAcePlayers().Select(p => p.tacticsHandler.point).ToList();
 			Assert.Equal("1 - " + formation, Lines(points.Select(p => p.mainPosition)));
 			float back = -100f;

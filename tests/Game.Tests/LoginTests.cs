@@ -52,8 +52,7 @@ public class LoginTests : IDisposable
 	{
 		BitHost.Type("log_eposta", eposta);
 		BitHost.Type("log_sifre", pwd);
-		Assert.True(BitHost.Click("btn_giris"));
-		EngineHost.Advance(2);
+		Play.Click("btn_giris", 2);
 	}
 
 	[Fact]
@@ -85,8 +84,7 @@ public class LoginTests : IDisposable
 		BitHost.Type("reg_isim", "Ali Yılmaz");
 		BitHost.Type("reg_eposta", "Ali@Ornek.tr");
 		BitHost.Type("reg_sifre", "gizli123");
-		Assert.True(BitHost.Click("btn_bitir"));
-		EngineHost.Advance(2);
+		Play.Click("btn_bitir", 2);
 		Assert.Equal("MAIN MENU", BitHost.Find("title").Text);
 		Assert.True(User.isLogin);
 		Assert.Equal(1, User.id);

@@ -14,6 +14,19 @@ static class Play
         return dir;
     }
 
+    public static void Click(string name, float wait = 1f)
+    {
+        Xunit.Assert.True(Bitverse.Unity.Gui.BitHost.Click(name), name);
+        EngineHost.Advance(wait);
+    }
+
+    // Steps the game until done or until that much time passed; says whether it is done.
+    public static bool Until(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += Time.fixedDeltaTime) EngineHost.Step();
+        return done();
+    }
+
     public static void Start(string scene, string data, float seconds = 2f, int seed = 1)
     {
         if (!_registered) { Scenes.Register(); _registered = true; }

@@ -29,19 +29,10 @@ public class PlayTests : IDisposable
 		EngineHost.platform = RuntimePlatform.WindowsEditor;
 		Play.Start("_init", Play.NewDataFolder(), 2f, seed);
 		foreach (string name in new[] { "btn_quick", "Brazil", "Chile#1", "btn_next", "4 - 3 - 3", "btn_play" })
-		{
-			Assert.True(BitHost.Click(name), name);
-			EngineHost.Advance(name == "btn_play" ? 3f : 1f);
-		}
+			Play.Click(name, name == "btn_play" ? 3f : 1f);
 		BasePlayer mate = Home.friends.Single(p => p.tactic.sysDuty == SysDutys.useCentre2);
-		Assert.True(Until(() => mate.isBallDribbling, 8f));
+		Assert.True(Play.Until(() => mate.isBallDribbling, 8f));
 		return mate;
-	}
-
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += Time.fixedDeltaTime) EngineHost.Step();
-		return done();
 	}
 
 	// The loose ball put down at a point, as the debug drag does, last touched by the player.
@@ -62,7 +53,7 @@ public class PlayTests : IDisposable
 		Assert.Equal(GameState.Continue, Game.system.state);
 		BasePlayer target = Home.friends.Where(p => !p.isGkPlayer && p != mate && !Home.ScanRivals(p.position2d, 6f)).OrderBy(p => Math.Abs(mate.Distance(p) - 20f)).First();
 		mate.cmd.MakePass(target, target.position2d, ShotType.normalPass, lofted);
-		Assert.True(Until(() => target.isBallDribbling, 6f));
+		Assert.True(Play.Until(() => target.isBallDribbling, 6f));
 		Assert.Same(mate, Ball.shotInf.passOwner);
 		Assert.Equal(new[] { 2, 2 }, new[] { Home.stats.pass, Home.stats.validPass });  // with the kick-off pass
 		Assert.Equal(new[] { 1, 1 }, new[] { mate.stats.pass, mate.stats.validPass });
@@ -76,10 +67,10 @@ public class PlayTests : IDisposable
 		// as the debug keys do: the striker dragged 18 m out in front of the Chile goal, the ball at his feet
 		striker.position2d = Away.zone.penaltySpot - Home.vector.front * 7f;
 		PutBall(striker.position2d + Home.vector.front * 0.5f, Away.goalkeeper);
-		Assert.True(Until(() => striker.isBallDribbling, 3f));
+		Assert.True(Play.Until(() => striker.isBallDribbling, 3f));
 		Assert.True(Away.zone.shotArea.InArea(striker.position2d));
 		striker.cmd.MakeGoalShot(striker.cmd.CalcGoalShotPoint(false), false, false);
-		Assert.True(Until(() => Game.system.state == GameState.Goal || Away.goalkeeper.stats.keepShot > 0, 3f));
+		Assert.True(Play.Until(() => Game.system.state == GameState.Goal || Away.goalkeeper.stats.keepShot > 0, 3f));
 		Assert.Equal(new[] { 1, 1 }, new[] { Home.stats.shot, Home.stats.validShot });
 		Assert.Contains(Game.system.events, e => e.state == GameState.GoalPosition && e.actionOwner == striker);
 	}
@@ -106,11 +97,11 @@ public class PlayTests : IDisposable
 		BasePlayer striker = Home.friends.First(p => p.isMainPos(MainPos.F)), keeper = Away.goalkeeper;
 		striker.position2d = Away.zone.penaltySpot - Home.vector.front * 7f;
 		PutBall(striker.position2d + Home.vector.front * 0.5f, keeper);
-		Assert.True(Until(() => striker.isBallDribbling, 3f));
+		Assert.True(Play.Until(() => striker.isBallDribbling, 3f));
 		striker.cmd.DoBallShot(keeper.position2d, 15f, 3f, ShotType.goalShot);
-		Assert.True(Until(() => keeper.isBallHandHold, 3f));
+		Assert.True(Play.Until(() => keeper.isBallHandHold, 3f));
 		Assert.Equal(new[] { 1, 1 }, new[] { keeper.stats.keepShot, Home.stats.validShot });
-		Assert.True(Until(() => Ball.shotInf.shotOwner == keeper, 5f));  // thrown or kicked out after 2 s
+		Assert.True(Play.Until(() => Ball.shotInf.shotOwner == keeper, 5f));  // thrown or kicked out after 2 s
 		Assert.False(keeper.isBallHandHold);
 	}
 
@@ -135,14 +126,14 @@ public class PlayTests : IDisposable
 			rival.position2d = Home.zone.goalCentre + front * (state == GameState.Penalty ? 12f : 25f) + left * 5f;
 			Game.system.CheckFoulEvent(back, rival, true);
 		}
-		Assert.True(Until(() => Game.system.state == state, 1f));
+		Assert.True(Play.Until(() => Game.system.state == state, 1f));
 		Assert.Same(Away, Game.system.lastEvent.userTeam);
 		EngineHost.Step();
 		BasePlayer taker = Away.friends.Single(p => p.tactic.sysDuty != SysDutys.none);
 		BasePlayer wall = null;
-		Assert.Equal(state == GameState.Freekick, Until(() => (wall = Home.friends.FirstOrDefault(p => p.tactic.sysDuty == SysDutys.makeBaraj)) != null, 0.5f));
-		if (wall != null) Assert.True(Until(() => wall.Distance(wall.tactic.dutyPoint) < 1f, 10f) && Game.system.state == state);  // the wall stands before the kick
-		Assert.True(Until(() => Game.system.isGameContinue, 15f), state + " not taken");
+		Assert.Equal(state == GameState.Freekick, Play.Until(() => (wall = Home.friends.FirstOrDefault(p => p.tactic.sysDuty == SysDutys.makeBaraj)) != null, 0.5f));
+		if (wall != null) Assert.True(Play.Until(() => wall.Distance(wall.tactic.dutyPoint) < 1f, 10f) && Game.system.state == state);  // the wall stands before the kick
+		Assert.True(Play.Until(() => Game.system.isGameContinue, 15f), state + " not taken");
 		Assert.Same(taker, Ball.shotInf.shotOwner);
 		Assert.True(Vector2.Distance(Ball.shotInf.shotStart, Game.system.lastEvent.usePoint) < 1.5f);
 		Assert.Equal(new[] { state == GameState.Corner ? 1 : 0, state == GameState.Freekick ? 1 : 0 }, new[] { Away.stats.corner, Away.stats.freekick });
@@ -156,11 +147,11 @@ public class PlayTests : IDisposable
 		striker.position2d = Away.zone.goalCentre - Home.vector.front * 8f;
 		Away.goalkeeper.position2d = Away.zone.goalCentre + Home.vector.left * 15f;  // drawn out to the side
 		PutBall(striker.position2d + Home.vector.front * 0.5f, Away.goalkeeper);
-		Assert.True(Until(() => striker.isBallDribbling, 3f));
+		Assert.True(Play.Until(() => striker.isBallDribbling, 3f));
 		striker.cmd.MakeGoalShot(striker.cmd.CalcGoalShotPoint(false), false, false);
-		Assert.True(Until(() => Game.system.state == GameState.Goal, 3f));
+		Assert.True(Play.Until(() => Game.system.state == GameState.Goal, 3f));
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { Home.stats.score, striker.stats.goal, Home.stats.validShot });
-		Assert.True(Until(() => Game.system.isGameContinue, 30f));  // the goal's replay, then the kick-off
+		Assert.True(Play.Until(() => Game.system.isGameContinue, 30f));  // the goal's replay, then the kick-off
 		Assert.Equal("1 - 0", BitHost.Find("score").Text);
 		Assert.Same(Away, Ball.shotInf.shotOwner.team);
 	}
@@ -183,12 +174,12 @@ public class PlayTests : IDisposable
 			Input.SetKey(KeyCode.S, true);
 			EngineHost.Advance(0.2f);
 			Input.SetKey(KeyCode.S, false);
-			Assert.True(Until(() => Game.system.isGameContinue, 3f));
+			Assert.True(Play.Until(() => Game.system.isGameContinue, 3f));
 		}
 		else
 		{
-			Assert.True(Until(() => taker.cmd.waitingUserKey, 12f));
-			Assert.True(Until(() => Game.system.isGameContinue, 8f));  // no click: after 3 s he takes it himself
+			Assert.True(Play.Until(() => taker.cmd.waitingUserKey, 12f));
+			Assert.True(Play.Until(() => Game.system.isGameContinue, 8f));  // no click: after 3 s he takes it himself
 		}
 		Assert.Same(taker, Ball.shotInf.shotOwner);
 	}
@@ -197,7 +188,7 @@ public class PlayTests : IDisposable
 	public void ARivalWinningTheBallOffTheCarrierCountsAStealAndALoss()
 	{
 		BasePlayer mate = KickOff(2);  // he keeps the ball: the user's side waits for keys
-		Assert.True(Until(() => Ball.owner.team == Away && Ball.isDribbling || !Game.system.isGameContinue, 20f));
+		Assert.True(Play.Until(() => Ball.owner.team == Away && Ball.isDribbling || !Game.system.isGameContinue, 20f));
 		Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { Away.stats.ballSteal, Home.stats.ballLose, Ball.owner.stats.ballSteal, mate.stats.ballLose });
 	}
 }

@@ -18,14 +18,8 @@ public class RefereeTests : System.IDisposable
 			Assert.True(BitHost.Click(b), b);
 			EngineHost.Advance(1);
 		}
-		Until(() => Game.system != null && Game.system.state == GameState.Continue, 20);
+		Assert.True(Play.Until(() => Game.system != null && Game.system.state == GameState.Continue, 20));
 		return Game.system;
-	}
-
-	static void Until(System.Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.02f) EngineHost.Step();
-		Assert.True(done());
 	}
 
 	static BasePlayer Outfield(BaseTeam team, int i) { return team.friends.Where(p => !p.isGkPlayer).ElementAt(i); }
@@ -124,7 +118,7 @@ public class RefereeTests : System.IDisposable
 	public void ATackleThatIsAFoulGivesAFreeKickWithAWallOrInTheBoxAPenalty(float dist, bool box)
 	{
 		GameSystem s = Kickoff();
-		Until(() => Time.time > 15f, 10);  // the 15 s penalty cooldown also runs from the game's start
+		Assert.True(Play.Until(() => Time.time > 15f, 10));  // the 15 s penalty cooldown also runs from the game's start
 		BasePlayer fouler = Outfield(s.team1, 1), fouled = Outfield(s.team2, 9);
 		Stage(fouler, fouled, dist);
 		Vector2 spot = fouled.position2d;
@@ -142,7 +136,7 @@ public class RefereeTests : System.IDisposable
 		EngineHost.Advance(1);
 		Assert.Contains(BitHost.Screen(), l => l.Contains(box ? "\"PENALTY\"" : "\"FOUL\""));
 		if (!box) Assert.Contains(s.team1.friends, p => p.tactic.sysDuty == SysDutys.makeBaraj);
-		Until(() => s.state != foul.state || s.lastEvent != foul, 40);
+		Assert.True(Play.Until(() => s.state != foul.state || s.lastEvent != foul, 40));
 	}
 
 	[Fact]
@@ -162,7 +156,7 @@ public class RefereeTests : System.IDisposable
 		Assert.Equal(10, s.team1.friends.Count);
 		Assert.DoesNotContain(fouler, s.team1.friends);
 		Assert.NotNull(Taker(s.team2, SysDutys.useFreekick));
-		Until(() => s.state == GameState.Continue, 40);
+		Assert.True(Play.Until(() => s.state == GameState.Continue, 40));
 		EngineHost.Advance(5);
 		Assert.Equal(10, s.team1.friends.Count);
 	}
@@ -189,6 +183,6 @@ public class RefereeTests : System.IDisposable
 		Assert.Same(s.team2, s.lastEvent.userTeam);
 		Assert.Same(target, s.lastEvent.affected);
 		Assert.Same(Taker(s.team2, SysDutys.useFreekick), Game.ball.owner);
-		Until(() => s.state == GameState.Continue, 40);
+		Assert.True(Play.Until(() => s.state == GameState.Continue, 40));
 	}
 }

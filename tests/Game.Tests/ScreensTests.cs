@@ -12,14 +12,8 @@ static class QuickMatch
 	{
 		EngineHost.platform = RuntimePlatform.WindowsEditor;
 		Play.Start("_init", Play.NewDataFolder(), 2f, seed);
-		foreach (string name in new[] { "btn_quick", "Brazil", "Argentina#1", "btn_next", "btn_play" }) Click(name, 2f);
+		foreach (string name in new[] { "btn_quick", "Brazil", "Argentina#1", "btn_next", "btn_play" }) Play.Click(name, 2f);
 		Until(() => Game.system != null && Game.system.isGameContinue, 20f);
-	}
-
-	public static void Click(string name, float wait = 0.5f)
-	{
-		Assert.True(BitHost.Click(name), name);
-		EngineHost.Advance(wait);
 	}
 
 	public static void Key(KeyCode key)
@@ -81,9 +75,9 @@ public class ScreensTests : IDisposable
 		Assert.Equal("HALF TIME", QuickMatch.Text("mac_durum"));
 		Assert.Equal("SECOND HALF", QuickMatch.Text("btn next/text"));
 
-		QuickMatch.Click("btn next");
+		Play.Click("btn next", 0.5f);
 		Assert.Equal(GameState.Centre, Game.system.state);
-		QuickMatch.Click("btn_ayarlar");
+		Play.Click("btn_ayarlar", 0.5f);
 		Assert.False(Stage.settings.Visible);
 		Assert.False(Game.isPause);
 		Assert.Equal(2, Game.system.period);
@@ -99,28 +93,28 @@ public class ScreensTests : IDisposable
 	{
 		QuickMatch.Start();
 		EngineHost.Advance(2f);
-		QuickMatch.Click("btn_ayarlar", 1.5f);
+		Play.Click("btn_ayarlar", 1.5f);
 		Assert.True(Game.isPause);
 		Vector3 ball = Game.ball.position;
 		string clock = Game.system.GetTime();
 		EngineHost.Advance(2f);
 		Assert.Equal(new object[] { ball, clock }, new object[] { Game.ball.position, Game.system.GetTime() });
 
-		QuickMatch.Click("btn_n2");
+		Play.Click("btn_n2", 0.5f);
 		Assert.Equal(new object[] { CameraView.wide, 45f, new Vector3(0, 30, -40) }, new object[] { Settings.cameraView, Cam.game.fieldOfView, Cam.game.transform.localPosition });
-		QuickMatch.Click("btn_n2");
+		Play.Click("btn_n2", 0.5f);
 		Assert.Equal(new Vector3(0, 44, -38), Cam.game.transform.localPosition);
-		QuickMatch.Click("btn_b1");
+		Play.Click("btn_b1", 0.5f);
 		Assert.Equal(ControlType.automatic, Settings.control);
 
-		QuickMatch.Click("btn_devam", 1.5f);
+		Play.Click("btn_devam", 1.5f);
 		Assert.False(Game.isPause);
 		Assert.True(Stage.game.Visible);
 		Assert.Equal(new object[] { CameraView.top, 45f }, new object[] { Settings.cameraView, Cam.game.fieldOfView });
 		QuickMatch.Until(() => Game.system.GetTime() != clock, 2f);
 
-		QuickMatch.Click("btn_ayarlar", 1.5f);
-		QuickMatch.Click("btn_exit", 3f);
+		Play.Click("btn_ayarlar", 1.5f);
+		Play.Click("btn_exit", 3f);
 		Assert.Equal("QUICK MATCH", QuickMatch.Text("title"));
 	}
 
@@ -139,14 +133,14 @@ public class ScreensTests : IDisposable
 		Assert.Equal(1, Game.awayTeam.stats.foul);
 		Assert.Equal("1", QuickMatch.Cell(MacIst.current.grid_mac_ist, "FOULS", "value2"));
 
-		QuickMatch.Click("tabControl/Tab2");
+		Play.Click("tabControl/Tab2", 0.5f);
 		BasePlayer first = (BasePlayer)OyuncuAnaliz.current.grid_players.rows.First(r => r.rowIndex == 0).data;
 		Assert.Equal(Game.myTeam.friends[0], first);
 		Assert.True(first.analysis.GetRunDistance() > 0);
 		Assert.Equal(first.analysis.GetRunDistance() + " M", QuickMatch.Cell(OyuncuAnaliz.current.grid2_info, "Koşu Mesafesi", "value"));
 		Assert.Equal(first.stats.scoreAsText, QuickMatch.Text("sel_skor"));
 
-		QuickMatch.Click("btn next", 3f);
+		Play.Click("btn next", 3f);
 		Assert.False(Game.startGame);
 		Assert.Equal("QUICK MATCH", QuickMatch.Text("title"));
 	}
@@ -166,7 +160,7 @@ public class ScreensTests : IDisposable
 		Assert.Empty(Points(away, 2));
 		string run = QuickMatch.Cell(OyuncuAnaliz.current.grid2_info, "Koşu Mesafesi", "value");
 
-		QuickMatch.Click("btn next");
+		Play.Click("btn next", 0.5f);
 		QuickMatch.Until(() => Game.system.isGameContinue, 20f);
 		EngineHost.Advance(8f);
 		QuickMatch.Key(KeyCode.X);

@@ -11,12 +11,6 @@ public class TacticsTests : System.IDisposable
 		Game.mode = GameMode.none;
 	}
 
-	static void Click(string name, float wait = 0.5f)
-	{
-		Assert.True(BitHost.Click(name), name);
-		EngineHost.Advance(wait);
-	}
-
 	static void Drag(string from, string to)
 	{
 		Assert.True(BitHost.Drag(from, to), from);
@@ -28,13 +22,13 @@ public class TacticsTests : System.IDisposable
 	static void OpenTactics()
 	{
 		Play.Start("_init", Play.NewDataFolder(), 2, 3);
-		Click("btn_quick", 1);
-		Click("Belgium#0");
-		Click("Brazil#1");
-		Click("btn_next", 1);
-		Click("btn_play", 10);
-		Click("btn_ayarlar", 2);
-		Click("btn_taktik", 2);
+		Play.Click("btn_quick", 1);
+		Play.Click("Belgium#0", 0.5f);
+		Play.Click("Brazil#1", 0.5f);
+		Play.Click("btn_next", 1);
+		Play.Click("btn_play", 10);
+		Play.Click("btn_ayarlar", 2);
+		Play.Click("btn_taktik", 2);
 	}
 
 	static Player P(int number)
@@ -66,13 +60,13 @@ public class TacticsTests : System.IDisposable
 		Player gk = P(1), taker = P(9), sub = P(12);
 		Drag(Row(sub), "1");
 		Drag(Row(P(13)), "4");
-		Click("btn_kurgu");
+		Play.Click("btn_kurgu", 0.5f);
 		var counter = (BitToggle)BitHost.Find("useCounterAttack");
 		bool before = counter.Value;
 		Assert.True(BitHost.Type("mentality slider", "3"));
-		Click("useCounterAttack");
-		Click("btn_penaltici");
-		Click(taker.data.per.PlayPositions);
+		Play.Click("useCounterAttack", 0.5f);
+		Play.Click("btn_penaltici", 0.5f);
+		Play.Click(taker.data.per.PlayPositions, 0.5f);
 		Assert.Equal(taker.data.per.name, BitHost.Find("btn_penaltici").Text);
 		int minute = Game.system.minute;
 

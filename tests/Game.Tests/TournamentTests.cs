@@ -15,12 +15,6 @@ public class TournamentTests : System.IDisposable
 		Game.mode = GameMode.none;
 	}
 
-	static void Click(string name, float wait = 1.5f)
-	{
-		Assert.True(BitHost.Click(name), name);
-		EngineHost.Advance(wait);
-	}
-
 	static void Boot(string data)
 	{
 		Clear();
@@ -59,7 +53,7 @@ public class TournamentTests : System.IDisposable
 	{
 		StartWithFrance();
 		Results(2, 0, 1, 1, 0, 3, 1, 1);
-		Click("btn_continue");
+		Play.Click("btn_continue", 1.5f);
 		GridRow[] rows = Standings();
 		Assert.Equal(new[] { "Switzerland", "France *", "Albania", "Romania" }, rows.Select(r => r.value("ad")).ToArray());
 		Assert.Equal(new[] { "4", "4", "2", "0" }, rows.Select(r => r.value("p")).ToArray());
@@ -79,7 +73,7 @@ public class TournamentTests : System.IDisposable
 		int rival = 1 - fra;
 		Results(fra, rival, 0, 0, 0, 0, fra, rival, 0, 0, rival, fra);
 		Tournament.current.level = EULevel.m3;
-		Click("btn_continue");
+		Play.Click("btn_continue", 1.5f);
 		var saved = Serializer.Load<Tournament>(Path.Combine(data, "tournament"));
 		Assert.Equal(through ? 1 : 0, saved.status);
 		Assert.Equal(through ? EULevel.roundOf16 : EULevel.m3, saved.level);
@@ -100,9 +94,9 @@ public class TournamentTests : System.IDisposable
 		StartWithFrance();
 		Results(1, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1);
 		Tournament.current.level = level;
-		Click("btn_continue");
-		Click("btn_next");
-		Click("btn_play", 5);
+		Play.Click("btn_continue", 1.5f);
+		Play.Click("btn_next", 1.5f);
+		Play.Click("btn_play", 5);
 		EUMatch match = Game.match;
 		Assert.Equal(level, match.level);
 		Assert.True(Game.startGame);
@@ -115,7 +109,7 @@ public class TournamentTests : System.IDisposable
 		Assert.Equal("EXTRA TIME", BitHost.Find("btn next").FindControl("text").Text);
 		Assert.Equal(0, match.status);
 
-		Click("btn next", 5);
+		Play.Click("btn next", 5);
 		Assert.Equal(3, Game.system.period);
 		Game.system.GameContinue();
 		BaseTeam scorer = userScores ? Game.myTeam : Game.rivalTeam;
@@ -134,7 +128,7 @@ public class TournamentTests : System.IDisposable
 
 		EngineHost.Advance(30);
 		Assert.Equal("NEXT", BitHost.Find("btn next").FindControl("text").Text);
-		Click("btn next", 3);
+		Play.Click("btn next", 3);
 		Assert.Equal("TOURNAMENT", Menu.current.title.Text);
 		Assert.True(BitHost.Find("tab_" + next).Visible);
 		Assert.Equal(title, BitHost.Find("match title").Text);
@@ -146,16 +140,16 @@ public class TournamentTests : System.IDisposable
 	{
 		string data = Play.NewDataFolder();
 		Boot(data);
-		Click("btn_new");
-		Click("btn_t3");
-		Click("Japan", 0.2f);
-		Click("btn_start");
+		Play.Click("btn_new", 1.5f);
+		Play.Click("btn_t3", 1.5f);
+		Play.Click("Japan", 0.2f);
+		Play.Click("btn_start", 1.5f);
 		Assert.True(File.Exists(Path.Combine(data, "tournament")));
 		Tournament made = Tournament.current;
 
 		Boot(data);
 		Assert.True(BitHost.Find("btn_continue").FindControl("text").Enabled);
-		Click("btn_continue");
+		Play.Click("btn_continue", 1.5f);
 		Tournament t = Tournament.current;
 		Assert.NotSame(made, t);
 		Assert.Equal(new object[] { EURegion.asia, EUGroup.d, "jpn", EULevel.m1, 1 }, new object[] { t.region, t.group, t.teamId, t.level, t.status });
