@@ -42,6 +42,8 @@ static class Program
 			Game.random = new System.Random(seed);
 		}
 		Scenes.Register();
+		// The later scenes read the country table that _init builds; a start past _init builds it first.
+		if (scene != "_init") Safe(Country.Initialize);
 		Safe(() => EngineHost.LoadScene(scene));
 		Safe(() => EngineHost.Advance(Boot));
 
@@ -83,7 +85,7 @@ static class Program
 			case "type":
 				if (t.Count < 1) { Console.WriteLine("type needs a name"); break; }
 				int n = rest.StartsWith("\"") ? rest.IndexOf('"', 1) + 1 : (rest + " ").IndexOf(' ');
-				Report(BitHost.Type(t[0], rest.Substring(n).Trim()), t[0]);
+				Report(BitHost.Type(t[0], Unquote(rest.Substring(n).Trim())), t[0]);
 				break;
 			case "key":
 				// Mouse0..Mouse2 (Unity's key names for the mouse buttons) press a mouse button.

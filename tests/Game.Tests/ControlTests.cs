@@ -27,11 +27,7 @@ public class ControlTests : IDisposable
 
 	static BaseBall Until(Func<bool> done, float seconds)
 	{
-		for (float t = 0; !done(); t += Time.deltaTime)
-		{
-			Assert.True(t < seconds, "timed out");
-			EngineHost.Step();
-		}
+		Assert.True(Play.Until(done, seconds), "timed out");
 		return Game.ball;
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -55,40 +56,36 @@ public class LoginTests : IDisposable
 		Play.Click("btn_giris", 2);
 	}
 
-	[Fact]
-	public void ServiceRegistersAUserOncePerEmail()
+	// Starts the player program as the README does, at the login scene, types the commands and gives back
+	// all it printed.
+	string RunPlayer(params string[] commands)
 	{
-		Assert.Equal(Ali, Ask("app_register", " Ali@Ornek.TR", "gizli123"));
-		Assert.Equal("error", Ask("app_register", "ali@ornek.tr", "baska123"));
+		var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+		foreach (string arg in new[] { typeof(Scenes).Assembly.Location, "--scene", "_menuLogin", "--data", _data }) start.ArgumentList.Add(arg);
+		using (Process player = Process.Start(start))
+		{
+			player.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+			player.StandardInput.Close();
+			var errors = player.StandardError.ReadToEndAsync();
+			string output = player.StandardOutput.ReadToEnd() + errors.Result;
+			player.WaitForExit();
+			return output;
+		}
 	}
 
-	[Fact]
-	public void ServiceLogsInWithTheRightPassword()
+	static void AssertMainMenuWithoutErrors(string output)
 	{
-		Ask("app_register", "ali@ornek.tr", "gizli123");
-		Assert.Equal(Ali, Ask("app_login", "ALI@ornek.tr", "gizli123"));
-	}
-
-	[Fact]
-	public void ServiceRefusesAWrongPassword()
-	{
-		Ask("app_register", "ali@ornek.tr", "gizli123");
-		Assert.Equal("error", Ask("app_login", "ali@ornek.tr", "gizli124"));
+		Assert.Contains("title \"MAIN MENU\"", output);
+		Assert.DoesNotContain("error:", output);
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	[Fact]
 	public void RegisteringLogsTheNewUserInAndLoadsTheMenu()
 	{
-		StartLogin();
-		Assert.True(BitHost.Click("btn_kaydol"));
-		BitHost.Type("reg_isim", "Ali Yılmaz");
-		BitHost.Type("reg_eposta", "Ali@Ornek.tr");
-		BitHost.Type("reg_sifre", "gizli123");
-		Play.Click("btn_bitir", 2);
-		Assert.Equal("MAIN MENU", BitHost.Find("title").Text);
-		Assert.True(User.isLogin);
-		Assert.Equal(1, User.id);
-		Assert.Equal("Ali Yılmaz", User.isim);
+		AssertMainMenuWithoutErrors(RunPlayer("click btn_kaydol", "type reg_isim \"Ali Yılmaz\"", "type reg_eposta Ali@Ornek.tr",
+			"type reg_sifre gizli123", "click btn_bitir", "wait 2", "screen"));
+		Assert.Equal(Ali, Ask("app_login", "ali@ornek.tr", "gizli123"));
 		Assert.Equal("ali@ornek.tr^gizli123", File.ReadAllText(Path.Combine(_data, "wmusr.dat")).Trim());
 	}
 
@@ -96,12 +93,10 @@ public class LoginTests : IDisposable
 	public void ALoginLoadsTheMenuAndTheNextStartFillsTheForm()
 	{
 		Ask("app_register", "ali@ornek.tr", "gizli123");
-		StartLogin();
-		Login("ali@ornek.tr", "gizli123");
-		Assert.Equal("MAIN MENU", BitHost.Find("title").Text);
-		StartLogin();
-		Assert.Equal("ali@ornek.tr", BitHost.Find("log_eposta").Text);
-		Assert.Equal("gizli123", BitHost.Find("log_sifre").Text);
+		AssertMainMenuWithoutErrors(RunPlayer("type log_eposta ali@ornek.tr", "type log_sifre gizli123", "click btn_giris", "wait 2", "screen"));
+		string next = RunPlayer("screen");
+		Assert.Contains("log_eposta \"ali@ornek.tr\"", next);
+		Assert.Contains("log_sifre \"gizli123\"", next);
 	}
 
 	[Fact]

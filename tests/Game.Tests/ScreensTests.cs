@@ -27,14 +27,15 @@ static class QuickMatch
 	// the test presses the pass key (S) every 2 s until the taker, once at the ball, takes it.
 	public static void Until(Func<bool> done, float seconds)
 	{
-		for (float t = 0, wait = 0; !done(); t += Time.deltaTime)
+		float wait = 0;
+		Assert.True(Play.Until(() =>
 		{
-			Assert.True(t < seconds, "timed out");
+			if (done()) return true;
 			GameState s = Game.system != null ? Game.system.state : GameState.Continue;
 			wait = (s == GameState.Freekick || s == GameState.Corner || s == GameState.Out || s == GameState.Penalty || s == GameState.Offside) && Game.system.lastEvent.userTeam == Game.myTeam ? wait + Time.deltaTime : 0;
 			if (wait > 2f) { Key(KeyCode.S); wait = 0; }
-			EngineHost.Step();
-		}
+			return false;
+		}, seconds), "timed out");
 	}
 
 	public static string Text(string name)

@@ -150,4 +150,29 @@ public class TacticsTests : System.IDisposable
 		Assert.True(Drop(P(8), parallel));
 		Assert.False(Drop(P(6), lane));
 	}
+
+	// Brazil - Chile with 4 - 3 - 3 picked before Play: the formation list moved the players off the saved
+	// squad's points. A bench player dropped on a point nobody holds now takes nobody off; dropped on a
+	// player he still comes on for him.
+	[Fact]
+	public void AfterAFormationChangeABenchPlayerOnAnEmptyPointTakesNobodyOff()
+	{
+		Play.Start("_init", Play.NewDataFolder(), 2, 3);
+		foreach (string name in new[] { "btn_quick", "Brazil", "Chile#1", "btn_next", "4 - 3 - 3" }) Play.Click(name);
+		Play.Click("btn_play", 10);
+		Play.Click("btn_ayarlar", 2);
+		Play.Click("btn_taktik", 2);
+		TacticalPoint[] before = User.players.Select(p => p.tacticsHandler.point).ToArray();
+		Assert.DoesNotContain(TacticsEditor.points[38], before);
+
+		Drag(Row(P(14)), "circle#38");
+		Assert.Equal(before, User.players.Select(p => p.tacticsHandler.point).ToArray());
+		Assert.Equal(0, Taktik.current.playerChangeCount);
+
+		TacticalPoint amc = P(8).tacticsHandler.point;
+		Drag(Row(P(14)), "8");
+		Assert.Same(amc, P(14).tacticsHandler.point);
+		Assert.Null(P(8).tacticsHandler.point);
+		Assert.Equal(1, Taktik.current.playerChangeCount);
+	}
 }
