@@ -44,10 +44,11 @@ public class TacticsEditorHandler : MonoBehaviour {
     }
 
     /// <summary>
-    /// Passing null hides the handler. A non-null point is linked back to this handler, but the
-    /// link on any previous point is not cleared here.
+    /// Passing null hides the handler. A non-null point is linked back to this handler, and the
+    /// previous point, while it still names this handler, no longer does.
     /// </summary>
     public void FocusPoint(TacticalPoint Point) {
+        if (_point != null && _point.handler == this) _point.handler = null;
         _point = Point;
         if (point != null) {
             Visible = true;
