@@ -131,7 +131,6 @@ public class TacticsTests : System.IDisposable
 		Assert.Same(home, mover.tacticsHandler.point);
 		TacticalPoint held = TacticsEditor.points.Last(t => t.position == pos && t.handler != null);
 		held.handler.FocusPoint(null);
-		held.handler = null;
 		Assert.True(Drop(mover, target));
 	}
 
@@ -169,9 +168,9 @@ public class TacticsTests : System.IDisposable
 		Assert.Equal(before, User.players.Select(p => p.tacticsHandler.point).ToArray());
 		Assert.Equal(0, Taktik.current.playerChangeCount);
 
-		TacticalPoint amc = P(8).tacticsHandler.point;
+		TacticalPoint hisPoint = P(8).tacticsHandler.point;
 		Drag(Row(P(14)), "8");
-		Assert.Same(amc, P(14).tacticsHandler.point);
+		Assert.Same(hisPoint, P(14).tacticsHandler.point);
 		Assert.Null(P(8).tacticsHandler.point);
 		Assert.Equal(1, Taktik.current.playerChangeCount);
 	}
