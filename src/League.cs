@@ -61,7 +61,7 @@ public static class League {
 		if (_players == null) _players = new List<Player>();
 		else _players.Clear();
 		
-		TextAsset textAsset = Resources.Load("players/") as TextAsset;				
+		TextAsset textAsset = Resources.Load("data/players") as TextAsset;				
 		JSONNode node = JSON.Parse(textAsset.text);		
 		foreach (JSONNode _node in node.Childs)
 		{
@@ -153,7 +153,7 @@ public static class League {
 	public static TeamTactics GetTeamTactics(int teamId) {
 		TeamTactics tactics = new TeamTactics();
 		
-		TextAsset textAsset = Resources.Load("tactics/") as TextAsset;				
+		TextAsset textAsset = Resources.Load("data/tactics") as TextAsset;				
 		JSONNode node = JSON.Parse(textAsset.text);		
 		foreach (JSONNode _node in node.Childs)
 		{
