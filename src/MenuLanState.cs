@@ -104,6 +104,7 @@ public class MenuLanState : BaseGUIMenu
         List<string> lst = new List<string>();
         
         string[] ipParts = original.Split('.');
+        if (ipParts.Length < 4) return lst;
         string prefix = ipParts[0] + "." + ipParts[1] + "." + ipParts[2] + ".";
 
         for (int ip = start; ip <= end; ip++)
@@ -242,8 +243,9 @@ public class MenuLanState : BaseGUIMenu
     private void thread_Loop(string[] ipList)
     {
 
-        // Repeats full passes over the slice until a match is found or scanning stops.
-        while (_listenerActive && !_gameStart)
+        // Repeats full passes over the slice until a match is found or scanning stops; an empty
+        // slice (no IPv4 address) leaves only the listener.
+        while (_listenerActive && !_gameStart && ipList.Length > 0)
         {
 
             string data = string.Format("{0}${1}${2}${3}", GetMyIPAddress(), _listenerStartTime, User.team.id, Settings.engine);
@@ -298,10 +300,13 @@ public class MenuLanState : BaseGUIMenu
 
         // A tick equal to this device's own means it reached itself, so it is not taken as a
         // rival.
-        if (!_gameStart && timeStr != _listenerStartTime.ToString())
+        lock (this)
         {
-            _gameStart = true;
-            _gameData = data;
+            if (!_gameStart && timeStr != _listenerStartTime.ToString())
+            {
+                _gameStart = true;
+                _gameData = data;
+            }
         }
     }
 

@@ -80,6 +80,7 @@ public class LanTests : IDisposable
 
     static void Set(object o, string field, object value) { o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value); }
     static object Get(object o, string field) { return o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+    static object Call(object o, string method, params object[] args) { return o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args); }
 
     [Fact]
     public void TheDiscoveryMessageIsAddressTickTeamAndEngine()
@@ -106,5 +107,38 @@ public class LanTests : IDisposable
             Assert.True(Game.server.active && Game.serverCmd.active && Game.port == 4422 && Game.serverCmd.port == 4425);
         }
         finally { Game.ServerStop(); }
+    }
+
+    [Fact]
+    public void WithNoIPv4AddressOnlyTheListenerRuns()
+    {
+        Play.Start("_init", Play.NewDataFolder());
+        EUTeam.LoadTeams(EURegion.all);
+        User.team = EUTeam.CreateTeam("alb");
+        MenuLanState lan = MenuLanState.current;
+        Assert.Empty((List<string>)Call(lan, "MakeIPAddressList", string.Empty, 1, 25));  // the own-address lookup found none
+
+        Set(lan, "_listenerActive", true);
+        var scanner = new Thread(() => Call(lan, "thread_Loop", new object[] { new string[0] }));
+        scanner.Start();
+        bool ended = scanner.Join(2000);
+        Set(lan, "_listenerActive", false);
+        Assert.True(ended);
+    }
+
+    // The old league's loaders read the game's data files.
+    [Fact]
+    public void TheLeagueLoadsPlayersAndTacticsFromTheData()
+    {
+        Play.Start("_init", Play.NewDataFolder());  // the tactics board's points
+        League.LoadPlayers();
+        Assert.Equal(16, League.GetPlayers(2).Count);
+        Assert.Equal("Emre Kaya", League.GetPlayer(101).name);
+
+        TeamTactics tactics = League.GetTeamTactics(2);
+        Assert.Equal(1, tactics.mentality);
+        Assert.Equal(11, tactics.playerIdList.Count);
+        Assert.All(tactics.playerIdList, id => Assert.Equal(2, League.GetPlayer(id).data.per.team_id));
+        Assert.Equal(new[] { 12, 33, 39, 25, 15, 38, 17, 51, 21, 4, 49 }, tactics.points.ConvertAll(t => t.id).ToArray());
     }
 }
