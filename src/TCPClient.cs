@@ -45,6 +45,7 @@ public class TCPClient
         }
         catch (SocketException e)
         {
+            _socket.Close();
             throw e;
         }
 
@@ -68,11 +69,13 @@ public class TCPClient
         {
             if (!_isConnectionSuccessful)
             {
+                _socket.Close();
                 throw _socketexception;
             }
             else
             {
                 _manager = new SocketManager(_socket);
+                if (OnConnect != null) OnConnect();
             }
         }
         else
@@ -84,6 +87,9 @@ public class TCPClient
 
     private void CallBackMethod(IAsyncResult asyncresult)
     {
+        // A timed-out connect that ends after a new one started leaves the new one's result alone.
+        if (asyncresult.AsyncState != _socket) return;
+
         try
         {
             _isConnectionSuccessful = false;
@@ -91,7 +97,7 @@ public class TCPClient
 
             if (socket != null)
             {
-                _socket.EndConnect(asyncresult);
+                socket.EndConnect(asyncresult);
                 _isConnectionSuccessful = true;
             }
         }

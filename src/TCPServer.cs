@@ -91,11 +91,14 @@ public class TCPServer
 
         }
 
-        for (int i = 0; i < _handlers.Values.Count; i++)
-            _handlers.Values[i].Close(true);
+        lock (_syncObject)
+        {
+            for (int i = 0; i < _handlers.Values.Count; i++)
+                _handlers.Values[i].Close(true);
 
-        _lastHandlerId = 0;
-        _handlers.Clear();
+            _lastHandlerId = 0;
+            _handlers.Clear();
+        }
     }
 
     public void ListenLoop()
