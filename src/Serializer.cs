@@ -34,7 +34,7 @@ public class Serializer
     {
         try
         {
-            using (Stream stream = File.OpenWrite(filename))
+            using (Stream stream = File.Create(filename))
             {
                 BinaryFormatter bFormatter = new BinaryFormatter();
                 bFormatter.Serialize(stream, data);

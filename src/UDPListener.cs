@@ -30,7 +30,7 @@ public class UDPListener {
 			Console.WriteLine( e.ToString());
 		}
 		listener.Close();
-		return 0;
+		return done ? 0 : 1;
     }
 	
 }
