@@ -175,7 +175,7 @@ public class MenuLogin : MonoBehaviour
 		} else if (www.text != string.Empty && www.text != "error") {			
 			User.isLogin = true;
 			User.Load(SimpleJSON.JSON.Parse(www.text));
-			WriteUserInfo(User.eposta + "^" + log_sifre.Text);
+			WriteUserInfo(User.eposta + "^");
 			
 			Application.LoadLevel("_loadMatch");
 		}

@@ -86,17 +86,18 @@ public class LoginTests : IDisposable
 		AssertMainMenuWithoutErrors(RunPlayer("click btn_kaydol", "type reg_isim \"Ali Yılmaz\"", "type reg_eposta Ali@Ornek.tr",
 			"type reg_sifre gizli123", "click btn_bitir", "wait 2", "screen"));
 		Assert.Equal(Ali, Ask("app_login", "ali@ornek.tr", "gizli123"));
-		Assert.Equal("ali@ornek.tr^gizli123", File.ReadAllText(Path.Combine(_data, "wmusr.dat")).Trim());
+		Assert.Equal("ali@ornek.tr^", File.ReadAllText(Path.Combine(_data, "wmusr.dat")).Trim());
 	}
 
 	[Fact]
-	public void ALoginLoadsTheMenuAndTheNextStartFillsTheForm()
+	public void ALoginLoadsTheMenuAndTheNextStartFillsTheEmailButNotThePassword()
 	{
 		Ask("app_register", "ali@ornek.tr", "gizli123");
 		AssertMainMenuWithoutErrors(RunPlayer("type log_eposta ali@ornek.tr", "type log_sifre gizli123", "click btn_giris", "wait 2", "screen"));
-		string next = RunPlayer("screen");
+		string next = RunPlayer("screen", "type log_sifre gizli123", "click btn_giris", "wait 2", "screen");
 		Assert.Contains("log_eposta \"ali@ornek.tr\"", next);
-		Assert.Contains("log_sifre \"gizli123\"", next);
+		Assert.Contains("log_sifre \"00000\"", next);
+		AssertMainMenuWithoutErrors(next);
 	}
 
 	[Fact]
