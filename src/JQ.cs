@@ -22,7 +22,7 @@ public partial class JQ : MonoBehaviour {
         if (_objects.Count > 0) {
             for (int i = 0; i < _objects.Count; i++) {
                 var obj = _objects[i];
-                obj.Loop( Time.deltaTime);
+                if (!obj.isCancel) obj.Loop( Time.deltaTime);
 
                 if (!obj.isActive || obj.isCancel) {
                     _removeList.Add(obj);
@@ -257,8 +257,7 @@ public partial class JQ : MonoBehaviour {
     }
 
     public static Vector2 ScreenToWorld2D(Camera cam, float yPosition = 0.0f) {
-        // yPosition is not passed on, so the intersection always uses the plane y = 0.
-        Vector3 temp = ScreenToWorld(cam);
+        Vector3 temp = ScreenToWorld(cam, yPosition);
         return new Vector2(temp.x, temp.z);
     }
 }
@@ -342,7 +341,7 @@ public class JQControl : JQObject {
             }
         }
         // The callback runs once, on the frame the animation finishes; cancelled ones never reach
-        // this point because Update removes them first.
+        // this point because Update skips and removes them.
         if (!this.isActive && callBack != null) { callBack(); }
     }
 }

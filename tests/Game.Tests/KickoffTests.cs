@@ -46,6 +46,19 @@ public class KickoffTests : System.IDisposable
 		return p.position2d.x * team.vector.front.x + p.position2d.y * team.vector.front.y;
 	}
 
+	// Picking the rival half a second after one's own team fades the info line in again from 0 at
+	// its own pace, 0.5 a second; the first fade is dropped.
+	[Fact]
+	public void EachPickFadesTheInfoLineInAgainFromZero()
+	{
+		Play.Start("_init", Play.NewDataFolder());
+		Play.Click("btn_quick");
+		Play.Click("Brazil", 0.5f);
+		Play.Click("Chile#1", 1);
+		Assert.Equal("READY", BitHost.Find("info").Text);
+		Assert.Equal(0.5, JQ.GetOpacity(BitHost.Find("info")), 3);
+	}
+
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
