@@ -341,7 +341,7 @@ public class TeamTacticsEditor : MonoBehaviour
 
     /// <summary>
     /// Setting slider values is expected to fire the value handlers, which refresh labels but also
-    /// set isDataChanged.
+    /// set isDataChanged; it is cleared at the end, since loaded tactics are unchanged.
     /// </summary>
     public void LoadTactics(TeamTactics tactics)
     {
@@ -364,6 +364,7 @@ public class TeamTacticsEditor : MonoBehaviour
         freekickUser = tactics.freekickUser;
         // Refreshes the taker buttons from the freshly loaded players.
         FinishingSelPlayers();
+        isDataChanged = false;
     }
 
     /// <summary>

@@ -614,7 +614,7 @@ public class Taktik : BaseGUIMenu
             TeamTacticsEditor.current.FinishingSelPlayers();
 
             PlayerMovingEnd();
-            isDataChanged = true;
+            TeamTacticsEditor.current.isDataChanged = true;
             return;
         }
 
@@ -750,6 +750,14 @@ public class Taktik : BaseGUIMenu
 
         TacticsEditorHandler nearHandler = point.handler;
         int count = TacticsEditor.GetPlayerCountAsPos(point.position, handler);
+
+        // During a match a player who may not move, or a locked player's point, sends the handler
+        // back, as on the grid path.
+        if ((Game.startGame && IsPlayerMovingInvalid(handler.player)) || (nearHandler != null && nearHandler.isLocked))
+        {
+            handler.Coord = handler.point.Coord;
+            return;
+        }
 
         // Dropping onto another player's point hands that player this point; the placement rules
         // below are skipped.

@@ -90,6 +90,24 @@ public class TacticsTests : System.IDisposable
 		Assert.NotEqual(ball, Game.ball.position);
 	}
 
+	// At a second visit a penalty taker picked alone, no instruction changed, reaches the match too.
+	[Fact]
+	public void APenaltyTakerPickedAloneReachesTheMatch()
+	{
+		OpenTactics();
+		Assert.True(BitHost.Click("btn_devam"));
+		EngineHost.Advance(2);
+		Play.Click("btn_ayarlar", 2);
+		Play.Click("btn_taktik", 2);
+		Player taker = P(9);
+		Assert.NotSame(taker, Game.myTeam.tactics.penaltyUser);
+		Play.Click("btn_kurgu", 0.5f);
+		Play.Click("btn_penaltici", 0.5f);
+		Play.Click(taker.data.per.PlayPositions, 0.5f);
+		Assert.True(BitHost.Click("btn_devam"));
+		Assert.Same(taker, Game.myTeam.tactics.penaltyUser);
+	}
+
 	[Fact]
 	public void ASuspendedPlayerStaysOffAndAFourthSubstitutionIsRefused()
 	{
@@ -148,6 +166,20 @@ public class TacticsTests : System.IDisposable
 
 		Assert.True(Drop(P(8), parallel));
 		Assert.False(Drop(P(6), lane));
+	}
+
+	// A player sent off stays on his point, locked (as the referee's send-off leaves him): a token
+	// dropped on it goes back, and his own token does not move.
+	[Fact]
+	public void TheTokenOfASentOffPlayerNeitherSwapsNorMoves()
+	{
+		OpenTactics();
+		TacticalPoint mc = P(6).tacticsHandler.point, home = P(8).tacticsHandler.point;
+		P(6).tacticsHandler.Locked();
+		Assert.False(Drop(P(8), mc));
+		Assert.Same(home, P(8).tacticsHandler.point);
+		Assert.False(Drop(P(6), home));
+		Assert.Same(mc, P(6).tacticsHandler.point);
 	}
 
 	// Brazil - Chile with 4 - 3 - 3 picked before Play: the formation list moved the players off the saved
