@@ -26,9 +26,9 @@ public static class Ads
                 return;
         }
 
-        // Playback waits on the "secondHalf" placement reporting ready; when it does not, nothing
+        // Playback waits on the requested placement reporting ready; when it does not, nothing
         // is shown and callback is never called.
-        if (Advertisement.IsReady("secondHalf"))
+        if (Advertisement.IsReady(zone))
         {
             Advertisement.Show(zone, new ShowOptions { resultCallback = callback });
         }

@@ -109,6 +109,8 @@ public class ComboBoxControl : MonoBehaviour {
 			}catch{}
 		}
 		selItem = null;
+		_itemIndex = -1;
+		comboBox.Text = string.Empty;
 		items.Clear();
 		UpdateScrollSize();
 	}

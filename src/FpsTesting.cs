@@ -100,7 +100,7 @@ public class FpsTesting : MonoBehaviour {
 
 			if (_scene == 4) {
 				SceneManager.UnloadScene ("test_scene_3");
-				SceneManager.LoadScene ("test_scene_4", LoadSceneMode.Additive);
+				LoadScene ("test_scene_4");
 			} else {
 				LoadScene ("test_scene_" + _scene);
 			}

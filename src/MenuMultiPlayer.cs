@@ -42,6 +42,7 @@ public class MenuMultiPlayer : BaseGUIMenu
     protected override void OnShow()
     {
         _selRow = null;
+        _start = 0;
         Menu.current.SetHeader("MULTI PLAYER", string.Empty);
         Menu.current.SetInfo("SELECT YOUR TEAM");
         EUTeam.LoadTeams(EURegion.all);
@@ -73,9 +74,8 @@ public class MenuMultiPlayer : BaseGUIMenu
         if (_start < 0)
         {
             // Going before the first page wraps to the last. With 20 teams it gives 18, the start
-            // of the final page of two. When the count divides evenly by 9 the result equals the
-            // count and shows an empty page.
-            _start = EUTeam.teams.Count - (EUTeam.teams.Count % _limit);
+            // of the final page of two.
+            _start = (EUTeam.teams.Count - 1) - ((EUTeam.teams.Count - 1) % _limit);
         }
         LoadTeams(grid, _start);
     }

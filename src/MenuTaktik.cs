@@ -30,7 +30,7 @@ public class MenuTaktik : MonoBehaviour
 		btn_duzenle1.MouseClick += new MouseClickEventHandler(btn_duzenle_click);
 		btn_duzenle2.MouseClick += new MouseClickEventHandler(btn_duzenle_click);
 		btn_duzenle1.Visible = 1 == Match.t1_id;
-		btn_duzenle2.Visible = 2 == Match.t2_id;
+		btn_duzenle2.Visible = 1 == Match.t2_id;
 	}
 	
 	// Use this for initialization

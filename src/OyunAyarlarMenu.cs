@@ -39,10 +39,12 @@ public class OyunAyarlarMenu : MonoBehaviour
         else
             set1_value.Image = img_oyuncularda;
 
-        // The camera image is chosen from the engine mode at start, while the button cycles
-        // cameraView, so the two can disagree until the first press.
-        if (Settings.engine == EngineMode.d3)
+        // In 3D the camera image follows cameraView, which the button cycles and a later match
+        // keeps.
+        if (Settings.engine == EngineMode.d3 && Settings.cameraView == CameraView.near)
             set2_value.Image = img_kamera_yan;
+        else if (Settings.engine == EngineMode.d3 && Settings.cameraView == CameraView.wide)
+            set2_value.Image = img_kamera_genis;
         else
             set2_value.Image = img_kamera_tepe;
     }

@@ -416,16 +416,14 @@ public class OyuncuAnaliz : BaseGUIMenu
 			// draw defence...
 			if (_tgl_defansif.Value)
 			{
-				// Starts from index 1 and draws element i + 1, so the first point of each list is
-				// never drawn.
-				for (int i = 0; i < defencePoints1.Count - 1; i++)
+				for (int i = 0; i < defencePoints1.Count; i++)
 				{
-					last = defencePoints1[i + 1];
+					last = defencePoints1[i];
 					Graphics.DrawTexture(new Rect(last.x - 7, last.y - 7, 14, 14), defenceBrush);
 				}
-				for (int i = 0; i < defencePoints2.Count - 1; i++)
+				for (int i = 0; i < defencePoints2.Count; i++)
 				{
-					last = defencePoints2[i + 1];
+					last = defencePoints2[i];
 					Graphics.DrawTexture(new Rect(last.x - 7, last.y - 7, 14, 14), defenceBrush);
 				}
 			}
@@ -433,14 +431,14 @@ public class OyuncuAnaliz : BaseGUIMenu
 			// draw offence...
 			if (_tgl_ofansif.Value)
 			{
-				for (int i = 0; i < offencePoints1.Count - 1; i++)
+				for (int i = 0; i < offencePoints1.Count; i++)
 				{
-					last = offencePoints1[i + 1];
+					last = offencePoints1[i];
 					Graphics.DrawTexture(new Rect(last.x - 7, last.y - 7, 14, 14), offenceBrush);
 				}
-				for (int i = 0; i < offencePoints2.Count - 1; i++)
+				for (int i = 0; i < offencePoints2.Count; i++)
 				{
-					last = offencePoints2[i + 1];
+					last = offencePoints2[i];
 					Graphics.DrawTexture(new Rect(last.x - 7, last.y - 7, 14, 14), offenceBrush);
 				}
 			}
@@ -448,14 +446,14 @@ public class OyuncuAnaliz : BaseGUIMenu
 			// draw dribble...
 			if (_tgl_topla.Value)
 			{
-				for (int i = 0; i < dribblePoints1.Count - 1; i++)
+				for (int i = 0; i < dribblePoints1.Count; i++)
 				{
-					last = dribblePoints1[i + 1];
+					last = dribblePoints1[i];
 					Graphics.DrawTexture(new Rect(last.x - 7, last.y - 7, 14, 14), dribbleBrush);
 				}
-				for (int i = 0; i < dribblePoints2.Count - 1; i++)
+				for (int i = 0; i < dribblePoints2.Count; i++)
 				{
-					last = dribblePoints2[i + 1];
+					last = dribblePoints2[i];
 					Graphics.DrawTexture(new Rect(last.x - 7, last.y - 7, 14, 14), dribbleBrush);
 				}
 			}

@@ -33,6 +33,7 @@ public class OyuncuIst : BaseGUIMenu
 		foreach (Player p in User.players)
 		{
 			Dictionary<string, object> dict = new Dictionary<string, object>();
+			dict["object"] = p;
 			dict["mevki_icon"] = TacticsEditor.GetPosColor(p.data.per.mainPos);
 			dict["mevki"] = p.data.per.mainPosName;
 			dict["num"] = p.data.per.number;

@@ -19,7 +19,7 @@ public class SubMenuController : MonoBehaviour {
     private List<BitControl> _buttons;
 
     public BitControl control { get { return _control; } }
-    public BaseGUIMenu activeMenu { get { return (_activeBtn.Data is BaseGUIMenu) ? _activeBtn.Data as BaseGUIMenu : null; } }
+    public BaseGUIMenu activeMenu { get { return (_activeBtn != null && _activeBtn.Data is BaseGUIMenu) ? _activeBtn.Data as BaseGUIMenu : null; } }
 
     void Awake() {
         _control = GetComponent<BitControl>();
@@ -63,13 +63,13 @@ public class SubMenuController : MonoBehaviour {
     }
 
     /// <summary>
-    /// A button whose text starts with '-' stays hidden. The first Show selects button 0; later
-    /// calls reopen the last active tab.
+    /// A button whose text is empty or starts with '-' stays hidden. The first Show selects
+    /// button 0; later calls reopen the last active tab.
     /// </summary>
     public void Show() {
         // show buttons
         foreach (BitControl item in _buttons)
-            item.Visible = true && item.Text[0] != '-';
+            item.Visible = true && item.Text != string.Empty && item.Text[0] != '-';
         // select active button
         if (_activeBtn == null)
             Menu_MouseClick(_buttons[0], new MouseEventArgs());

@@ -50,10 +50,11 @@ public class MenuQuickMatch : BaseGUIMenu
     
     protected override void OnShow()
     {
-        // Selections are cleared on every show, but the page offsets are kept, so the grids can
-        // open on a page other than the one that was bound.
+        // Selections and page offsets are cleared on every show.
         _selRow1 = null;
         _selRow2 = null;
+        _start1 = 0;
+        _start2 = 0;
 
         Menu.current.SetHeader("QUICK MATCH", string.Empty);
         Menu.current.SetInfo("SELECT TEAMS");
@@ -447,7 +448,6 @@ public class MenuTournament : BaseGUIMenu
 
     protected override void OnShow()
     {
-        Menu.current.SetLogo(Tournament.current.region);
         Menu.current.SetHeader("TOURNAMENT", string.Empty);
         
         // A tournament with no specific region falls back to Europe and keeps it from then on.
@@ -455,6 +455,7 @@ public class MenuTournament : BaseGUIMenu
         {
             Tournament.current.region = EURegion.europa;
         }
+        Menu.current.SetLogo(Tournament.current.region);
 
         EUTeam.LoadTeams(Tournament.current.region);
 
@@ -605,10 +606,12 @@ public class MenuTournament : BaseGUIMenu
         UnityEngine.Color _color = Trans.MakeColor(255, 255, 255);
         UnityEngine.Color _textColor = Trans.MakeColor(100, 100, 100);
         
-        // Only the first match grid is reset here, so highlights on the second and third grids are
-        // not cleared.
         grid_m1.control.FindControl("_rowsGroup").SetColor(_color);
         grid_m1.control.FindControl("_columnText").SetColor(_textColor);
+        grid_m2.control.FindControl("_rowsGroup").SetColor(_color);
+        grid_m2.control.FindControl("_columnText").SetColor(_textColor);
+        grid_m3.control.FindControl("_rowsGroup").SetColor(_color);
+        grid_m3.control.FindControl("_columnText").SetColor(_textColor);
     }
 
     private void UpdateTabButtons()
