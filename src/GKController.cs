@@ -65,6 +65,7 @@ public class GKController {
 	public bool CheckGetUp()
 	{
 		return player.IsPlaying (Anim.kalkma) 
+			|| player.IsPlaying (Anim.k_kalkma)
 			|| player.IsPlaying (Anim.k_kalkma_sag_yan)
 			|| player.IsPlaying (Anim.k_kalkma_sol_yan)
 			|| player.IsPlaying (Anim.d2_k_kalkma_sag_yan) 

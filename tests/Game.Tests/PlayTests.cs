@@ -105,6 +105,22 @@ public class PlayTests : IDisposable
 		Assert.False(keeper.isBallHandHold);
 	}
 
+	// A low dive at the feet that meets no ball ends in its own get-up; a shot at the corner then gets no dive until he is up.
+	[Fact]
+	public void AKeeperGettingUpFromALowDiveMakesNoSaveUntilHeIsUp()
+	{
+		KickOff(1);
+		BasePlayer striker = Home.friends.First(p => p.isMainPos(MainPos.F)), keeper = Away.goalkeeper;
+		striker.position2d = Away.zone.penaltySpot - Home.vector.front * 2f;
+		PutBall(striker.position2d + Home.vector.front * 0.5f, keeper);
+		Assert.True(Play.Until(() => striker.isBallDribbling, 3f));
+		Away.gkc.MakeJumping(Anim.k_top_kap_yer, GD.front, keeper.position2d);
+		Assert.True(Play.Until(() => keeper.IsPlaying(Anim.k_kalkma), 3f));
+		striker.cmd.DoBallShot(Away.zone.goalCentre + Home.vector.left * 3.3f, 20f, 3f, ShotType.goalShot);
+		Assert.True(Play.Until(() => Away.gkc.isJumping || !keeper.IsPlaying(Anim.k_kalkma), 2f));
+		Assert.False(Away.gkc.isJumping);
+	}
+
 	[Theory]
 	[InlineData(GameState.Tanc)]
 	[InlineData(GameState.Out)]
