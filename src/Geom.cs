@@ -283,7 +283,7 @@ public static class Geom{
 	}
 	public static bool ClosestPointOnSegment(Vector3 closestPt, Vector3 segStart, Vector3 segStop){
 		Vector3 mid = (segStart+segStop)/2.0f;
-		return (Vector3.Distance(segStart,segStop)/2.0f >= Vector2.Distance(mid, closestPt));
+		return (Vector3.Distance(segStart,segStop)/2.0f >= Vector3.Distance(mid, closestPt));
 	}
 	//
 	//segment-segment limit testing

@@ -37,4 +37,13 @@ public class GeometryTests
         Assert.Equal(GD.backL, Geom.PointDirection(new Vector2(-5, 5), o, ahead, 2));
         Assert.Equal(GD.right, Geom.PointDirection(new Vector2(0.5f, -5), o, ahead, 2));
     }
+
+    [Fact]
+    public void APointOnTheLineOfA3dSegmentLiesOnItOnlyBetweenItsEnds()
+    {
+        // a segment along z, 10 long: a point 8 from its middle is past its end
+        Vector3 start = new Vector3(2, 1, -5), stop = new Vector3(2, 1, 5);
+        Assert.True(Geom.ClosestPointOnSegment(new Vector3(2, 1, 4), start, stop));
+        Assert.False(Geom.ClosestPointOnSegment(new Vector3(2, 1, 8), start, stop));
+    }
 }
