@@ -669,15 +669,13 @@ public class GameSystem
 			_lastEvent.actionOwner = passOwner;
 			_lastEvent.affected = targetPlayer;			
 			_lastEvent.userTeam = passOwner.rivalTeam;
-			DefineRegion(passOwner.zone.goalCentre);
 			AddEvent(_lastEvent);
 			
 			passOwner.team.stats.AddPosition (GameState.Offside,targetPlayer);
 			
-			// usePoint is set after DefineRegion ran, so goalDistance and useRegion were measured
-			// from the previous usePoint value.
 			_lastEvent.usePoint = targetPlayer.position2d;
 			Geom.ApplyLimit (ref _lastEvent.usePoint, 40f, 30f);
+			DefineRegion(passOwner.zone.goalCentre);
 			_lastEvent.affected.Wait (2.5f);
 			ResetPlayerDutys();
 			PlayShortWhistle();

@@ -182,6 +182,7 @@ public class RefereeTests : System.IDisposable
 		if (!offside) return;
 		Assert.Same(s.team2, s.lastEvent.userTeam);
 		Assert.Same(target, s.lastEvent.affected);
+		Assert.True(s.lastEvent.useRegion.Contains(s.lastEvent.usePoint));  // the lane kept clear for the kick starts at the offside spot
 		Assert.Same(Taker(s.team2, SysDutys.useFreekick), Game.ball.owner);
 		Assert.True(Play.Until(() => s.state == GameState.Continue, 40));
 	}
