@@ -104,6 +104,7 @@ public class UIController : MonoBehaviour
         //---User press rival player
         if (Settings.isUserControl && team.isBallOwnerRival)
         {
+            _lastShotKey = JKey.none;
             PressLoop();
             return;
         }
@@ -175,6 +176,7 @@ public class UIController : MonoBehaviour
             _activePlayer.sprintTime = 0;
             _activePlayer.dribblingTime = 0;
             _activePlayer = null;
+            _lastShotKey = JKey.none;
             ShotBar.current.Hide();
         }
     }

@@ -60,6 +60,7 @@ public class UIController2 : MonoBehaviour
 
 		if (team.isBallOwnerRival)
 		{
+			_lastShotKey = JKey.none;
 			PressLoop();
 			return;
 		}
@@ -111,6 +112,7 @@ public class UIController2 : MonoBehaviour
 			_activePlayer.sprintTime = 0f;
 			_activePlayer.dribblingTime = 0f;
 			_activePlayer = null;
+			_lastShotKey = JKey.none;
 			ShotBar.current.Hide();
 		}
 	}

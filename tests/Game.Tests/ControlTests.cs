@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Bitverse.Unity.Gui;
 using UnityEngine;
 using Xunit;
@@ -50,12 +51,12 @@ public class ControlTests : IDisposable
 		return g.transform.position;
 	}
 
-	static void ClickPitch(Vector3 point)
+	static void ClickPitch(Vector3 point, int button = 0)
 	{
 		Input.SetMousePosition(Cam.game.WorldToScreenPoint(point));
-		Input.SetMouseButton(0, true);
+		Input.SetMouseButton(button, true);
 		EngineHost.Step();
-		Input.SetMouseButton(0, false);
+		Input.SetMouseButton(button, false);
 		EngineHost.Step();
 	}
 
@@ -140,6 +141,56 @@ public class ControlTests : IDisposable
 		Assert.NotSame(first, next);
 		Assert.Same(Game.myTeam, next.team);
 		Assert.Same(next, Game.myTeam.dm.press.activePlayer);
+	}
+
+	// The ball put down loose at the player's feet, as the debug drag does.
+	static void LooseAt(BasePlayer p)
+	{
+		Game.ball.owner.ballControl.isDribbling = false;
+		Game.ball.mRigidbody.isKinematic = false;
+		Game.ball.position = Geom.V2ToV3(p.position2d + p.lookDirection2d * 0.5f, Game.ball.minHeight);
+	}
+
+	// The shot key still charging when the carrier loses the ball (knocked loose, or taken straight by a
+	// rival) and let go before a team-mate has it: no shot then. The user's keys, and on a LAN host the
+	// client's side, driven by the input package the host takes from the client each frame.
+	[Theory]
+	[InlineData(false, false)]
+	[InlineData(false, true)]
+	[InlineData(true, false)]
+	[InlineData(true, true)]
+	public void AShotKeyStillChargingWhenTheBallIsLostFiresNoShotLater(bool network, bool stolen)
+	{
+		KickOff(RuntimePlatform.WindowsEditor, 1);
+		var input = new InputPackage();
+		if (network)
+		{
+			Game.mode = GameMode.multiPlayer;
+			Game.network = NetworkMode.server;
+			typeof(GameController).GetField("_inputPackage", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameController.current, input);
+		}
+		BaseTeam side = network ? Game.rivalTeam : Game.myTeam;
+		BasePlayer carrier = side.friends.First(p => p.isMainPos(MainPos.D)), mate = side.friends.Last(p => p.isMainPos(MainPos.D));
+		BasePlayer rival = side.rivalTeam.friends.First(p => p.isMainPos(MainPos.F));
+		LooseAt(carrier);
+		Until(() => Game.ball.isDribbling && Game.ball.owner == carrier, 3f);
+		if (network) input.activeKey = JKey.shot;
+		else Keys(true, KeyCode.D);
+		EngineHost.Advance(0.1f);
+		Assert.True(ShotBar.current.bar.enabled);
+		if (stolen)
+		{
+			ClickPitch(rival.position, 2);  // the test keys: pick the rival with the middle button, B gives him the ball
+			Keys(true, KeyCode.B);
+			EngineHost.Step();
+			Keys(false, KeyCode.B);
+			Until(() => Game.ball.isDribbling && Game.ball.owner == rival, 3f);
+		}
+		LooseAt(mate);
+		input.activeKey = JKey.none;
+		Keys(false, KeyCode.D);
+		Until(() => Game.ball.isDribbling && Game.ball.owner == mate, 3f);
+		Assert.False(Play.Until(() => mate.isBallShooting, 1f), "kicked for a key let go");
 	}
 
 	// Automatic control, switched in the match settings: a click while our player dribbles passes to the
