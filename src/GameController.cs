@@ -179,8 +179,9 @@ public class GameController : MonoBehaviour
         byte[] pdata = handler.manager.ReadBytes();
         // A fresh object is assigned instead of filling the shared one, so Update never reads a
         // half-loaded package.
-        _inputPackage = new InputPackage();
-        _inputPackage.LoadData(pdata);
+        InputPackage ip = new InputPackage();
+        ip.LoadData(pdata);
+        _inputPackage = ip;
         ShotBarPackage sb = ShotBar.current.GetNetworkData();
         handler.manager.WriteBytes(sb.GetData());
     }
@@ -252,8 +253,9 @@ public class GameController : MonoBehaviour
             InputPackage ip = UIController.current.GetNetworkData();
             socket.manager.WriteBytes(ip.GetData());
             byte[] pdata = socket.manager.ReadBytes();
-            _shotBarPackage = new ShotBarPackage();
-            _shotBarPackage.LoadData(pdata);
+            ShotBarPackage sb = new ShotBarPackage();
+            sb.LoadData(pdata);
+            _shotBarPackage = sb;
             Thread.Sleep(1);
         }
         } catch { }
