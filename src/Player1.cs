@@ -44,6 +44,7 @@ public class Player1 : MonoBehaviour
 	void Update()
 	{
 		moveobj();
+		Update2();
 
 		if(Input.GetKeyDown(KeyCode.T))
 		{
@@ -219,7 +220,7 @@ public class Player1 : MonoBehaviour
 				{
 					bool allow = true;
 					// The 6-unit region ahead along the shot must lie inside the field and hold no
-					// player; the result is kept in allow.
+					// player; then the player runs ahead of the ball to its far end (trace mode).
 					Region dr = new Region(targetPos,targetPos + bc.shotInf.shotDirection * 6f, 6f);
 					
 					if(!PointInGameZone(dr.stop))
@@ -239,6 +240,11 @@ public class Player1 : MonoBehaviour
 								break;
 							}
 						}
+					}
+					if(allow)
+					{
+						_goBallTrace = true;
+						_tracePoint = dr.stop;
 					}
 				}
 			}
