@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 
 public enum GD { none, left, right, front, back, frontL, frontR, backL, backR, centre };
@@ -391,12 +392,12 @@ public class BaseTeam
         for (int i = 0; i < _dGroup.CPlayers.Count; i++)
         {
             BasePlayer player = _dGroup.CPlayers[i];
-            player.markingPlayer = _rivalTeam.ArrangePlayersAsTactic(player.tactic.coord, TacticPos.FC)[0];
+            player.markingPlayer = _rivalTeam.ArrangePlayersAsTactic(player.tactic.coord, TacticPos.FC).FirstOrDefault();
         }
         for (int i = 0; i < _mGroup.CPlayers.Count; i++)
         {
             BasePlayer player = _mGroup.CPlayers[i];
-            player.markingPlayer = _rivalTeam.ArrangePlayersAsTactic(player.tactic.coord, TacticPos.MC)[0];
+            player.markingPlayer = _rivalTeam.ArrangePlayersAsTactic(player.tactic.coord, TacticPos.MC).FirstOrDefault();
         }
     }
     // ---------------------------------
