@@ -405,6 +405,7 @@ public class BaseBall : BaseObject
         try
         {
             Destroy(shadow.gameObject);
+            Destroy(glowObj.gameObject);
             Destroy(skin.gameObject);
             Destroy(this.gameObject);
         }

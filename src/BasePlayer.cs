@@ -401,6 +401,7 @@ public class BasePlayer : PlayerController
         // 0.2, 0.2) averages 0.43, which is above 0.4, so the number is black. Set material 0
         // before this point.
         Color col = bodyTransform.GetComponent<Renderer>().materials[0].color;
+        if (numText == null) return;
         if ((col.r + col.g + col.b) / 3f > 0.4f)
             numText.color = Color.black;
         else

@@ -526,6 +526,11 @@ public class BaseTeam
             BasePlayer p = _friends[i];
             if (p == exemptPlayer) continue;
             p.Wait(duration);
+            if (stop)
+            {
+                p.SetDeltaVel(0f);
+                p.SetGoTarget(p.position2d);
+            }
         }
     }
 

@@ -562,8 +562,9 @@ public class GameController : MonoBehaviour
             score.Text = Game.homeTeam.stats.score + " - " + Game.awayTeam.stats.score;
             EventController.current.Show(info, 2.5f, new NotifyEvent(_GoalCallBack));
 
+            // userTeam is the side that conceded and kicks off, so the away side's means a home goal.
             if (info.userTeam == Game.awayTeam) {
-                _viewer.PlayAwayGoalSound();
+                _viewer.PlayHomeGoalSound();
             }
             else {
                 _viewer.PlayAwayGoalSound();

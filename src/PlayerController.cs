@@ -986,7 +986,7 @@ public class PlayerController : PlayerMotor
         {
             if (_isStepWalk == true)
             {
-                anim = Anim.yurume_geri;
+                anim = Anim.adimla_geri;
             }
             else
             {

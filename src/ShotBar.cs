@@ -11,6 +11,7 @@ public class ShotBar : MonoBehaviour {
   bool _visible;
   BasePlayer _player;
   float _percent;
+  int _shows;
 
   void Awake() {
     current = this;
@@ -50,6 +51,7 @@ public class ShotBar : MonoBehaviour {
 
   public void Show(BasePlayer player) {
     _player = player;
+    _shows++;
 
     bar.enabled = true;
     frame.enabled = true;
@@ -58,8 +60,9 @@ public class ShotBar : MonoBehaviour {
   }
 
   public void Hide() {
-    // Hiding is delayed 0.3 seconds.
-    JQ.Trigger(0.3f, new NotifyEvent(do_hide));
+    // Hiding is delayed 0.3 seconds; a Show in the meantime cancels it.
+    int shows = _shows;
+    JQ.Trigger(0.3f, delegate { if (shows == _shows) do_hide(); });
   }
   void do_hide() {
     bar.enabled = false;
