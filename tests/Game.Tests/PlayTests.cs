@@ -44,6 +44,17 @@ public class PlayTests : IDisposable
 		Ball.shotInf.lastTouch = Ball.shotInf.shotOwner = lastTouch;
 	}
 
+	// As the debug keys do: the striker dragged out in front of the Chile goal, that far behind the
+	// penalty spot, the ball at his feet; returned once he has it.
+	static BasePlayer StrikerOnTheBall(float behindSpot)
+	{
+		BasePlayer striker = Home.friends.First(p => p.isMainPos(MainPos.F));
+		striker.position2d = Away.zone.penaltySpot - Home.vector.front * behindSpot;
+		PutBall(striker.position2d + Home.vector.front * 0.5f, Away.goalkeeper);
+		Assert.True(Play.Until(() => striker.isBallDribbling, 3f));
+		return striker;
+	}
+
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -63,11 +74,7 @@ public class PlayTests : IDisposable
 	public void AShotFromTheShotAreaGoesOnGoalAndIsCountedAsAnAttempt()
 	{
 		KickOff(1);
-		BasePlayer striker = Home.friends.First(p => p.isMainPos(MainPos.F));
-		// as the debug keys do: the striker dragged 18 m out in front of the Chile goal, the ball at his feet
-		striker.position2d = Away.zone.penaltySpot - Home.vector.front * 7f;
-		PutBall(striker.position2d + Home.vector.front * 0.5f, Away.goalkeeper);
-		Assert.True(Play.Until(() => striker.isBallDribbling, 3f));
+		BasePlayer striker = StrikerOnTheBall(7f);  // 18 m out
 		Assert.True(Away.zone.shotArea.InArea(striker.position2d));
 		striker.cmd.MakeGoalShot(striker.cmd.CalcGoalShotPoint(false), false, false);
 		Assert.True(Play.Until(() => Game.system.state == GameState.Goal || Away.goalkeeper.stats.keepShot > 0, 3f));
@@ -94,10 +101,7 @@ public class PlayTests : IDisposable
 	public void TheKeeperHoldsAShotAtHimAndThenPlaysTheBallOut()
 	{
 		KickOff(1);
-		BasePlayer striker = Home.friends.First(p => p.isMainPos(MainPos.F)), keeper = Away.goalkeeper;
-		striker.position2d = Away.zone.penaltySpot - Home.vector.front * 7f;
-		PutBall(striker.position2d + Home.vector.front * 0.5f, keeper);
-		Assert.True(Play.Until(() => striker.isBallDribbling, 3f));
+		BasePlayer striker = StrikerOnTheBall(7f), keeper = Away.goalkeeper;
 		striker.cmd.DoBallShot(keeper.position2d, 15f, 3f, ShotType.goalShot);
 		Assert.True(Play.Until(() => keeper.isBallHandHold, 3f));
 		Assert.Equal(new[] { 1, 1 }, new[] { keeper.stats.keepShot, Home.stats.validShot });
@@ -110,10 +114,7 @@ public class PlayTests : IDisposable
 	public void AKeeperGettingUpFromALowDiveMakesNoSaveUntilHeIsUp()
 	{
 		KickOff(1);
-		BasePlayer striker = Home.friends.First(p => p.isMainPos(MainPos.F)), keeper = Away.goalkeeper;
-		striker.position2d = Away.zone.penaltySpot - Home.vector.front * 2f;
-		PutBall(striker.position2d + Home.vector.front * 0.5f, keeper);
-		Assert.True(Play.Until(() => striker.isBallDribbling, 3f));
+		BasePlayer striker = StrikerOnTheBall(2f), keeper = Away.goalkeeper;
 		Away.gkc.MakeJumping(Anim.k_top_kap_yer, GD.front, keeper.position2d);
 		Assert.True(Play.Until(() => keeper.IsPlaying(Anim.k_kalkma), 3f));
 		striker.cmd.DoBallShot(Away.zone.goalCentre + Home.vector.left * 3.3f, 20f, 3f, ShotType.goalShot);
