@@ -50,7 +50,7 @@ public class BaseBall : BaseObject
     public SphereCollider mCollider2;
     public ParticleSystem glowObj;
 
-    Vector2 _lasthadowPosition;
+    Vector2 _lastShadowPosition;
 
     public float speedNetwork;
     public float hFactor = 9.8f;
@@ -365,12 +365,12 @@ public class BaseBall : BaseObject
         else if (_shotInf.shotTime + 0.1f < Time.time)
         {
             // Snow marks are spaced at least 1 unit apart.
-            if (Game.havaDurum == Weather.snow && Distance(_lasthadowPosition) > 1.0f)
+            if (Game.havaDurum == Weather.snow && Distance(_lastShadowPosition) > 1.0f)
             {
                 Vector3 position = this.position;
                 Game.CreateSnowShadow(position);
-                _lasthadowPosition.x = position.x;
-                _lasthadowPosition.y = position.z;
+                _lastShadowPosition.x = position.x;
+                _lastShadowPosition.y = position.z;
             }
             // Higher shots keep less horizontal speed after a bounce: 0.9, 0.8 or 0.5.
             if (_shotInf.maxHeight > 0.1f && this.speed > 2.0f)

@@ -409,8 +409,8 @@ public class BasePlayer : PlayerController
     }
 
     bool _isLeftStep;
-    Vector2 _lasLFootShadowPosition;
-    Vector2 _lasRFootShadowPosition;
+    Vector2 _lastLFootShadowPosition;
+    Vector2 _lastRFootShadowPosition;
 
     /// <summary>
     /// In snow only. The 2D path leaves one alternating left and right mark 0.25 units to the side
@@ -424,7 +424,7 @@ public class BasePlayer : PlayerController
         {
             if (Game.is2D)
             {
-                if (Distance(_lasLFootShadowPosition) > 1)
+                if (Distance(_lastLFootShadowPosition) > 1)
                 {
                     Vector3 pos = lFoot.transform.position;
                     if (_isLeftStep)
@@ -433,8 +433,8 @@ public class BasePlayer : PlayerController
                         pos -= transform.right * 0.25f;
                     Game.CreateSnowShadow(pos);
                     // Stores x and z as a 2D ground position to compare with the next step.
-                    _lasLFootShadowPosition.x = pos.x;
-                    _lasLFootShadowPosition.y = pos.z;
+                    _lastLFootShadowPosition.x = pos.x;
+                    _lastLFootShadowPosition.y = pos.z;
                     _isLeftStep = !_isLeftStep;
                 }
             }
@@ -442,12 +442,12 @@ public class BasePlayer : PlayerController
             {
                 if (lFoot.position.y < 0.1f)
                 {
-                    if (Distance(_lasLFootShadowPosition) > 1)
+                    if (Distance(_lastLFootShadowPosition) > 1)
                     {
                         Vector3 pos = lFoot.transform.position;
                         Game.CreateSnowShadow(pos);
-                        _lasLFootShadowPosition.x = pos.x;
-                        _lasLFootShadowPosition.y = pos.z;
+                        _lastLFootShadowPosition.x = pos.x;
+                        _lastLFootShadowPosition.y = pos.z;
                     }
                 }
             }
@@ -455,12 +455,12 @@ public class BasePlayer : PlayerController
             {
                 if (rFoot.position.y < 0.1f)
                 {
-                    if (Distance(_lasRFootShadowPosition) > 1)
+                    if (Distance(_lastRFootShadowPosition) > 1)
                     {
                         Vector3 pos = rFoot.transform.position;
                         Game.CreateSnowShadow(pos);
-                        _lasRFootShadowPosition.x = pos.x;
-                        _lasRFootShadowPosition.y = pos.z;
+                        _lastRFootShadowPosition.x = pos.x;
+                        _lastRFootShadowPosition.y = pos.z;
                     }
                 }
             }

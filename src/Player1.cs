@@ -124,7 +124,7 @@ public class Player1 : MonoBehaviour
 		}
 		if(player.isBallDribbling)
 		{
-			Vector2 targetPos = GetDriblingPoint();
+			Vector2 targetPos = GetDribblingPoint();
 			
 			player.UpdateTargets(targetPos,targetPos,player.pSpeed,player.pSpeed);
 			player.noLook = noLook;
@@ -143,7 +143,7 @@ public class Player1 : MonoBehaviour
 					GoBall();
 					// Within 15 units of the red target and with a ball control started, the chase
 					// ends and a shot at red is set up.
-					if(player.Distance(targetRedPos) < 15f && player.CheckBallControlAndShoting(true))
+					if(player.Distance(targetRedPos) < 15f && player.CheckBallControlAndShooting(true))
 					{
 						_goBall = false;
 						player.DefineShotParams(targetRedPos,16f,15f,player.lastAnim);
@@ -161,7 +161,7 @@ public class Player1 : MonoBehaviour
 		player.Loop();
 	}
 
-	Vector2 GetDriblingPoint()
+	Vector2 GetDribblingPoint()
 	{
 		Vector2 targetPos = GetTargetPos(_targetIndex);
 		

@@ -169,7 +169,7 @@ public class PlayerCommands : BasePlayerCommands
             _oneTouch = !own.isGkPlayer && rivalZone.shotArea.InArea(own.position2d) && shotInf.shotOwner != null
                 && shotInf.shotOwner.team == team && Random.Range(0f, 1f) < chance;
         }
-        if (_oneTouch && own.CheckBallControlAndShoting(true))
+        if (_oneTouch && own.CheckBallControlAndShooting(true))
         {
             Vector2 target = CalcGoalShotPoint(true);
             float speed = ShotSpeed(own.Distance(target));
@@ -241,7 +241,7 @@ public class PlayerCommands : BasePlayerCommands
         if (!clear && (pressed || Random.Range(0f, 1f) < 0.3f + team.tactics.tempo * 0.04f) && TryPass()) return true;
         if (pressed && pd.areaLevel > 5)
         {
-            RandomAirShoting(pos + vector.front * 25f + new Vector2(0f, pos.y < 0f ? -20f : 20f), 1, 5);
+            RandomAirShooting(pos + vector.front * 25f + new Vector2(0f, pos.y < 0f ? -20f : 20f), 1, 5);
             return true;
         }
         own.ballAction = pressed ? BallAction.hiding : BallAction.none;
@@ -633,7 +633,7 @@ public class PlayerCommands : BasePlayerCommands
 
     // A high ball to a random point minError..maxError-1 off the target; selectTarget makes the teammate
     // nearest its landing point the receiver (targetPass), otherwise it is a random shot.
-    public void RandomAirShoting(Vector2 target, int minError, int maxError, bool selectTarget = false)
+    public void RandomAirShooting(Vector2 target, int minError, int maxError, bool selectTarget = false)
     {
         AirBall(target, minError, maxError, selectTarget, 40f);
     }

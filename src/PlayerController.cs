@@ -4,7 +4,7 @@ using UnityEngine;
 public class PlayerController : PlayerMotor
 {
     const float _minStepDistance = 0.18f;
-    const float _minFootHeigth = 0.15f;
+    const float _minFootHeight = 0.15f;
     const float _minColliderRadius = 0.7f;
 
     public float sprintTime = 0;
@@ -270,7 +270,7 @@ public class PlayerController : PlayerMotor
         {
             if (ballControl.isControlOk == false)
             {
-                if (ballControl.isGKJupm == true)
+                if (ballControl.isGKJump == true)
                 {
                     GKBallControlLoop();
                 }
@@ -783,7 +783,7 @@ public class PlayerController : PlayerMotor
         return IsPlaying(Anim.top_sur_sag_yan) || IsPlaying(Anim.top_sur_sol_yan);
     }
 
-    bool isTrunAnimPlaying()
+    bool isTurnAnimPlaying()
     {
         return IsPlaying(Anim.topa_yon_ver_sag) ||
                IsPlaying(Anim.topa_yon_ver_sol) ||
@@ -791,7 +791,7 @@ public class PlayerController : PlayerMotor
                IsPlaying(Anim.topla_don_sol);
     }
 
-    bool D2_isTrunAnimPlaying()
+    bool D2_isTurnAnimPlaying()
     {
         return IsPlaying(Anim.d2_topa_yon_ver_sag) ||
                IsPlaying(Anim.d2_topa_yon_ver_sol) ||
@@ -825,7 +825,7 @@ public class PlayerController : PlayerMotor
                 PlayAnim(Anim.top_sur_geri);
             }
         }
-        else if(isTrunAnimPlaying() == false)
+        else if(isTurnAnimPlaying() == false)
         {
             if (lookAngle > 30 && lookAngle < 120)
             {
@@ -1065,7 +1065,7 @@ public class PlayerController : PlayerMotor
                 PlayAnim(Anim.d2_top_sur_geri);
             }
         }
-        else if (D2_isTrunAnimPlaying() == false)
+        else if (D2_isTurnAnimPlaying() == false)
         {
             if (lookAngle > 30 && lookAngle < 120)
             {
@@ -1944,7 +1944,7 @@ public class PlayerController : PlayerMotor
     /// Balls from behind are refused. With isShot the low-ball band takes priority over the chest
     /// and thigh passes, choosing a ground shot below height 1.0 and a volley from 1.0 to 1.5.
     /// </summary>
-    public bool CheckBallControlAndShoting(bool isShot)
+    public bool CheckBallControlAndShooting(bool isShot)
     {
         float animSpeed = 1;
         Anim anim = Anim.none;
@@ -2030,13 +2030,13 @@ public class PlayerController : PlayerMotor
     /// The velocity is raised to at least half of pSpeed so a jump from standing still covers
     /// ground. controlDistance 100 keeps BallControlLoop from cancelling the jump on distance.
     /// </summary>
-    public void MakeJumpAction(Vector2 jumpPoint, Anim anim, float animSpeed, bool isGKJupm)
+    public void MakeJumpAction(Vector2 jumpPoint, Anim anim, float animSpeed, bool isGKJump)
     {
         PlayAnim(anim, animSpeed);
 
         ballControl.anim = _lastAnim;
         ballControl.isControlOk = false;
-        ballControl.isGKJupm = isGKJupm;
+        ballControl.isGKJump = isGKJump;
         ballControl.jumpPoint = jumpPoint;
         ballControl.controlDistance = 100;
         ballControl.type = BallControlType.jumpAndControl;
@@ -2130,7 +2130,7 @@ public class PlayerController : PlayerMotor
    
     /// <summary>
     /// Control succeeds on any body contact once the clip has advanced. It is cancelled only when
-    /// the ball is beyond controlDistance and both feet are under _minFootHeigth (0.15), so the
+    /// the ball is beyond controlDistance and both feet are under _minFootHeight (0.15), so the
     /// player is not cut off mid-air.
     /// </summary>
     void BallControlLoop()
@@ -2147,9 +2147,9 @@ public class PlayerController : PlayerMotor
         }
         else if (ballDistance > ballControl.controlDistance)
         {
-            if (rFoot.transform.position.y < _minFootHeigth)
+            if (rFoot.transform.position.y < _minFootHeight)
             {
-                if (lFoot.transform.position.y < _minFootHeigth)
+                if (lFoot.transform.position.y < _minFootHeight)
                 {
                     CancelBallControl();
                 }

@@ -370,7 +370,7 @@ public class UIController : MonoBehaviour
                 //--get distance
                 float distance = Mathf.Clamp(_shotKeyPressTime * (60 * 2), 10, 50);
                 Vector2 target = _activePlayer.position2d + (direction * distance);
-                _activePlayer.cmd.RandomAirShoting(target, 1, 5, false);
+                _activePlayer.cmd.RandomAirShooting(target, 1, 5, false);
                 return;
             }
         }

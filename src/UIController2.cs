@@ -280,7 +280,7 @@ public class UIController2 : MonoBehaviour
 				// example, 0.4 s gives 48 and 0.05 s gives 6, which is raised to 10.
 				float distance = Mathf.Clamp(_shotKeyPressTime * 60f * 2f, 10f, 50f);
 				Vector2 p = _activePlayer.position2d + d * distance;
-				_activePlayer.cmd.RandomAirShoting(p, 1, 5);
+				_activePlayer.cmd.RandomAirShooting(p, 1, 5);
 				return;
 			}
 

@@ -12,10 +12,7 @@ public class BallControl
     public bool isShotOk;
     public bool isDribbling;
     public bool isHandHold;
-    /// <summary>
-    /// Spelling kept as it stands; renaming it breaks every reference.
-    /// </summary>
-    public bool isGKJupm;
+    public bool isGKJump;
 
     public bool isMoving;
     public bool isMoveBody;
