@@ -333,20 +333,19 @@ public class BaseBall : BaseObject
 
     void OnCollisionEnter(Collision collision)
     {
-        string tag = collision.gameObject.name;
+        string hitName = collision.gameObject.name;
 
-        // Collision names are compared, not tags, despite the variable name.
         Vector2 direction = _shotInf.shotDirection;
         float speed = this.speed;
 
-        if (tag != "Terrain")
+        if (hitName != "Terrain")
         {
             glowObj.Stop();
             direction = direction2d;
             // Hitting anything but the terrain redirects the fall prediction along the current
             // velocity, with speed boosted by 1.4.
             speed *= 1.4f;
-            if (tag == "d 1" || tag == "d 2" || tag == "d 3")
+            if (hitName == "d 1" || hitName == "d 2" || hitName == "d 3")
             {
                 if (shotInf.shotType == ShotType.goalShot)
                 {
@@ -356,7 +355,7 @@ public class BaseBall : BaseObject
                 GetComponent<AudioSource>().clip = pole;
                 GetComponent<AudioSource>().Play();
             }
-            else if (tag == "advPanel")
+            else if (hitName == "advPanel")
             {
                 GetComponent<AudioSource>().clip = panel;
                 GetComponent<AudioSource>().Play();

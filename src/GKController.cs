@@ -163,10 +163,10 @@ public class GKController {
 		}
 
 		// The meeting height is averaged with the current ball height; for example, 2.0 and 1.0
-		// give 1.5. ballDistance holds this height, not a distance.
+		// give 1.5.
 		point.y = (point.y + ball.height) / 2f;
 
-		float ballDistance = point.y;
+		float ballHeight = point.y;
 		Vector2 position = new Vector2 (point.x, point.z);
 		float playerDistance = player.Distance (position);
 
@@ -175,7 +175,7 @@ public class GKController {
 		bool isChizaNeeded = ball.speed > 18 && player.Distance (ball.shotInf.shotStart) < 14;
 		// The ball is out of reach if the averaged height or the keeper's distance to the meeting
 		// point is above 3.5.
-		if (ballDistance > 3.5f || playerDistance > 3.5f) {
+		if (ballHeight > 3.5f || playerDistance > 3.5f) {
 			return;
 		}
 			
@@ -184,10 +184,10 @@ public class GKController {
 			// For a front save, the reaction range is 1.5 times the height, with a minimum of 3.
 			// For an easy-level AI keeper outside multiplayer it is 1.2 times the height, with a
 			// minimum of 2. For example, a height of 1.0 gives 3 normally and 2 on easy.
-			float distance = ballDistance * 3.0f / 2f;
+			float distance = ballHeight * 3.0f / 2f;
 
 			if (Game.mode != GameMode.multiPlayer && Settings.gameLevel == GameLevel.easy && !team.isUserControlActive()) {
-				distance = ballDistance * 3.0f / 2.5f;
+				distance = ballHeight * 3.0f / 2.5f;
 				if (distance < 2.0f) {
 					distance = 2.0f;
 				}
@@ -202,23 +202,23 @@ public class GKController {
 				Anim anim = Anim.none;
 				// Height bands decide the front animation. The lowest band uses k_top_kap_yer only
 				// when ScanRivals reports a rival near the ball.
-				if (ballDistance < 0.75f) {
+				if (ballHeight < 0.75f) {
 					if (team.ScanRivals (ball.position2d, 3f, null)) {
 						anim = Anim.k_top_kap_yer;
 					} else {
 						anim = Anim.k_top_al_1;
 					}
-				} else if (ballDistance < 1.2f) {
+				} else if (ballHeight < 1.2f) {
 					anim = Anim.k_top_al_2;
-				} else if (ballDistance < 1.5f) {
+				} else if (ballHeight < 1.5f) {
 					if (isChizaNeeded) {
 						anim = Anim.k_top_cel_hav_1;
 					} else {
 						anim = Anim.k_top_al_3;
 					}
-				} else if (ballDistance < 2.0f) {
+				} else if (ballHeight < 2.0f) {
 					anim = Anim.k_top_al_4;
-				} else if (ballDistance < 2.2f) {
+				} else if (ballHeight < 2.2f) {
 					anim = Anim.k_top_al_5;
 				} else {
 					anim = Anim.k_top_cel_hav_2;
@@ -278,19 +278,19 @@ public class GKController {
 					// Fast, close shots within 1.5 use the cel animations with a frontR or frontL
 					// direction. Otherwise, height bands of 1.0 and 1.75 and a distance split at
 					// 1.25 pick one of six ziplama animations.
-					if (isChizaNeeded && ballDistance < 1.0f && playerDistance < 1.5f) {
+					if (isChizaNeeded && ballHeight < 1.0f && playerDistance < 1.5f) {
 						_jumpDirection = GD.frontR;
 						anim = Anim.k_top_cel_sag_yer;
-					} else if (isChizaNeeded && ballDistance < 1.75f && playerDistance < 1.5f) {
+					} else if (isChizaNeeded && ballHeight < 1.75f && playerDistance < 1.5f) {
 						_jumpDirection = GD.frontR;
 						anim = Anim.k_top_cel_sag_hav;
-					} else if (ballDistance < 1.0f) {
+					} else if (ballHeight < 1.0f) {
 						if (playerDistance < 1.25f) {
 							anim = Anim.k_ziplama_sag_2_1;
 						} else {
 							anim = Anim.k_ziplama_sag_3_1;
 						}
-					} else if (ballDistance < 1.75f) {
+					} else if (ballHeight < 1.75f) {
 						if (playerDistance < 1.25f) {
 							anim = Anim.k_ziplama_sag_2_2;
 						} else {
@@ -305,19 +305,19 @@ public class GKController {
 					}
 				} else {
 					_jumpDirection = GD.left;
-					if (isChizaNeeded && ballDistance < 1.0f && playerDistance < 1.5f) {
+					if (isChizaNeeded && ballHeight < 1.0f && playerDistance < 1.5f) {
 						_jumpDirection = GD.frontL;
 						anim = Anim.k_top_cel_sol_yer;
-					} else if (isChizaNeeded && ballDistance < 1.75f && playerDistance < 1.5f) {
+					} else if (isChizaNeeded && ballHeight < 1.75f && playerDistance < 1.5f) {
 						_jumpDirection = GD.frontL;
 						anim = Anim.k_top_cel_sol_hav;
-					} else if (ballDistance < 1.0f) {
+					} else if (ballHeight < 1.0f) {
 						if (playerDistance < 1.25f) {
 							anim = Anim.k_ziplama_sol_2_1;
 						} else {
 							anim = Anim.k_ziplama_sol_3_1;
 						}
-					} else if (ballDistance < 1.75f) {
+					} else if (ballHeight < 1.75f) {
 						if (playerDistance < 1.25f) {
 							anim = Anim.k_ziplama_sol_2_2;
 						} else {

@@ -452,7 +452,7 @@ public class GameSystem
 			AddEvent(_lastEvent);
 			team2.stats.score++;
 			
-			team1.goalkeeper.stats.edibleGoal++;
+			team1.goalkeeper.stats.concededGoal++;
 			team2.stats.dakikaGol.Add (_lastEvent.minute + "-" + shotInf.shotOwner.data.per.shortName);
 						
 			// When the shooter belongs to the defending team, it is recorded as an own goal
@@ -499,7 +499,7 @@ public class GameSystem
     		team1.stats.score++;
 			
 			
-			team2.goalkeeper.stats.edibleGoal++;
+			team2.goalkeeper.stats.concededGoal++;
 			team1.stats.dakikaGol.Add (_lastEvent.minute + "-" + shotInf.shotOwner.data.per.shortName);
 			
 			if(shotInf.shotOwner.team == team1)

@@ -20,7 +20,7 @@ public class PlayerStats
 	public int ballSteal;
 	public int ballLose;
 	public int keepShot;
-	public int edibleGoal;
+	public int concededGoal;
 	public int cardMinute;
 	public int inMinute;
 	public int outMinute;
@@ -43,7 +43,7 @@ public class PlayerStats
 	public void ClearStats()
 	{
 		goal = assist = shot = validShot = pass = validPass = foul = offside = 0;
-		ballSteal = ballLose = keepShot = edibleGoal = cardMinute = inMinute = outMinute = 0;
+		ballSteal = ballLose = keepShot = concededGoal = cardMinute = inMinute = outMinute = 0;
 		card = CardState.none;
 		disability = DisabilityState.none;
 		score = 0;
@@ -62,7 +62,7 @@ public class PlayerStats
 		s -= ballLose * 0.1f + (pass - validPass) * 0.05f + foul * 0.1f;
 		if (card == CardState.yellow) s -= 0.3f;
 		else if (card == CardState.yellowToRed || card == CardState.red) s -= 1.5f;
-		if (_player != null && _player.isGkPlayer) s += keepShot * 0.4f - edibleGoal * 0.5f;
+		if (_player != null && _player.isGkPlayer) s += keepShot * 0.4f - concededGoal * 0.5f;
 		score = s < 1f ? 1f : (s > 10f ? 10f : s);
 	}
 }
