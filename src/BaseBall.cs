@@ -224,7 +224,7 @@ public class BaseBall : BaseObject
         {
             return;
         }
-        float _speed = this.speed;
+        float speed = this.speed;
         Vector3 pos = position;
         float height = pos.y;
         if (!_rec.isReplay && !Game.isPause)
@@ -233,7 +233,7 @@ public class BaseBall : BaseObject
             if (_moveState != MoveState.stop
                 && !mRigidbody.isKinematic
                 && height < minHeight
-                && _speed < 0.5f)
+                && speed < 0.5f)
             {
                 Stop();
             }
@@ -242,7 +242,7 @@ public class BaseBall : BaseObject
 
         if (!_rec.isReplay && glowObj.isPlaying)
         {
-            if (_speed < 10.0f
+            if (speed < 10.0f
                 || !this.isUnowned)
             {
                 glowObj.Stop();
@@ -251,7 +251,7 @@ public class BaseBall : BaseObject
             {
                 var c = Color.white;
                 // Glow alpha scales with speed, e.g. speed 15 gives alpha 0.75.
-                c.a = _speed / 20.0f;
+                c.a = speed / 20.0f;
                 glowObj.startColor = c;
                 glowObj.transform.position = pos;
                 glowObj.transform.forward = -direction;
@@ -261,9 +261,9 @@ public class BaseBall : BaseObject
         {
             Rotate(owner.speed);
         }
-        else if (this.isUnowned && _speed > 2)
+        else if (this.isUnowned && speed > 2)
         {
-            Rotate(_speed);
+            Rotate(speed);
         }
         MoveShadow();
         mCollider2.enabled = Game.system.state == GameState.Goal;

@@ -89,9 +89,9 @@ public class PassingCommands
             }
             
             //スルーパス
-            float rate2 = dist * 5f/ 15f;
-            Geom.ApplyLimit( ref rate2, 5f, 12f );
-            pt = target.position2d + vector.front * rate2;
+            float leadDistance = dist * 5f/ 15f;
+            Geom.ApplyLimit( ref leadDistance, 5f, 12f );
+            pt = target.position2d + vector.front * leadDistance;
             dir = Geom.Normalize( pt - own.position2d );
             eye = own.position2d + dir * 1.2f;
             data.throughArea.eyeWidth = 2f;

@@ -741,7 +741,7 @@ public class PlayerController : PlayerMotor
         }
 
         int rotateSign = -1;
-        float uvw = 8 * lookSpeed;
+        float turnStep = 8 * lookSpeed;
         Vector2 T1 = Geom.RotatePoint(currentTarget, pos, -90);
         Vector2 T2 = Geom.RotatePoint(currentTarget, pos, 90);
 
@@ -753,7 +753,7 @@ public class PlayerController : PlayerMotor
             rotateSign = 1;
         }
 
-        Geom.RotatePoint(ref currentTarget, pos, uvw * rotateSign);
+        Geom.RotatePoint(ref currentTarget, pos, turnStep * rotateSign);
 
         lookDirection2d = Geom.Normalize(currentTarget - pos);
     }
@@ -1339,14 +1339,14 @@ public class PlayerController : PlayerMotor
 
         if (_softTrace == true)
         {
-            float uvw = distance / 2;
+            float step = distance / 2;
 
-            if (uvw > 0.2f)
+            if (step > 0.2f)
             {
-                uvw = 0.2f;
+                step = 0.2f;
             }
 
-            ball.position += Vector3.Normalize(objBall.position - ball.position) * uvw;
+            ball.position += Vector3.Normalize(objBall.position - ball.position) * step;
         }
         else
         {
@@ -1370,32 +1370,32 @@ public class PlayerController : PlayerMotor
 
     public float GetShotAnimSpeed(Anim anim)
     {
-        float xx = 1;
+        float animSpeed = 1;
 
         switch (anim)
         {
             case Anim.sut_sag_ayak:
             case Anim.sut_sol_ayak:
             case Anim.pas_ayak_ici:
-                xx = 1.2f;
+                animSpeed = 1.2f;
                 break;
 
             case Anim.sut_sag_ayak_har:
             case Anim.sut_sol_ayak_har:
             case Anim.pas_ayak_ucu:
             case Anim.pas_ayak_ici_har:
-                xx = 1.4f;
+                animSpeed = 1.4f;
                 break;
 
             case Anim.sut_sag_ayak_dengesiz_1:
             case Anim.sut_sag_ayak_dengesiz_2:
             case Anim.sut_sol_ayak_dengesiz_1:
             case Anim.sut_sol_ayak_dengesiz_2:
-                xx = 1.0f;
+                animSpeed = 1.0f;
                 break;
         }
 
-        return xx;
+        return animSpeed;
     }
 
     /// <summary>
@@ -1406,7 +1406,7 @@ public class PlayerController : PlayerMotor
     /// </summary>
     public float GetWalkAnimSpeed(Anim anim)
     {
-        float xx = 1;
+        float baseSpeed = 1;
         float minSpeed = 1;
         float velocity = _deltaVel;
 
@@ -1416,8 +1416,8 @@ public class PlayerController : PlayerMotor
             case Anim.adimla_geri:
             case Anim.adimla_sag_yan:
             case Anim.adimla_sol_yan:
-                xx = 3.0f;
-                minSpeed = xx;
+                baseSpeed = 3.0f;
+                minSpeed = baseSpeed;
                 break;
 
             case Anim.yurume:
@@ -1428,14 +1428,14 @@ public class PlayerController : PlayerMotor
             case Anim.yurume_eyik:
             case Anim.yurume_sag_yan_eyik:
             case Anim.yurume_sol_yan_eyik:
-                xx = 2.5f;
-                minSpeed = xx;
+                baseSpeed = 2.5f;
+                minSpeed = baseSpeed;
                 break;
 
             case Anim.yurume_geri:
             case Anim.yurume_geri_eyik:
-                xx = 2.5f;
-                minSpeed = xx;
+                baseSpeed = 2.5f;
+                minSpeed = baseSpeed;
                 break;
 
             case Anim.kosu:
@@ -1445,18 +1445,18 @@ public class PlayerController : PlayerMotor
             case Anim.topa_yon_ver_sol:
 
             case Anim.top_sur_hizli:
-                xx = 3.5f;
-                minSpeed = xx;
+                baseSpeed = 3.5f;
+                minSpeed = baseSpeed;
                 break;
 
             case Anim.top_sur:
-                xx = 3.5f;
-                minSpeed = xx;
+                baseSpeed = 3.5f;
+                minSpeed = baseSpeed;
                 break;
 
             case Anim.top_sur_yavas:    
-                xx = 2.5f;
-                minSpeed = xx;
+                baseSpeed = 2.5f;
+                minSpeed = baseSpeed;
                 break;
 
             case Anim.top_sur_geri:
@@ -1464,28 +1464,28 @@ public class PlayerController : PlayerMotor
 
             case Anim.top_sur_sag_yan:
             case Anim.top_sur_sol_yan:
-                xx = 2.5f;
-                minSpeed = xx;
+                baseSpeed = 2.5f;
+                minSpeed = baseSpeed;
                 break;
 
             case Anim.topla_don_sag:
             case Anim.topla_don_sol:
-                xx = 3.5f;
-                minSpeed = xx;
+                baseSpeed = 3.5f;
+                minSpeed = baseSpeed;
                 break;
             
             case Anim.d2_yurume:
             case Anim.d2_yurume_eyik:
-                xx = 2.5f;
-                minSpeed = xx;
+                baseSpeed = 2.5f;
+                minSpeed = baseSpeed;
                 break;
 
             case Anim.d2_yurume_sag_yan:
             case Anim.d2_yurume_sag_yan_eyik:
             case Anim.d2_yurume_sol_yan:
             case Anim.d2_yurume_sol_yan_eyik:
-                xx = 3.75f;
-                minSpeed = xx;
+                baseSpeed = 3.75f;
+                minSpeed = baseSpeed;
                 break;
             default:
                 return 1.0f;
@@ -1496,7 +1496,7 @@ public class PlayerController : PlayerMotor
             velocity = minSpeed;
         }
 
-        return velocity / xx;
+        return velocity / baseSpeed;
     }
 
     //==================================================================

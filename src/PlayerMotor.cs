@@ -196,10 +196,10 @@ public class PlayerMotor : BaseObject {
     // Above speed 2, turns of more than 5 degrees rotate gradually: 500 degrees per second, or 250
     // when dribbling in a slow turn.
     if(angle > 5f && _deltaVel > 2f) {
-      float immitation = _deltaVel < 2f || _fastTurn || !ball_dribbling ? 500f : 250f;
+      float turnRate = _deltaVel < 2f || _fastTurn || !ball_dribbling ? 500f : 250f;
       int sign = Geom.GetNearTurnDirection(_goDirection, direction);
 
-      float r = immitation * Time.deltaTime * sign;
+      float r = turnRate * Time.deltaTime * sign;
       Geom.RotateDirection(ref _goDirection, r);
     } else {
       _fastTurn = false;
