@@ -581,7 +581,7 @@ public class BaseBall : BaseObject
         CalcFallParams(speed, angle, Geom.Normalize(target - position2d));
 
         Vector2 forward = _shotInf.shotDirection * velocity_x;
-        Vector3 velocity = Vector3.Normalize(Vector3.up) * velocity_y;
+        Vector3 velocity = Vector3.up * velocity_y;
         velocity.x = forward.x;
         velocity.z = forward.y;
 

@@ -54,8 +54,7 @@ public class Player1 : MonoBehaviour
 			player.ballControl.isHandHold = false;
 			player.ballControl.isDribbling = false;
 			bc.position = targetBlue.position;
-			// Subtracting Vector2.right times zero leaves the yellow position unchanged.
-			bc.Shot(shotSpeed,shotAngle,targetYellowPos - Vector2.right*0,true);
+			bc.Shot(shotSpeed,shotAngle,targetYellowPos,true);
 		}
 		else if(Input.GetKeyDown(KeyCode.R))
 		{
@@ -66,7 +65,7 @@ public class Player1 : MonoBehaviour
 			player.ballControl.isDribbling = false;
 			bc.position = targetBlue.position;
 			// Same kick as T with half the shot angle, so the ball flies flatter.
-			bc.Shot(shotSpeed,shotAngle / 2,targetYellowPos - Vector2.right*0,true);
+			bc.Shot(shotSpeed,shotAngle / 2,targetYellowPos,true);
 		}
 		else if(Input.GetKeyDown(KeyCode.A) && !bc.isUnowned)
 		{

@@ -322,7 +322,6 @@ public class PlayerController : PlayerMotor
         {
             // isDribbling is read before move_loop and look_loop, so this frame's ball positioning
             // uses the state the frame began with.
-            float d = goDistance;
             bool isDribbling = isBallDribbling;
 
             move_loop();

@@ -134,11 +134,10 @@ public class PlayerMotor : BaseObject {
 
   public void head_loop() {
     if(Game.is2D) return;
-    BasePlayer player = this as BasePlayer;
 
     objHead.position = this.head.position;
     Vector3 p = get_head_look_point();
-    if(((BaseObject)player).Distance(Geom.V3ToV2(p)) < 0.5f) {
+    if(Distance(Geom.V3ToV2(p)) < 0.5f) {
       return;
     }
 

@@ -27,7 +27,7 @@ public class TargetPointer : MonoBehaviour
 		if (_template == null) return null;
 
 		_creating = true;
-		GameObject go = Instantiate(_template.gameObject) as GameObject;
+		GameObject go = Instantiate(_template.gameObject);
 		go.SetActive(true);
 		_creating = false;
 
