@@ -11,7 +11,7 @@ public class PassData
     public Vector2 passDir;
     public Radar normalArea;        //!< 通常パスアングル
     public Radar throughArea;       //!< スルーパスアングル
-    public Region runnPath;         //!< ランニングレーン
+    public Region runPath;         //!< ランニングレーン
     public float passDistance;
     public float menaceRadius;
     public int prob;
@@ -71,21 +71,21 @@ public class PassingCommands
             data.normalArea.targetPoint = pt;
 
             //前ゾーンランニング
-            data.runnPath.width = 5f;
-            data.runnPath.start = target.position2d;
-            data.runnPath.stop = target.position2d + vector.front * 15f;
+            data.runPath.width = 5f;
+            data.runPath.start = target.position2d;
+            data.runPath.stop = target.position2d + vector.front * 15f;
             // The running lane is shifted one left or right step when the target lies to that side
             // of the passer in the front direction.
             GD pos = Geom.PointDirection( own.position2d, target.position2d, vector.front, 6f );
             if (Geom.isLeftDirection( pos ) == true)
             {
-                data.runnPath.start += vector.left;
-                data.runnPath.stop += vector.left;
+                data.runPath.start += vector.left;
+                data.runPath.stop += vector.left;
             }
             else if (Geom.isRightDirection( pos ) == true)
             {
-                data.runnPath.start += vector.right;
-                data.runnPath.stop += vector.right;
+                data.runPath.start += vector.right;
+                data.runPath.stop += vector.right;
             }
             
             //スルーパス
@@ -164,7 +164,7 @@ public class PassingCommands
 
         public bool isThroughPassing(PassData data)
         {
-            Vector2[] runn = data.runnPath.corners;
+            Vector2[] runArea = data.runPath.corners;
             Vector2[] area = data.throughArea.corners;
             Vector2 tp = data.throughArea.targetPoint;
             // The landing zone radius is half the target width plus 1. For example, a width of 7
@@ -175,7 +175,7 @@ public class PassingCommands
             {
                 Vector2 rp = target.position2d;
                 if ((Vector2.Distance(rp, tp) < td) ||
-                    (Geom.CircleInPolygon(rp, 1f, runn) == true) ||
+                    (Geom.CircleInPolygon(rp, 1f, runArea) == true) ||
                     (Geom.CircleInPolygon(rp, 1f, area) == true))
                 {
                     return false;
@@ -196,7 +196,7 @@ public class PassingCommands
             near.start = data.throughArea.eyePoint + data.throughArea.direction * 6f;
             near.stop = data.throughArea.targetPoint - data.throughArea.direction * 10f;
 
-            Vector2[] runn = data.runnPath.corners;
+            Vector2[] runArea = data.runPath.corners;
             Vector2[] areaLong = data.throughArea.corners;
             Vector2[] areaNear = near.corners;
             Vector2 tp = data.throughArea.targetPoint;
@@ -205,7 +205,7 @@ public class PassingCommands
             {
                 Vector2 rp = target.position2d;
                 if ((Vector2.Distance(rp, tp) < td) ||
-                    (Geom.CircleInPolygon(rp, 1f, runn) == true) ||
+                    (Geom.CircleInPolygon(rp, 1f, runArea) == true) ||
                     ((Geom.CircleInPolygon(rp, 1f, areaNear) == false) &&
                      (Geom.CircleInPolygon(rp, 1f, areaLong) == true)))
                 {
