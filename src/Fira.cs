@@ -120,7 +120,7 @@ public class TeamStats
 		info.shotPoint = shotInfo.shotPoint;
 		info.targetPoint = shotInfo.targetPoint;
 
-		if (e.olddState == GameState.Penalty)
+		if (e.oldState == GameState.Penalty)
 			info.info = "P";
 
 		player.stats.goal++;

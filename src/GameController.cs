@@ -32,7 +32,7 @@ public class GameController : MonoBehaviour
     Thread _thread;
     Thread _thread2;
     [HideInInspector]
-    public bool              networkIsReadey;
+    public bool              networkIsReady;
     InputPackage             _inputPackage = new InputPackage();
     byte[]                   _packageData;
     int                      _sendPackageId;
@@ -294,13 +294,13 @@ public class GameController : MonoBehaviour
                     }
                 }
             }
-            UpdateHellpers();
+            UpdateHelpers();
             OnSystemFrame();
             time.Text = system.GetTime();
             // Cleared last so client_loop does not replace _lastPackage while it is still being
             // applied.
             _isPackageReady = false;
-            networkIsReadey = true;
+            networkIsReady = true;
         }
 
         // Head positions update every frame, even when no new package has arrived.
@@ -392,10 +392,10 @@ public class GameController : MonoBehaviour
         }
         
         if (Game.startGame)
-            UpdateHellpers();
+            UpdateHelpers();
     }
 
-    void UpdateHellpers()
+    void UpdateHelpers()
     {
         // Pointers and labels are hidden first and only the cases below turn them back on, so
         // stale ones never stay.
@@ -417,9 +417,9 @@ public class GameController : MonoBehaviour
             }
             if (system.state == GameState.Continue) 
             {
-                BaseTeam opponnentTeam = system.ball.owner.rivalTeam;
-                if (opponnentTeam.dm.press.activePlayer != null)
-                    ShowPlayerLabel(opponnentTeam.dm.press.activePlayer);
+                BaseTeam opponentTeam = system.ball.owner.rivalTeam;
+                if (opponentTeam.dm.press.activePlayer != null)
+                    ShowPlayerLabel(opponentTeam.dm.press.activePlayer);
             }
         }
     }

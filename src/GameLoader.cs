@@ -113,7 +113,7 @@ public class GameLoader : MonoBehaviour
 
     private void CloseMenu()
     {
-        if (GameController.current.networkIsReadey == true)
+        if (GameController.current.networkIsReady == true)
         {
             MenuMacBaslat.current.Close();
             JQ.Fade(Menu.current.control, 1.0f, 0.0f, 0.5f, cb1);
@@ -603,7 +603,7 @@ public class GameLoader : MonoBehaviour
 public class EventInfo
 {
     public GameState state;
-    public GameState olddState;
+    public GameState oldState;
     public float realTime;
     public float eventTime;
     public int minute; 

@@ -325,11 +325,11 @@ public class GameSystem
 		if (_period == 3) return "90+";
 
 		
-		int munite = (int) _minute;
+		int minute = (int) _minute;
 		int sec = (int) _second;		
 		string ssec = (sec < 10 ? "0" : string.Empty) + sec;
 				
-		return munite + ":" + ssec;
+		return minute + ":" + ssec;
 	}
 
     public void SetMinutes (int minutes)
@@ -342,7 +342,7 @@ public class GameSystem
         _time = (minutes * 60) * _gameTime / 2700;
     }
 
-	public string GetMunite ()
+	public string GetMinute ()
 	{		
 		int minute = (int) _minute;
 		return (minute < 10 ? "0" : string.Empty) + minute;
@@ -437,7 +437,7 @@ public class GameSystem
 			_state = GameState.Goal;
 			_lastEvent = new EventInfo();
 			_lastEvent.state = _state;
-			_lastEvent.olddState = oldState;
+			_lastEvent.oldState = oldState;
 			_lastEvent.realTime = Time.time;
 			_lastEvent.eventTime = _recorder.time;
 			_lastEvent.eventFrame = _recorder.recPosition;
@@ -483,7 +483,7 @@ public class GameSystem
 			_state = GameState.Goal;
 			_lastEvent = new EventInfo();
 			_lastEvent.state = _state;
-			_lastEvent.olddState = oldState;
+			_lastEvent.oldState = oldState;
 			_lastEvent.realTime = Time.time;
 			_lastEvent.eventTime = _recorder.time;
 			_lastEvent.eventFrame = _recorder.recPosition;

@@ -464,7 +464,7 @@ public static class Geom{
 		return length;
 	}
 	//
-	public static Vector2[] ReserveOrder(Vector2[] plist){
+	public static Vector2[] ReverseOrder(Vector2[] plist){
 		int n = plist.Length;
 		Vector2[] r = new Vector2[plist.Length];
 		for(int i=0;i<plist.Length;i++){

@@ -583,7 +583,7 @@ public class UIController : MonoBehaviour
 
     private void DoShooting2(Vector2 target)
     {
-        bool isPassRiskly = false;
+        bool isPassRisky = false;
         ShotType type = ShotType.normalPass;
 
         float targetDistance = _activePlayer.Distance(target);
@@ -607,12 +607,12 @@ public class UIController : MonoBehaviour
 
         // A pass longer than 28 units, or one with rivals within 2 units of the lane from the
         // ball, is marked risky.
-        isPassRiskly = targetDistance > 28 || team.ScanRivals(region, null);
+        isPassRisky = targetDistance > 28 || team.ScanRivals(region, null);
 
         //---do pass if pass else do shot with GoalShot Mechanic
         if(type == ShotType.normalPass || type == ShotType.throughPass) 
         {
-            _activePlayer.cmd.MakePass(targetPlayer, target, type, isPassRiskly);
+            _activePlayer.cmd.MakePass(targetPlayer, target, type, isPassRisky);
         }
         else if(type == ShotType.goalShot)
         {

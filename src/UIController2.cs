@@ -420,15 +420,15 @@ public class UIController2 : MonoBehaviour
 
 		// Two side points are built 4 units from the target, pulled back toward the passer and
 		// turned ±90° around the target.
-		Vector2 offsetedTarget = Geom.MovePoint(passTarget, passStart, 4f);
-		Vector2 p1 = Geom.RotatePoint(offsetedTarget, passTarget, 90f);
-		Vector2 p2 = Geom.RotatePoint(offsetedTarget, passTarget, -90f);
+		Vector2 offsetTarget = Geom.MovePoint(passTarget, passStart, 4f);
+		Vector2 p1 = Geom.RotatePoint(offsetTarget, passTarget, 90f);
+		Vector2 p2 = Geom.RotatePoint(offsetTarget, passTarget, -90f);
 		// If only the first side has rivals near it, the two sides are swapped so the free side is
 		// tried first.
 		if (team.ScanRivals(p1, 4f) && !team.ScanRivals(p2, 4f))
 		{
-			p1 = Geom.RotatePoint(offsetedTarget, passTarget, -90f);
-			p2 = Geom.RotatePoint(offsetedTarget, passTarget, 90f);
+			p1 = Geom.RotatePoint(offsetTarget, passTarget, -90f);
+			p2 = Geom.RotatePoint(offsetTarget, passTarget, 90f);
 		}
 
 		Region pathArea1 = new Region(passStart, p1, 2f);
