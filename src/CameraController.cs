@@ -94,23 +94,22 @@ public class CameraController : MonoBehaviour {
 			Cam.game.transform.localEulerAngles = new Vector3 (27f, 0f, 0f);
 		}
 		// A view chosen while paused keeps its lens when Resume puts the saved pose back.
-		_rec.oldDistance = Cam.game.fieldOfView;
+		_rec.oldFieldOfView = Cam.game.fieldOfView;
 	}
 
 	public void OnStartReplay()
 	{
 		_rec.oldPosition = transform.position;
 		_rec.oldRotation = transform.eulerAngles;
-		// The field of view is stored in oldDistance, the same slot that keyframes use as
-		// distance, so OnStopReplay restores the lens together with the pose.
-		_rec.oldDistance = Cam.game.fieldOfView;
+		// The field of view is stored too, so OnStopReplay restores the lens together with the pose.
+		_rec.oldFieldOfView = Cam.game.fieldOfView;
 	}
 		
 	public void OnStopReplay()
 	{
 		transform.position = _rec.oldPosition;
 		transform.eulerAngles = _rec.oldRotation;
-		Cam.game.fieldOfView = _rec.oldDistance;
+		Cam.game.fieldOfView = _rec.oldFieldOfView;
 	}
 
 	private TransformKeyFrame OnCreateKey()
@@ -129,7 +128,7 @@ public class CameraController : MonoBehaviour {
 		    && Game.system.state == GameState.Offside) {
 			ZoomLoop ();
 		} else {
-			Cam.game.fieldOfView = key.distance;
+			Cam.game.fieldOfView = key.fieldOfView;
 		}
 	}
 

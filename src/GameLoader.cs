@@ -398,10 +398,10 @@ public class GameLoader : MonoBehaviour
         Rival.manager = new RivalManager(Game.rivalTeam, Rival.tactics);
           
         var gameArea = Trans.GetChild(gameAreas, "game area").GetComponent<RealTimeZone>();
-        var goalArea1 = Trans.GetChild(gameAreas, "tanc area 1").GetComponent<RealTimeZone>();
-        var goalArea2 = Trans.GetChild(gameAreas, "tanc area 2").GetComponent<RealTimeZone>();
+        var tancArea1 = Trans.GetChild(gameAreas, "tanc area 1").GetComponent<RealTimeZone>();
+        var tancArea2 = Trans.GetChild(gameAreas, "tanc area 2").GetComponent<RealTimeZone>();
         
-        Game.system.SetupAreas(gameArea, goalArea1, goalArea2); 
+        Game.system.SetupAreas(gameArea, tancArea1, tancArea2); 
         Game.system.ball = Game.ball;
 
         // Only the ball and the camera are added to the recorder here.

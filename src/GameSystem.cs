@@ -12,7 +12,7 @@ public class GameSystem
 	private const float _gameAreaWidth = 65f;
 	private int _period;
 	private float _time;
-	private float _miliSecond;
+	private float _minuteTime;
 	private float _second;
 	private float _minute;
 	private GameState _state;
@@ -35,7 +35,7 @@ public class GameSystem
 	public BaseTeam  team2;
 	public List<BasePlayer>  players;
 	
-	public bool exportingPlayer;
+	public bool sendingOffPlayer;
 
 	private float _gameTime;
 	private float _lastPenaltyTime;
@@ -56,7 +56,7 @@ public class GameSystem
 		// Width equals the pitch width, so the offside band spans the whole pitch once its ends
 		// are set.
 		offsideArea = new Region(Vector2.zero,Vector2.zero,gameAreaWidth);
-		exportingPlayer = false;
+		sendingOffPlayer = false;
 	}
 	
 	
@@ -289,7 +289,7 @@ public class GameSystem
 	{
 		_time = 0;
 		_minute = 0;
-		_miliSecond = 0;
+		_minuteTime = 0;
 		_second = 0;
 		
 		if (_period == 2)
@@ -301,21 +301,21 @@ public class GameSystem
 
 	/// <summary>
 	/// Scales real time to match time. With _gameTime 2700, 1350 real seconds give
-	/// 1350*2700/2700/60 = 22.5 minutes. _miliSecond wraps every _gameTime/45 real seconds, which
+	/// 1350*2700/2700/60 = 22.5 minutes. _minuteTime wraps every _gameTime/45 real seconds, which
 	/// is one match minute, and _second is its fraction times 60.
 	/// </summary>
 	private void ExecTime ()
 	{
         _time += Time.deltaTime;
-		_miliSecond += Time.deltaTime;
+		_minuteTime += Time.deltaTime;
 		
 		_minute = (_time*2700) / _gameTime / 60;
 		 
-		if (_miliSecond > (_gameTime / 45))
+		if (_minuteTime > (_gameTime / 45))
 		{
-			_miliSecond = 0;
+			_minuteTime = 0;
 		}
-		_second = (_miliSecond * 60) / (_gameTime / 45);
+		_second = (_minuteTime * 60) / (_gameTime / 45);
 	}
 
 	
@@ -334,7 +334,7 @@ public class GameSystem
 
     public void SetMinutes (int minutes)
     {
-        _miliSecond = 0;
+        _minuteTime = 0;
         _second = 0f;
         _minute = minutes;
         // Inverse of the minute formula in ExecTime. With _gameTime 2700, minute 30 gives _time =
@@ -950,14 +950,14 @@ public class GameSystem
 			if (OnStateChange != null) OnStateChange (_state);
 			
 			
-			// A send-off waits 6 seconds before AfterPlayerOut. exportingPlayer stays true until
+			// A send-off waits 6 seconds before AfterPlayerOut. sendingOffPlayer stays true until
 			// then.
 			if (_lastEvent.cardState == CardState.yellowToRed || _lastEvent.cardState == CardState.red)
 			{
 				
 				
 				
-				exportingPlayer = true;
+				sendingOffPlayer = true;
 				foulOwner.stats.outMinute = minute;				
 				foulOwner.Wait (6f,new NotifyEvent (AfterPlayerOut));
 				
@@ -1008,7 +1008,7 @@ public class GameSystem
 	private void AfterPlayerOut ()
 	{
 		
-		exportingPlayer = false;
+		sendingOffPlayer = false;
 		
 		BasePlayer player = _lastEvent.actionOwner;
 		

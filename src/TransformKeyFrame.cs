@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // One recorded pose: players keep their animation frame, the ball its glow and the camera its field
-// of view (in distance).
+// of view.
 public class TransformKeyFrame
 {
 	public Vector3 position;
@@ -10,7 +10,7 @@ public class TransformKeyFrame
 	public Anim anim;
 	public float animTime;
 	public bool showEffect;
-	public float distance;
+	public float fieldOfView;
 
 	public TransformKeyFrame(Vector3 position, Vector3 rotation, Vector3 rotation2, Anim anim, float animTime)
 	{
@@ -29,10 +29,10 @@ public class TransformKeyFrame
 		this.showEffect = showEffect;
 	}
 
-	public TransformKeyFrame(Vector3 position, Vector3 rotation, float distance)
+	public TransformKeyFrame(Vector3 position, Vector3 rotation, float fieldOfView)
 	{
 		this.position = position;
 		this.rotation = rotation;
-		this.distance = distance;
+		this.fieldOfView = fieldOfView;
 	}
 }

@@ -23,7 +23,7 @@ public class TransformRecorder
 	public Anim oldAnim;
 	public float oldAnimSpeed;
 	public float oldAnimTime;
-	public float oldDistance;
+	public float oldFieldOfView;
 	public bool oldKinematic;
 
 	public bool isReplay { get { return _isReplay; } }
@@ -71,7 +71,7 @@ public class TransformRecorder
 		{
 			// A pause during the replay left a replayed pose in the old* slots: the live one goes back.
 			oldPosition = _live.oldPosition; oldRotation = _live.oldRotation; oldVelocity = _live.oldVelocity; oldKinematic = _live.oldKinematic;
-			oldAnim = _live.oldAnim; oldAnimSpeed = _live.oldAnimSpeed; oldAnimTime = _live.oldAnimTime; oldDistance = _live.oldDistance;
+			oldAnim = _live.oldAnim; oldAnimSpeed = _live.oldAnimSpeed; oldAnimTime = _live.oldAnimTime; oldFieldOfView = _live.oldFieldOfView;
 			OnStopReplay();
 		}
 	}

@@ -196,8 +196,8 @@ public class UIController2 : MonoBehaviour
 	{
 		// Candidates are ranked by distance to a point 4 units behind the ball, on the team's own
 		// side.
-		Vector2 ball = this.ball.position2d + team.vector.back * 4f;
-		List<BasePlayer> players = team.ArrangePlayers(ball, null);
+		Vector2 arrangePoint = ball.position2d + team.vector.back * 4f;
+		List<BasePlayer> players = team.ArrangePlayers(arrangePoint, null);
 		foreach (BasePlayer player in players)
 		{
 			if (!player.isGkPlayer && player != exemptPlayer)
@@ -207,7 +207,7 @@ public class UIController2 : MonoBehaviour
 			}
 		}
 
-		team.dm.press.rival = this.ball.owner;
+		team.dm.press.rival = ball.owner;
 		team.dm.press.activePlayer = _pressPlayer;
 	}
 

@@ -149,10 +149,10 @@ public class RefereeTests : System.IDisposable
 
 		Assert.Equal("rcard", BitHost.Find("_icon").Image.name);
 		Assert.Equal(1, s.team1.stats.rcard);
-		Assert.True(s.exportingPlayer);
+		Assert.True(s.sendingOffPlayer);
 		Assert.Null(Taker(s.team2, SysDutys.useFreekick));
 		EngineHost.Advance(6.5f);
-		Assert.False(s.exportingPlayer);
+		Assert.False(s.sendingOffPlayer);
 		Assert.Equal(10, s.team1.friends.Count);
 		Assert.DoesNotContain(fouler, s.team1.friends);
 		Assert.NotNull(Taker(s.team2, SysDutys.useFreekick));
