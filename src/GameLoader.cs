@@ -105,9 +105,9 @@ public class GameLoader : MonoBehaviour
         else
         {
             MenuMacBaslat.current.Close();
-            // The menu stage is destroyed only in cb1, after the 0.5 s fade from 1 to 0 has
-            // finished.
-            JQ.Fade(Menu.current.control, 1.0f, 0.0f, 0.5f, cb1);
+            // The menu stage is destroyed only in DestroyMenuStage, after the 0.5 s fade from 1 to 0
+            // has finished.
+            JQ.Fade(Menu.current.control, 1.0f, 0.0f, 0.5f, DestroyMenuStage);
         }
     }
 
@@ -116,7 +116,7 @@ public class GameLoader : MonoBehaviour
         if (GameController.current.networkIsReady == true)
         {
             MenuMacBaslat.current.Close();
-            JQ.Fade(Menu.current.control, 1.0f, 0.0f, 0.5f, cb1);
+            JQ.Fade(Menu.current.control, 1.0f, 0.0f, 0.5f, DestroyMenuStage);
         }
         else
         {
@@ -126,7 +126,7 @@ public class GameLoader : MonoBehaviour
         }
     }
 
-    private void cb1()
+    private void DestroyMenuStage()
     {
         Destroy(Menu.current.control.Stage.gameObject);
     }
@@ -411,22 +411,22 @@ public class GameLoader : MonoBehaviour
         // Next's upper bound is exclusive, so any grass skin can be chosen; multiplayer forces
         // index 1 so all clients see the same pitch and ball, which needs at least two skins in
         // each array.
-        var rnd1 = Game.random.Next(0, grassSkins.Length);
+        var grassIndex = Game.random.Next(0, grassSkins.Length);
         
         if (Game.mode == GameMode.multiPlayer)
         {
-            rnd1 = 1;
+            grassIndex = 1;
         }
 
-        GameObject.Find("Terrain").GetComponent<Renderer>().materials[0].mainTexture = grassSkins[rnd1]; 
+        GameObject.Find("Terrain").GetComponent<Renderer>().materials[0].mainTexture = grassSkins[grassIndex]; 
           
-        var rnd2 = Game.random.Next(0, ballSkins.Length);
+        var ballSkinIndex = Game.random.Next(0, ballSkins.Length);
         
         if (Game.mode == GameMode.multiPlayer)
         {
-            rnd2 = 1;
+            ballSkinIndex = 1;
         }
-        Game.ball.skinTexture = ballSkins [rnd2];  
+        Game.ball.skinTexture = ballSkins [ballSkinIndex];  
           
         var netColor = (Geom.Randomize(0, 2) == 0 ? Color.white : Color.black);
         
