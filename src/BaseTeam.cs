@@ -619,7 +619,7 @@ public class BaseTeam
                 if (k != j)
                 {
                     float rivalDistance = Vector2.Distance(refCoord, players[k].tactic.coord);
-                    bool equalRivalAlterPlayer = distance == rivalDistance && j > k ? true : false;
+                    bool equalRivalAlterPlayer = distance == rivalDistance && j > k;
                     if (distance > rivalDistance || equalRivalAlterPlayer)
                     {
                         r++;
@@ -654,7 +654,7 @@ public class BaseTeam
                 if (k != j)
                 {
                     float rivalDistance = Vector2.Distance(refCoord, players[k].tactic.coord);
-                    bool equalRivalAlterPlayer = distance == rivalDistance && j > k ? true : false;
+                    bool equalRivalAlterPlayer = distance == rivalDistance && j > k;
                     if (distance > rivalDistance || equalRivalAlterPlayer)
                     {
                         r++;
@@ -682,7 +682,7 @@ public class BaseTeam
                 if (j != i)
                 {
                     float rivalDistance = Vector2.Distance(refCoord, _friends[j].tactic.coord);
-                    bool equalRivalAlterPlayer = distance == rivalDistance && i > j ? true : false;
+                    bool equalRivalAlterPlayer = distance == rivalDistance && i > j;
                     if (distance > rivalDistance || equalRivalAlterPlayer)
                     {
                         r++;
@@ -710,7 +710,7 @@ public class BaseTeam
                 if (j != i)
                 {
                     float rivalDistance = Vector2.Distance(refCoord, _friends[j].tactic.syncCoord);
-                    bool equalRivalAlterPlayer = distance == rivalDistance && i > j ? true : false;
+                    bool equalRivalAlterPlayer = distance == rivalDistance && i > j;
                     if (distance > rivalDistance || equalRivalAlterPlayer)
                     {
                         r++;
@@ -738,7 +738,7 @@ public class BaseTeam
                 if (j != i)
                 {
                     float rivalDistance = _friends[j].Distance(refCoord);
-                    bool equalRivalAlterPlayer = distance == rivalDistance && i > j ? true : false;
+                    bool equalRivalAlterPlayer = distance == rivalDistance && i > j;
                     if (distance > rivalDistance || equalRivalAlterPlayer)
                     {
                         r++;
@@ -764,7 +764,7 @@ public class BaseTeam
                 if (j != i)
                 {
                     float rivalDistance = rivals[j].Distance(refCoord);
-                    bool equalRivalAlterPlayer = distance == rivalDistance && i > j ? true : false;
+                    bool equalRivalAlterPlayer = distance == rivalDistance && i > j;
                     if (distance > rivalDistance || equalRivalAlterPlayer)
                     {
                         r++;

@@ -208,11 +208,9 @@ public class CameraController : MonoBehaviour {
 			focusPos.z = position.y;
 		}
 		
-		float limitZ1 = n_zlimit;
-		float limitZ2 = p_zlimit;
 		focusPos.y = 0f;
 		Geom.ApplyLimit (ref focusPos.x, n_xlimit, p_xlimit);
-		Geom.ApplyLimit (ref focusPos.z, limitZ1, limitZ2);
+		Geom.ApplyLimit (ref focusPos.z, n_zlimit, p_zlimit);
 		
 		// The step per call is distance times 0.7/40, or 0.7/20 for a loose goal shot, which gives
 		// an eased approach. For example, at 20 units away the camera moves 0.35 units. Below a

@@ -245,9 +245,8 @@ public class DutyManager
         if (state == GameState.Tanc && team.isBallOwnerOur)
         {
             BasePlayer pl1 = team.ArrangePlayersAsTactic(lastEvent.usePoint, ball.owner)[0];
-            // Adding Vector2.zero leaves syncCoord unchanged, so point2 is the midpoint between
-            // the player's sync coordinate and the pitch origin.
-            Vector2 point2 = (pl1.tactic.syncCoord + Vector2.zero) / 2.0f;
+            // point2 is the midpoint between the player's sync coordinate and the pitch origin.
+            Vector2 point2 = pl1.tactic.syncCoord / 2.0f;
             pl1.tactic.duty = Dutys.goPoint;
             // The nearest tactic player, excluding the thrower, runs to a point 8 from the
             // throw-in spot toward that midpoint.
@@ -1284,12 +1283,12 @@ public class DutyManager
                 {
                     // Central midfielders and forwards are placed 9 back and then set 9 from the
                     // origin. Other non-defenders stand 0.5 behind the halfway line.
-                    pl.tactic.goPoint.x = (Vector2.zero + (vector.back * 9.0f)).x;
+                    pl.tactic.goPoint.x = (vector.back * 9.0f).x;
                     pl.tactic.goPoint = Geom.MovePoint(Vector2.zero, pl.tactic.goPoint, 9.0f);
                 }
                 else
                 {
-                    pl.tactic.goPoint.x = (Vector2.zero + (vector.back * 0.5f)).x;
+                    pl.tactic.goPoint.x = (vector.back * 0.5f).x;
                 }
             }
 

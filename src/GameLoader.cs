@@ -506,19 +506,19 @@ public class GameLoader : MonoBehaviour
                     skinColor = Trans.MakeColor(80, 50, 40, 255);
                     // Head index comes from Randomize(1, 4), so the heads list must be long enough
                     // for the largest value this call returns.
-                    head = (GameObject)(Instantiate(heads[Geom.Randomize(1, 4)]));
+                    head = Instantiate(heads[Geom.Randomize(1, 4)]);
                 }
                 else if (rndHead < 30)
                 {
                     headSkin = skins[3];
                     skinColor = Trans.MakeColor(140, 100, 80, 255);
-                    head = (GameObject)(Instantiate(heads[Geom.Randomize(1, 4)]));
+                    head = Instantiate(heads[Geom.Randomize(1, 4)]);
                 }
                 else
                 {
                     headSkin = skins[Geom.Randomize(0, 3)];
                     skinColor = Trans.MakeColor(255, 190, 140, 255);
-                    head = (GameObject)(Instantiate(heads[Geom.Randomize(0, 2)]));
+                    head = Instantiate(heads[Geom.Randomize(0, 2)]);
                 }
 
                 head.GetComponent<Renderer>().materials[0].mainTexture = headSkin;

@@ -778,7 +778,6 @@ public class GameSystem
 			affected.Wait(1.5f);
 
 
-			Vector2 pos = affected.position2d + affected.lookDirection2d * 1.5f;
 			if(affected.isGkPlayer)
 			{
 				affected.team.gkc.CancelJumping();
@@ -804,11 +803,6 @@ public class GameSystem
 		{
 			return;
 		}
-		
-		Region reg;
-		reg.width = 20f;
-		reg.start = affected.position2d + affected.pd.goalDirection * 2;
-		reg.stop = foulOwner.zone.goalCentre;
 		
 		if (res)
 		{

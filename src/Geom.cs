@@ -598,7 +598,7 @@ public static class Geom{
 		// the distance to be exact.
 		int angle = UnityEngine.Random.Range(-angleLimit,angleLimit);
 		int distance = UnityEngine.Random.Range(minDistance,maxDistance);
-		return Geom.RotatePoint(origin+(direction*(float)distance), origin, (float)angle);
+		return Geom.RotatePoint(origin+(direction*distance), origin, angle);
 	}
 	public static float MakeRandomFloat(float minValue, float maxValue, float scale, System.Random random = null){
 		if(random==null)
@@ -613,13 +613,13 @@ public static class Geom{
 	public static bool isDirectionEqual(Vector2 direction1, Vector2 direction2, float tolerance){
 		// Scaling both directions by 2 doubles their separation, so tolerance is compared against
 		// twice the difference.
-		Vector2 point = Vector2.zero + direction1*2.0f;
-		Vector2 directionTarget = Vector2.zero + direction2*2.0f;
+		Vector2 point = direction1*2.0f;
+		Vector2 directionTarget = direction2*2.0f;
 		return Vector2.Distance(point,directionTarget)<tolerance;
 	}
 	public static bool isDirectionEqual(Vector3 direction1, Vector3 direction2, float tolerance){
-		Vector3 point = Vector3.zero + direction1*2.0f;
-		Vector3 directionTarget = Vector3.zero + direction2*2.0f;
+		Vector3 point = direction1*2.0f;
+		Vector3 directionTarget = direction2*2.0f;
 		return Vector3.Distance(point,directionTarget)<tolerance;
 	}
 	//

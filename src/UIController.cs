@@ -130,7 +130,7 @@ public class UIController : MonoBehaviour
             //---Active dribbling player
             if (_activePlayer != ball.owner)
             {
-                _activePlayer = (BasePlayer)ball.owner;
+                _activePlayer = ball.owner;
                 _activePlayer.sprintTime = 0;
                 _activePlayer.dribblingTime = 0;
             }
