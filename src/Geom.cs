@@ -136,8 +136,8 @@ public static class Geom{
 		float	C,S;	//	cos(Angle), sin(Angle)
 		// Angle is in degrees and negated, so a positive angle turns counter-clockwise in x,y. Example:
 		// P=(1,0), Axis=(0,0), Angle=90 gives C=0, S=-1 and the result (0,1).
-		C = Mathf.Cos(3.1415927f*-Angle/180);	//	degrees to radians
-		S = Mathf.Sin(3.1415927f*-Angle/180);
+		C = Mathf.Cos(Mathf.PI*-Angle/180);	//	degrees to radians
+		S = Mathf.Sin(Mathf.PI*-Angle/180);
 		NewP.x = Axis[0] + (P[0]-Axis[0])*C + (P[1]-Axis[1])*S;	//	new x
 		NewP.y = Axis[1] - (P[0]-Axis[0])*S + (P[1]-Axis[1])*C;	//	new y
 		return NewP;
