@@ -952,7 +952,6 @@ public class DutyManager
     private void GKAbandonGoal()
     {
         BasePlayer pl = team.goalkeeper;
-        BasePlayer thrower = ball.owner;
 
         // The keeper presses the dribbler near goal, within 20 of the goal and under 9 from the
         // goal wing, but only if no teammate is in the 18 by 18 box behind the ball.
