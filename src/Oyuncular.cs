@@ -118,25 +118,25 @@ public class Oyuncular : BaseGUIMenu
 	{
 		// Each score in 0..100 becomes a length of up to 60 units along its axis from pt_axis; for
 		// example a score of 50 gives 30 units.
-		float lenght = gk*60/100;
+		float length = gk*60/100;
 		Vector2 dir = Geom.Normalize(pt_gk - pt_axis);
-		c_gk = pt_axis + dir * lenght;
+		c_gk = pt_axis + dir * length;
 
-		lenght = defence*60/100;
+		length = defence*60/100;
 		dir = Geom.Normalize(pt_defence - pt_axis);
-		c_defence = pt_axis + dir * lenght;
+		c_defence = pt_axis + dir * length;
 
-		lenght = speed*60/100;
+		length = speed*60/100;
 		dir = Geom.Normalize(pt_speed - pt_axis);
-		c_speed = pt_axis + dir * lenght;
+		c_speed = pt_axis + dir * length;
 
-		lenght = attack*60/100;
+		length = attack*60/100;
 		dir = Geom.Normalize(pt_attack - pt_axis);
-		c_attack = pt_axis + dir * lenght;
+		c_attack = pt_axis + dir * length;
 
-		lenght = tech*60/100;
+		length = tech*60/100;
 		dir = Geom.Normalize(pt_tech - pt_axis);
-		c_tech = pt_axis + dir * lenght;
+		c_tech = pt_axis + dir * length;
 	}
 
 	/**

@@ -215,11 +215,11 @@ public static class Trans {
         return MakeColor(vs[2], vs[1], vs[0], vs[3]);
     }
 
-    public static Transform GetChild(Transform pranet, int index)
+    public static Transform GetChild(Transform parent, int index)
     {
         // The result includes the parent itself at index 0, followed by descendants in hierarchy
         // order. Inactive children are not included, so index 1 is the first active descendant.
-        Transform[] childs = pranet.GetComponentsInChildren<Transform>();
+        Transform[] childs = parent.GetComponentsInChildren<Transform>();
         // An index past the end gives null. A negative index is not checked here.
         if (childs == null || index >= childs.Length)
         {
@@ -228,21 +228,21 @@ public static class Trans {
         return childs[index];
     }
 
-    public static Transform GetChild(GameObject pranet, int index)
+    public static Transform GetChild(GameObject parent, int index)
     {
-        return GetChild(pranet.transform, index);
+        return GetChild(parent.transform, index);
     }
 
-    public static Transform GetChild(MonoBehaviour pranet, string childName)
+    public static Transform GetChild(MonoBehaviour parent, string childName)
     {
-        return GetChild(pranet.transform, childName);
+        return GetChild(parent.transform, childName);
     }
 
-    public static Transform GetChild(Transform pranet, string childName)
+    public static Transform GetChild(Transform parent, string childName)
     {
         // This searches all active descendants depth-first, including the parent itself, and
         // returns the first whose name matches exactly.
-        Transform[] childs = pranet.GetComponentsInChildren<Transform>();
+        Transform[] childs = parent.GetComponentsInChildren<Transform>();
         foreach (Transform target in childs)
         {
             if (target.name == childName)
@@ -253,9 +253,9 @@ public static class Trans {
         return null;
     }
 
-    public static Transform GetChild(GameObject pranet, string childName)
+    public static Transform GetChild(GameObject parent, string childName)
     {
-        return GetChild(pranet.transform, childName);
+        return GetChild(parent.transform, childName);
     }
 
     public static MonoBehaviour[] Sort(MonoBehaviour[] objects, Vector3 refCoord)

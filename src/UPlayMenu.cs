@@ -481,7 +481,7 @@ public class MenuTournament : BaseGUIMenu
     /// Runs only after the user's third group match has been played: a top two finish moves on to
     /// the round of 16, otherwise status becomes 0. The result is saved either way.
     /// </summary>
-    private void CheckTournametContinues()
+    private void CheckTournamentContinues()
     {
         EUTeam myTeam = Tournament.current.GetMyTeam();
         EUMatch match = Tournament.current.GetGroupMatch(myTeam, EULevel.m3);
@@ -546,7 +546,7 @@ public class MenuTournament : BaseGUIMenu
         // The qualification check must come after sorting, because it reads row positions.
         if (Tournament.current.status == 1 && Tournament.current.level == EULevel.m3)
         {
-            CheckTournametContinues();
+            CheckTournamentContinues();
         }
 
         foreach (GridRow row in grid_standing.rows)
