@@ -139,11 +139,11 @@ public class AnaMenu : MonoBehaviour {
 	{
 		int _sum = 0;
 		System.Collections.Generic.List<BitControl> _list = stars1;
-		Texture2D _hyldz = star_icons[2];
+		Texture2D _halfStar = star_icons[2];
 		if(!isHome)
 		{
 			_list = stars2;
-			_hyldz = star_icons[3];
+			_halfStar = star_icons[3];
 		}
 		
 		for(int i=0; i<_list.Count; i++)
@@ -159,16 +159,16 @@ public class AnaMenu : MonoBehaviour {
 		// Index 4 is used for ratings 41 to 49, so each row needs at least five controls for those
 		// values.
 		if(rate>10 && rate<20)
-			_list[1].Image = _hyldz;
+			_list[1].Image = _halfStar;
 	
 		else if(rate>20 && rate<30)
-			_list[2].Image = _hyldz;
+			_list[2].Image = _halfStar;
 		
 		else if(rate>30 && rate<40)
-			_list[3].Image = _hyldz;
+			_list[3].Image = _halfStar;
 		
 		else if(rate>40 && rate<50)
-			_list[4].Image = _hyldz;
+			_list[4].Image = _halfStar;
 	}
 		    
 	//-------------------------------------------------------------------------------

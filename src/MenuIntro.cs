@@ -24,33 +24,33 @@ public class MenuIntro : BaseGUIMenu
     #region Private Methods
 
     /// <summary>
-    /// The intro starts at cb3, so cb1 and cb2 are never reached from the shown code.
+    /// The intro starts at FadeInMenu, so HoldIntro and FadeOutIntro are never reached from the shown code.
     /// </summary>
     protected override void OnStart()
     {
-        cb3();
+        FadeInMenu();
     }
 
-    private void cb1()
+    private void HoldIntro()
     {
-        JQ.Trigger(1.0f, cb2);
+        JQ.Trigger(1.0f, FadeOutIntro);
     }
 
-    private void cb2()
+    private void FadeOutIntro()
     {
-        JQ.Fade(this.control, 1, 0, .5f, cb3);
+        JQ.Fade(this.control, 1, 0, .5f, FadeInMenu);
     }
 
-    private void cb3()
+    private void FadeInMenu()
     {
-        JQ.Fade(Menu.current.control, 0, 1, 1f, cb4);
+        JQ.Fade(Menu.current.control, 0, 1, 1f, ShowFirstMenu);
     }
 
     /// <summary>
     /// Picks the first menu from Game.mode, so returning from a match reopens the tournament or
     /// quick match screen.
     /// </summary>
-    private void cb4()
+    private void ShowFirstMenu()
     {
         Close();
         if (Game.mode == GameMode.tournamet)

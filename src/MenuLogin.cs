@@ -21,7 +21,7 @@ public class MenuLogin : MonoBehaviour
     public BitControl reg_eposta;
     public BitControl reg_sifre;
 	
-	private TouchScreenKeyboard _keyboard1, _keyboard2, _keyboard3, _keyboard4, _keyboard5;
+	private TouchScreenKeyboard _logEpostaKeyboard, _logSifreKeyboard, _regIsimKeyboard, _regEpostaKeyboard, _regSifreKeyboard;
 
 	public MenuLogin ()
 	{		
@@ -55,20 +55,20 @@ public class MenuLogin : MonoBehaviour
 	}
 	
 	void Update() {
-		if (_keyboard1 != null && _keyboard1.active) log_eposta.Text = _keyboard1.text;
-		else _keyboard1 = null;
+		if (_logEpostaKeyboard != null && _logEpostaKeyboard.active) log_eposta.Text = _logEpostaKeyboard.text;
+		else _logEpostaKeyboard = null;
 		
-		if (_keyboard2 != null && _keyboard2.active) log_sifre.Text = _keyboard2.text;
-		else _keyboard2 = null;
+		if (_logSifreKeyboard != null && _logSifreKeyboard.active) log_sifre.Text = _logSifreKeyboard.text;
+		else _logSifreKeyboard = null;
 
-		if (_keyboard3 != null && _keyboard3.active) reg_isim.Text = _keyboard3.text;
-		else _keyboard3 = null;
+		if (_regIsimKeyboard != null && _regIsimKeyboard.active) reg_isim.Text = _regIsimKeyboard.text;
+		else _regIsimKeyboard = null;
 		
-		if (_keyboard4 != null && _keyboard4.active) reg_eposta.Text = _keyboard4.text;
-		else _keyboard4 = null;
+		if (_regEpostaKeyboard != null && _regEpostaKeyboard.active) reg_eposta.Text = _regEpostaKeyboard.text;
+		else _regEpostaKeyboard = null;
 		
-		if (_keyboard5 != null && _keyboard5.active) reg_sifre.Text = _keyboard5.text;
-		else _keyboard5 = null;
+		if (_regSifreKeyboard != null && _regSifreKeyboard.active) reg_sifre.Text = _regSifreKeyboard.text;
+		else _regSifreKeyboard = null;
 	}
 	
 	void btn_girisYap_click (object sender, MouseEventArgs e)
@@ -138,35 +138,35 @@ public class MenuLogin : MonoBehaviour
 	{	
 		BitControl bc = sender as BitControl;		
 		if (bc.Text == "eposta") bc.Text = string.Empty;		
-		_keyboard1 = TouchScreenKeyboard.Open(bc.Text, TouchScreenKeyboardType.Default, false, false, false, false);						
+		_logEpostaKeyboard = TouchScreenKeyboard.Open(bc.Text, TouchScreenKeyboardType.Default, false, false, false, false);						
 	}
 
 	void log_sifre_enter (object sender, Vector2 e)
 	{
 		BitControl bc = sender as BitControl;
 		if (bc.Text == "00000") bc.Text = string.Empty;
-		_keyboard2 = TouchScreenKeyboard.Open(string.Empty, TouchScreenKeyboardType.Default, false, false, false, false);
+		_logSifreKeyboard = TouchScreenKeyboard.Open(string.Empty, TouchScreenKeyboardType.Default, false, false, false, false);
 	}
 
 	void reg_isim_enter (object sender, Vector2 e)
 	{
 		BitControl bc = sender as BitControl;
 		if (bc.Text == "isim") bc.Text = string.Empty;
-		_keyboard3 = TouchScreenKeyboard.Open(bc.Text, TouchScreenKeyboardType.Default, false, false, false, false);
+		_regIsimKeyboard = TouchScreenKeyboard.Open(bc.Text, TouchScreenKeyboardType.Default, false, false, false, false);
 	}	
 
 	void reg_eposta_enter (object sender, Vector2 e)
 	{
 		BitControl bc = sender as BitControl;
 		if (bc.Text == "eposta") bc.Text = string.Empty;
-		_keyboard4 = TouchScreenKeyboard.Open(bc.Text, TouchScreenKeyboardType.Default, false, false, false, false);
+		_regEpostaKeyboard = TouchScreenKeyboard.Open(bc.Text, TouchScreenKeyboardType.Default, false, false, false, false);
 	}
 
     void reg_sifre_enter (object sender, Vector2 e)
 	{
 		BitControl bc = sender as BitControl;
 		if (bc.Text == "sifre") bc.Text = string.Empty;
-		_keyboard5 = TouchScreenKeyboard.Open(string.Empty, TouchScreenKeyboardType.Default, false, false, false, false);
+		_regSifreKeyboard = TouchScreenKeyboard.Open(string.Empty, TouchScreenKeyboardType.Default, false, false, false, false);
 	}
 	
 	private void DoLogin(WWW www) {

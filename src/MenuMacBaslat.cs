@@ -58,15 +58,15 @@ public class MenuMacBaslat : BaseGUIMenu {
     private void LoadTacticsData() {
         JSONNode dt = JSON.Parse(DataFile.GetResourceData("tactics"));
 
-        TeamTactics tct1 = new TeamTactics();
-        TeamTactics tct2 = new TeamTactics();
+        TeamTactics userTactics = new TeamTactics();
+        TeamTactics rivalTactics = new TeamTactics();
 
         // Entry 0 of the tactics array goes to the user and entry 1 to the rival.
-        tct1.Load(dt[0]);
-        tct2.Load(dt[1]);
+        userTactics.Load(dt[0]);
+        rivalTactics.Load(dt[1]);
 
-        User.tactics = tct1;
-        Rival.tactics = tct2;
+        User.tactics = userTactics;
+        Rival.tactics = rivalTactics;
     }
 
     private void LoadPlayersData() {

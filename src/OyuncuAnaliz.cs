@@ -327,14 +327,14 @@ public class OyuncuAnaliz : BaseGUIMenu
 		
 		JSTable table = new JSTable();
 		
-		int s1 = 0, s2 = 0;
+		int shotRate = 0, passRate = 0;
 		// Integer percentage, truncated: for 3 valid out of 7 shots, 300 / 7 gives 42. The guard
 		// avoids dividing by zero when there were no attempts.
-		if (p.stats.shot > 0) s1 = 100 * p.stats.validShot / p.stats.shot;
-		if (p.stats.pass > 0) s2 = 100 * p.stats.validPass / p.stats.pass;
+		if (p.stats.shot > 0) shotRate = 100 * p.stats.validShot / p.stats.shot;
+		if (p.stats.pass > 0) passRate = 100 * p.stats.validPass / p.stats.pass;
 			
-		table.AddKeyRow("Şut Yüzdesi", "%" + s1);
-		table.AddKeyRow("Pas Yüzdesi", "%" + s2);
+		table.AddKeyRow("Şut Yüzdesi", "%" + shotRate);
+		table.AddKeyRow("Pas Yüzdesi", "%" + passRate);
 		table.AddKeyRow("Kurtarış", p.stats.keepShot);
 		
 		grid1_info.BindTable(table);

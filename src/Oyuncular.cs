@@ -319,25 +319,25 @@ public class Oyuncular : BaseGUIMenu
 		
 		
 		string status = "Oynar";
-		Color sc = Color.black;
+		Color statusColor = Color.black;
 		// Injury takes priority over a card suspension. A suspension starts at cardState 4 for one
 		// match; above 5 it lasts cardState - 4 matches, so 7 gives 3.
 		if(st.disabilityState > 0)
 		{
-			sc = Color.blue;
+			statusColor = Color.blue;
 			status = "Sakat  ( " + st.disabilityState + " Hafta )" ;
 		}
 		else if(st.cardState > 3)
 		{
-			int ms = 1;
+			int banMatches = 1;
 			if(st.cardState > 5)
-				ms = st.cardState - 4;
-			sc = Color.red;
-			status = "Kart cezalısı  ( " + ms + " Maç )" ;
+				banMatches = st.cardState - 4;
+			statusColor = Color.red;
+			status = "Kart cezalısı  ( " + banMatches + " Maç )" ;
 		}
 		// The status colour is drawn half transparent whichever state applies.
-		sc.a = 0.5f;
-		Gui.GetControl(group, "state").Color = sc;
+		statusColor.a = 0.5f;
+		Gui.GetControl(group, "state").Color = statusColor;
 		Gui.GetControl(group, "state").Text = status;
 	}
 }
