@@ -83,7 +83,7 @@ public class ComboBoxControl : MonoBehaviour {
 	
 	public void AddNewItem(string value, Texture2D image = null)
 	{
-		GameObject go = GameObject.Instantiate(itemTemplate.gameObject) as GameObject;
+		GameObject go = GameObject.Instantiate(itemTemplate.gameObject);
 		BitGroup group = go.GetComponent<BitGroup>();
 		group.Visible = true;
 		group.ID = System.Guid.NewGuid();

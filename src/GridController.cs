@@ -91,7 +91,7 @@ public class GridController : MonoBehaviour {
         GridRow row = new GridRow();
         // Each row is a fresh clone of the template, so every child control gets a new Guid below;
         // the clone would otherwise keep the template's IDs.
-        GameObject go = (GameObject)GameObject.Instantiate(_rowTemplate.gameObject);
+        GameObject go = GameObject.Instantiate(_rowTemplate.gameObject);
         row.grid = this;
         row.items = new Dictionary<string, object>();
         row.control = go.GetComponent<BitGroup>();

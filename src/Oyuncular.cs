@@ -229,10 +229,9 @@ public class Oyuncular : BaseGUIMenu
 		Gui.GetControl(group, "age").Text = pers.birth + "  /  " + pers.age + " Yaşında";
 		Gui.GetControl(group, "kiloLength").Text = pers.kilo + " kg - " + pers.length + " cm";
 
-		var payment = pers.payment;
 		// The formatted amount is built first, and the contract code decides the prefix; contract
 		// 0 replaces it with a waiting message.
-		String payText = String.Format("{0:0#,##}", Convert.ToDecimal(payment)) + " €";
+		String payText = String.Format("{0:0#,##}", Convert.ToDecimal(pers.payment)) + " €";
 		if(pers.contract == 0)
 			payText = "Sözleşme Bekliyor...";
 		else if(pers.contract == 1)
@@ -290,7 +289,7 @@ public class Oyuncular : BaseGUIMenu
 		
 		double avrg = 0;
 		if(st.matchCount > 0)
-			avrg = Math.Round((float) st.goal / (float) st.matchCount, 2);
+			avrg = Math.Round((float) st.goal / st.matchCount, 2);
 		string text = avrg.ToString().Replace(',', '.');
 		if(text.IndexOf('.') < 0)
 			text = text + ".0";

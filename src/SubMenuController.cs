@@ -47,7 +47,7 @@ public class SubMenuController : MonoBehaviour {
             x += item.Size.Width - 10;
             item.RightButton = false;
             item.MiddleButton = false;
-            item.Anchor = (AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left);
+            item.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             // Buttons beyond menus.Count or with a null entry get no Data; clicking them only
             // restyles the tab and opens nothing.
             if (i < menus.Count && menus[i] != null) {
@@ -69,7 +69,7 @@ public class SubMenuController : MonoBehaviour {
     public void Show() {
         // show buttons
         foreach (BitControl item in _buttons)
-            item.Visible = true && item.Text != string.Empty && item.Text[0] != '-';
+            item.Visible = item.Text != string.Empty && item.Text[0] != '-';
         // select active button
         if (_activeBtn == null)
             Menu_MouseClick(_buttons[0], new MouseEventArgs());

@@ -173,6 +173,6 @@ public class TacticsEditorHandler : MonoBehaviour {
     public void UpdateBar(float value) {
         // Bar width is scaled to 38 px at full stamina, e.g. value 50 with stamina 100 gives 19
         // px. The player must be initialized first.
-        Gui.GetControl(_control, "value").Size = new Size((float)(38 * value / player.data.phys.stamina), 4);
+        Gui.GetControl(_control, "value").Size = new Size(38 * value / player.data.phys.stamina, 4);
     }
 }

@@ -185,7 +185,7 @@ public class Taktik : BaseGUIMenu
                 else if (pdata.obj.stats.disability != DisabilityState.none)
                     icon = pdata.tacticsHandler.iconDis;
             }
-            else if (! (Game.startGame))
+            else if (!Game.startGame)
             {
                 if (pdata.data.stats.cardState == 4)
                     icon = pdata.tacticsHandler.iconYCard;
@@ -650,7 +650,7 @@ public class Taktik : BaseGUIMenu
             }
         }
         //swap
-        else if (_enterRow != row && _enterRow != null && ! (Game.startGame))
+        else if (_enterRow != row && _enterRow != null && !Game.startGame)
         {
             TacticsEditorHandler handler = (_enterRow.data as Player).tacticsHandler;
             TacticalPoint point = handler.point;
