@@ -711,8 +711,8 @@ public class MenuTournament : BaseGUIMenu
             string matchTitle = string.Empty;
             string matchText = item.FindControl("text").Text;
             
-            Color _color1 = Trans.MakeColor(20, 100, 150);//blue 
-            Color _color2 = Trans.MakeColor(105, 160, 200);//blue 
+            Color _titleColor = Trans.MakeColor(20, 100, 150);//blue 
+            Color _panelColor = Trans.MakeColor(105, 160, 200);//blue 
             
             EUTeam myTeam = Tournament.current.GetMyTeam();
             
@@ -737,8 +737,8 @@ public class MenuTournament : BaseGUIMenu
                             matchText = "ASIAN CUP CHAMPION";
                         }
 
-                        _color1 = Trans.MakeColor(0, 170, 125);//green
-                        _color2 = Trans.MakeColor(0, 255, 215);//green
+                        _titleColor = Trans.MakeColor(0, 170, 125);//green
+                        _panelColor = Trans.MakeColor(0, 255, 215);//green
                         
                         // The trophy is placed beside whichever side of the final the user's team
                         // played on.
@@ -757,19 +757,19 @@ public class MenuTournament : BaseGUIMenu
                     if (Tournament.current.level == m.level)
                     {
                         matchTitle = "  (YOU LOST)";
-                        _color1 = Trans.MakeColor(230, 0, 0);//red
-                        _color2 = Trans.MakeColor(255, 0, 0);//red
+                        _titleColor = Trans.MakeColor(230, 0, 0);//red
+                        _panelColor = Trans.MakeColor(255, 0, 0);//red
                     }
                 }
             }
             else if( Tournament.current.status == 1 && m.level == EULevel.final)
             {
-                _color1 = Trans.MakeColor(170, 115, 0);//gold
-                _color2 = Trans.MakeColor(255, 215, 0);//gold
+                _titleColor = Trans.MakeColor(170, 115, 0);//gold
+                _panelColor = Trans.MakeColor(255, 215, 0);//gold
             } 
             
-            panel.FindControl("match panel").SetColor(_color2);
-            panel.FindControl("match title").SetColor(_color1);
+            panel.FindControl("match panel").SetColor(_panelColor);
+            panel.FindControl("match title").SetColor(_titleColor);
             panel.FindControl("match title").Text = matchText + matchTitle;
         }
     }
