@@ -193,10 +193,10 @@ public class MenuLanState : BaseGUIMenu
         for (int t = 0; t < 10; t++)
         {
             string[] data = ipLists[t].ToArray();
-            Thread thred = new Thread(new ThreadStart(delegate{thread_Loop(data);}));
+            Thread thread = new Thread(new ThreadStart(delegate{thread_Loop(data);}));
 
-            thred.Start();
-            _threads.Add(thred);
+            thread.Start();
+            _threads.Add(thread);
         }
     }
 

@@ -146,7 +146,7 @@ public class TCPServer
         if (_active && OnDisconnect != null) OnDisconnect(handler);
     }
 
-    public void DoEror(IOHandler handler, Exception e)
+    public void DoError(IOHandler handler, Exception e)
     {
         if (OnError != null) OnError(handler, e);
     }
@@ -204,7 +204,7 @@ public class IOHandler
 
         _active = true;
 
-        _thread = new Thread(new ThreadStart(ExcuteLoop));
+        _thread = new Thread(new ThreadStart(ExecuteLoop));
         _thread.Priority = _server.threadPriority;
         _thread.Start();
     }
@@ -235,7 +235,7 @@ public class IOHandler
         _lastNetworkingTime = _server.serverTime;
     }
 
-    private void ExcuteLoop()
+    private void ExecuteLoop()
     {
         try
         {
@@ -255,7 +255,7 @@ public class IOHandler
             }
             catch (Exception e)
             {
-                _server.DoEror(this, e);
+                _server.DoError(this, e);
             }
         }
 
