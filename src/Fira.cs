@@ -459,8 +459,8 @@ public static class User
 
 				// Equal lines rank by index, so every player gets a unique slot from 0 to Count-1
 				// and no slot is overwritten.
-				bool b = lineA == lineB && i > t;
-				if (lineA > lineB || b)
+				bool sameLineEarlier = lineA == lineB && i > t;
+				if (lineA > lineB || sameLineEarlier)
 					pos++;
 			}
 
@@ -495,7 +495,7 @@ public class ViewerController : MonoBehaviour
 	/// Time of the last effective-shot sound; it starts at 0, so that sound cannot play during the
 	/// first 15 seconds.
 	/// </summary>
-	float _lastPlayTime1;
+	float _lastEffectiveShotTime;
 
 	public bool isPlaying(AudioClip clip)
 	{
@@ -546,9 +546,9 @@ public class ViewerController : MonoBehaviour
 		// Clients use the speed received over the network.
 		float speed = Game.IsClientMode() ? ball.speedNetwork : ball.speed;
 
-		if (Time.time - _lastPlayTime1 > 15 && ball.shotInf.lastShotType == ShotType.goalShot && ball.isUnowned && speed > 15 && ball.height < 4 && ball.Distance(ball.owner.rivalZone.goalCentre) < 8)
+		if (Time.time - _lastEffectiveShotTime > 15 && ball.shotInf.lastShotType == ShotType.goalShot && ball.isUnowned && speed > 15 && ball.height < 4 && ball.Distance(ball.owner.rivalZone.goalCentre) < 8)
 		{
-			_lastPlayTime1 = Time.time;
+			_lastEffectiveShotTime = Time.time;
 			GetComponent<AudioSource>().clip = effectiveShot;
 			GetComponent<AudioSource>().loop = false;
 			GetComponent<AudioSource>().Play();

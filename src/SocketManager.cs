@@ -21,7 +21,7 @@ public class SocketManager
         _socket.ReceiveBufferSize = 8192;
     }
 
-    private void __WriteBuffer(Byte[] buffer)
+    private void WriteBuffer(Byte[] buffer)
     {
         if (buffer == null || buffer.Length < 1) return;
 
@@ -52,7 +52,7 @@ public class SocketManager
         }
     }
 
-    private Byte[] __ReadBuffer(int size)
+    private Byte[] ReadBuffer(int size)
     {
         if (size < 1) return new Byte[0];
 
@@ -91,16 +91,16 @@ public class SocketManager
 
     public void WriteBytes(Byte[] bytes)
     {
-        __WriteBuffer(BitConverter.GetBytes(bytes.Length));
+        WriteBuffer(BitConverter.GetBytes(bytes.Length));
         if (bytes.Length < 1) return;
-        __WriteBuffer(bytes);
+        WriteBuffer(bytes);
     }
 
     public Byte[] ReadBytes()
     {
-        int length = BitConverter.ToInt32(__ReadBuffer(4), 0);
+        int length = BitConverter.ToInt32(ReadBuffer(4), 0);
         if (length < 1) return new Byte[0];
-        return __ReadBuffer(length);
+        return ReadBuffer(length);
     }
 
     public void WriteString(string value)
@@ -110,14 +110,14 @@ public class SocketManager
 
     public string ReadString()
     {
-        Byte[] datas = ReadBytes();
-        if (datas.Length < 1) return String.Empty;
-        return this.defaultEncoding.GetString(datas);
+        Byte[] bytes = ReadBytes();
+        if (bytes.Length < 1) return String.Empty;
+        return this.defaultEncoding.GetString(bytes);
     }
 
     public void WriteLn(string value, char TermChar = '\n')
     {
-        __WriteBuffer(this.defaultEncoding.GetBytes(value + TermChar));
+        WriteBuffer(this.defaultEncoding.GetBytes(value + TermChar));
     }
 
     public string ReadLn(char TermChar = '\n')

@@ -63,7 +63,7 @@ public class TCPClient
         _timeoutObject.Reset();
 
         _socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-        _socket.BeginConnect(_host, _port, new AsyncCallback(CallBackMethod), _socket);
+        _socket.BeginConnect(_host, _port, new AsyncCallback(ConnectCallback), _socket);
 
         if (_timeoutObject.WaitOne(timeout,false))
         {
@@ -85,7 +85,7 @@ public class TCPClient
         }
     }
 
-    private void CallBackMethod(IAsyncResult asyncresult)
+    private void ConnectCallback(IAsyncResult asyncresult)
     {
         // A timed-out connect that ends after a new one started leaves the new one's result alone.
         if (asyncresult.AsyncState != _socket) return;

@@ -91,8 +91,8 @@ public class TeamTactics {
 		/// points ends up in the same order as pointIdList.
 		/// </summary>
 		public void SetupPoints() {
-				foreach (int aidx in pointIdList) {
-						points.Add (TacticsEditor.points[aidx]);
+				foreach (int pointId in pointIdList) {
+						points.Add (TacticsEditor.points[pointId]);
 				}
 		}
 }
