@@ -27,10 +27,10 @@ public static class League {
 		logo = Country.GetFlag(ulke);		
 	}
 	
-	public static List<Team> GetTeams(string Country, int Level) {
+	public static List<Team> GetTeams(string country, int level) {
 		List<Team> teams = new List<Team>();
 
-		TextAsset textAsset = Resources.Load("teams/data_" + Country + "_"+ Level) as TextAsset;				
+		TextAsset textAsset = Resources.Load("teams/data_" + country + "_"+ level) as TextAsset;				
 		JSONNode node = JSON.Parse(textAsset.text);
 		foreach (JSONNode _node in node.Childs)
 		{			
@@ -119,10 +119,10 @@ public static class League {
 		}
 	}
 
-	public static Team FindTeam(string Country, int Level, int TeamId) {
-		List<Team> list = GetTeams(Country, Level);
+	public static Team FindTeam(string country, int level, int teamId) {
+		List<Team> list = GetTeams(country, level);
 		foreach (Team t in list) {
-			if (t.id == TeamId) {
+			if (t.id == teamId) {
 				return t;
 			}
 		}

@@ -107,13 +107,13 @@ public class MenuLanState : BaseGUIMenu
         if (ipParts.Length < 4) return lst;
         string prefix = ipParts[0] + "." + ipParts[1] + "." + ipParts[2] + ".";
 
-        for (int ip = start; ip <= end; ip++)
+        for (int lastOctet = start; lastOctet <= end; lastOctet++)
         {
             // Compares text, so the own address is skipped only when ipParts[3] has no leading
             // zeros.
-            if (ip.ToString() != ipParts[3])
+            if (lastOctet.ToString() != ipParts[3])
             {
-                lst.Add(prefix + ip.ToString());
+                lst.Add(prefix + lastOctet.ToString());
             }
         }
 

@@ -25,21 +25,21 @@ public class SocketManager
     {
         if (buffer == null || buffer.Length < 1) return;
 
-        int byteSend = 0;
-        int bufferSize = 0;
+        int bytesSent = 0;
+        int totalSent = 0;
         int bufferLength = buffer.Length;
-        int timeout = Environment.TickCount;
+        int lastProgressTime = Environment.TickCount;
 
         while (true)
         {
-            if (Environment.TickCount > timeout + this.writeTimeout) throw new Exception("Write Timeout");
+            if (Environment.TickCount > lastProgressTime + this.writeTimeout) throw new Exception("Write Timeout");
 
             try
             {
-                byteSend = _socket.Send(buffer, bufferSize, bufferLength - bufferSize, SocketFlags.None);
-                bufferSize = bufferSize + byteSend;
-                if (bufferSize >= bufferLength) break;
-                if (byteSend > 0) timeout = Environment.TickCount;
+                bytesSent = _socket.Send(buffer, totalSent, bufferLength - totalSent, SocketFlags.None);
+                totalSent = totalSent + bytesSent;
+                if (totalSent >= bufferLength) break;
+                if (bytesSent > 0) lastProgressTime = Environment.TickCount;
             }
             catch (SocketException e)
             {
@@ -56,25 +56,25 @@ public class SocketManager
     {
         if (size < 1) return new Byte[0];
 
-        int byteRead = 0;
-        int bufferSize = 0;
+        int bytesRead = 0;
+        int totalRead = 0;
         int bufferLength = size;
-        int timeout = Environment.TickCount;
+        int lastProgressTime = Environment.TickCount;
 
         byte[] buffer = new byte[Math.Min(bufferLength, Math.Max(_socket.ReceiveBufferSize, 1))];
 
         while (true)
         {
-            if (Environment.TickCount > timeout + this.readTimeout) throw new Exception("Read Timeout");
+            if (Environment.TickCount > lastProgressTime + this.readTimeout) throw new Exception("Read Timeout");
 
             try
             {
-                if (bufferSize >= buffer.Length)
+                if (totalRead >= buffer.Length)
                     Array.Resize(ref buffer, (int)Math.Min((long)bufferLength, (long)buffer.Length * 2));
-                byteRead = _socket.Receive(buffer, bufferSize, buffer.Length - bufferSize, SocketFlags.None);
-                bufferSize = bufferSize + byteRead;
-                if (bufferSize >= bufferLength) break;
-                if (byteRead > 0) timeout = Environment.TickCount;
+                bytesRead = _socket.Receive(buffer, totalRead, buffer.Length - totalRead, SocketFlags.None);
+                totalRead = totalRead + bytesRead;
+                if (totalRead >= bufferLength) break;
+                if (bytesRead > 0) lastProgressTime = Environment.TickCount;
             }
             catch (SocketException e)
             {
@@ -122,16 +122,16 @@ public class SocketManager
 
     public string ReadLn(char TermChar = '\n')
     {
-        int byteRead = 0;
+        int bytesRead = 0;
         Byte[] buffer = new Byte[1];
         List<Byte> data = new List<Byte>();
 
-        byteRead = _socket.Receive(buffer, 0, 1, SocketFlags.None);
+        bytesRead = _socket.Receive(buffer, 0, 1, SocketFlags.None);
 
-        while (byteRead > 0 && buffer[0] != TermChar)
+        while (bytesRead > 0 && buffer[0] != TermChar)
         {
             data.Add(buffer[0]);
-            byteRead = _socket.Receive(buffer, 0, 1, SocketFlags.None);
+            bytesRead = _socket.Receive(buffer, 0, 1, SocketFlags.None);
         }
 
         if (data.Count < 1) return String.Empty;
