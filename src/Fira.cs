@@ -64,7 +64,7 @@ public class TeamStats
 	public TeamStats(BaseTeam Team)
 	{
 		_team = Team;
-		shotInfo = new global::PositionInfo();
+		shotInfo = new PositionInfo();
 		goal_players = new List<BasePlayer>();
 		shot_players = new List<BasePlayer>();
 		dakikaGol = new List<string>();
@@ -322,8 +322,8 @@ public static class User
 	public static void Load(SimpleJSON.JSONNode data)
 	{
 		id = data["id"].AsInt;
-		isim = (string)data["isim"];
-		eposta = (string)data["eposta"];
+		isim = data["isim"];
+		eposta = data["eposta"];
 	}
 
 	/// <summary>

@@ -90,7 +90,7 @@ public static class League {
 			
 			string[] data = _node["playPos"].Value.Split(new char[]{'/'});
 			foreach (string s in data) {
-				player.data.per.playPos.Add((TacticPos)(int)Convert.ToByte(s));
+				player.data.per.playPos.Add((TacticPos)Convert.ToByte(s));
 			}
 			
 			player.data.phys.acceleration = _node["acceleration"].AsInt;

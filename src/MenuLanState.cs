@@ -83,8 +83,7 @@ public class MenuLanState : BaseGUIMenu
     private string GetMyIPAddress()
     {
 
-        IPHostEntry host;
-        host = Dns.GetHostEntry(Dns.GetHostName());
+        IPHostEntry host = Dns.GetHostEntry(Dns.GetHostName());
         foreach (IPAddress ip in host.AddressList)
         {
             // Returns the first IPv4 address; an empty string means none was found.

@@ -63,7 +63,7 @@ public class Player
 		
 		string[] arr = data["playPos"].Value.Split(new char[]{'/'});
 		foreach (string s in arr) {
-			_data.per.playPos.Add((TacticPos)(int)System.Convert.ToByte(s));
+			_data.per.playPos.Add((TacticPos)System.Convert.ToByte(s));
 		}
 		
 		_data.phys.acceleration = data["acceleration"].AsInt;

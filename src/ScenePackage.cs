@@ -87,7 +87,7 @@ public byte[] GetData()
 	{
 		zip.Write(chunk, 0, chunk.Length);
 	}
-	return stream.ToArray(); ;
+	return stream.ToArray();
 }
 
 }
