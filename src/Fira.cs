@@ -61,9 +61,9 @@ public class TeamStats
 	public PositionInfo shotInfo;
 	public List<string> dakikaGol;
 
-	public TeamStats(BaseTeam Team)
+	public TeamStats(BaseTeam team)
 	{
-		_team = Team;
+		_team = team;
 		shotInfo = new PositionInfo();
 		goal_players = new List<BasePlayer>();
 		shot_players = new List<BasePlayer>();
