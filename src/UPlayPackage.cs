@@ -20,7 +20,7 @@ public class BasePackage
     /// Advances the read cursor and returns the offset before the advance. With position 4 and a
     /// float, it returns 4 and leaves 8.
     /// </summary>
-    private int SetPosition (int value)
+    private int AdvancePosition (int value)
     {
         _position += value;
         return _position - value;
@@ -97,37 +97,37 @@ public class BasePackage
     
     protected byte GetByte()
     {   
-        return _data[SetPosition(sizeof(byte))];
+        return _data[AdvancePosition(sizeof(byte))];
     }
     
     protected bool GetBool()
     {
-        return BitConverter.ToBoolean(_data, SetPosition(sizeof(bool)));
+        return BitConverter.ToBoolean(_data, AdvancePosition(sizeof(bool)));
     }
     
     protected ushort GetUshort()
     {   
-        return BitConverter.ToUInt16(_data, SetPosition(sizeof(ushort)));
+        return BitConverter.ToUInt16(_data, AdvancePosition(sizeof(ushort)));
     }
     
     protected short GetShort()
     {   
-        return BitConverter.ToInt16(_data, SetPosition(sizeof(short)));
+        return BitConverter.ToInt16(_data, AdvancePosition(sizeof(short)));
     }
 
     protected int GetInt()
     {
-        return BitConverter.ToInt32(_data, SetPosition(sizeof(int)));
+        return BitConverter.ToInt32(_data, AdvancePosition(sizeof(int)));
     }
     
     protected uint GetUint()
     {
-        return BitConverter.ToUInt32(_data, SetPosition(sizeof(uint)));
+        return BitConverter.ToUInt32(_data, AdvancePosition(sizeof(uint)));
     }
     
     protected float GetFloat()
     {
-        return BitConverter.ToSingle(_data, SetPosition(sizeof(float)));
+        return BitConverter.ToSingle(_data, AdvancePosition(sizeof(float)));
     }
     
     protected Vector2 GetVector2()
